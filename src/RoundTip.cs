@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class RoundTip : MonoBehaviour {
+    /// <summary>
+    /// Shows the current round number.
+    /// </summary>
+    public UILabel roundNum;
+    public void Round(int num)
+    {
+        roundNum.text = num.ToString();
+    }
+}

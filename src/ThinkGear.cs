@@ -1,0 +1,11 @@
+using System.Timers;
+using LitJson;
+using UnityEngine;
+
+
+/// <summary>
+/// Declares no members. Headset readings elsewhere come through ThinkGearManager.instance.
+/// </summary>
+public class ThinkGear
+{
+}
