@@ -109,7 +109,7 @@ public class DivingManager : MonoBehaviour{
 				divingUI.med_gameSprite.fillAmount=1;
 			}
 			else{
-				divingUI.StandbyAnimator(playerNum,curPlayer);
+				StandbyAnimator(playerNum,curPlayer);
 				isUser=false;
 				divingUI.med_game.SetActive(false);
 			}

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System;
 using Hashtable  = System.Collections.Hashtable;
-using JsonFx.Json;
 using LitJson;
 
 /// <summary>

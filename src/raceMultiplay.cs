@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using GameBoard;
 
 /// <summary>
 /// Drives the turn-based multiplayer sprint: each selected character runs three tries, then the

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using GameBoard;
 
 /// <summary>
 /// Solo sprint against computer runners whose speed ranges come from the chosen difficulty.
