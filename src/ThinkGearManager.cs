@@ -226,6 +226,22 @@ public class ThinkGearManager : MonoBehaviour
 	void  OnUpdatePoorSignal (int value)
 	{
 		PoorSignal = value;
+		lastSignalTime = Time.realtimeSinceStartup;
+	}
+
+	float lastSignalTime = float.MinValue;
+
+	/// <summary>
+	/// Runs for the manager's life. The headset counts as connected while its readings come in
+	/// (the poor-signal reading arrives about once a second) with contact, PoorSignal under 200;
+	/// after two seconds without one, or with contact lost, it is not connected.
+	/// </summary>
+	IEnumerator FindBrainLink ()
+	{
+		while (true) {
+			bAndroidHeadsetConnected = PoorSignal < 200 && Time.realtimeSinceStartup - lastSignalTime < 2f;
+			yield return null;
+		}
 	}
 
 	int Raw;
