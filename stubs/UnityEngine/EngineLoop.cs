@@ -135,9 +135,10 @@ namespace UnityEngine
 			foreach (Transform child in go.transform.children) MarkDestroyed(child.gameObject);
 		}
 
+		/// <summary>A load asked for ends the scene at the end of the frame; an asynchronous one a frame later.</summary>
 		internal static AsyncOperation RequestLoad(string scene)
 		{
-			AsyncOperation op = new AsyncOperation { sceneName = scene };
+			AsyncOperation op = new AsyncOperation { sceneName = scene, frame = frameCount };
 			loads.Add(op);
 			return op;
 		}
@@ -190,7 +191,7 @@ namespace UnityEngine
 			}
 			foreach (AsyncOperation op in loads.ToArray())
 			{
-				if (!op.allowSceneActivation) continue;
+				if (!op.allowSceneActivation || op.frame >= frameCount) continue;
 				loads.Remove(op);
 				LoadScene(op.sceneName);
 				op.isDone = true;

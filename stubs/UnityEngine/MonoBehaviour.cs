@@ -114,5 +114,6 @@ namespace UnityEngine
 		public bool isDone { get; internal set; }
 		public float progress { get { return isDone ? 1f : 0.9f; } }
 		internal string sceneName;
+		internal int frame;
 	}
 }

@@ -60,7 +60,7 @@ namespace UnityEngine
 		public static readonly List<string> openedURLs = new List<string>();
 		public static string loadedLevelName { get { return EngineLoop.currentScene; } }
 		public static void OpenURL(string url) { openedURLs.Add(url); Debug.Log("OpenURL " + url); }
-		public static void LoadLevel(string name) { EngineLoop.RequestLoad(name); }
+		public static void LoadLevel(string name) { EngineLoop.RequestLoad(name).frame = -1; }
 		public static AsyncOperation LoadLevelAsync(string levelName) { return EngineLoop.RequestLoad(levelName); }
 		public static void Quit() { }
 	}
