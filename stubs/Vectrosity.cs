@@ -1,5 +1,5 @@
 // Stand-in for Vectrosity (VectorLine, Vector, LineType): a line keeps its points and its "Vector line"
-// object, and MakeCurveInLine computes the curve into the points; drawing is the renderer's part and is not done.
+// object (with its MeshRenderer), and MakeCurveInLine computes the curve into the points; drawing is the renderer's part and is not done.
 using UnityEngine;
 
 public enum LineType { Continuous, Discrete }
@@ -24,6 +24,7 @@ public class VectorLine
 		lineWidth = width;
 		this.lineType = lineType;
 		vectorObject = new GameObject("Vector line");
+		vectorObject.AddComponent<MeshRenderer>();
 	}
 }
 
