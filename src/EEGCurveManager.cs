@@ -285,12 +285,12 @@ public class EEGCurveManager : MonoBehaviour {
 
 	}
 	/// <summary>
-	/// The target offset is minus attention divided by 200. The offset moves 0.005 per call and is
-	/// clamped on arrival, so it never passes the target.
+	/// The target offset is minus attention divided by 200, for example -0.3 at attention 60. The
+	/// offset moves 0.005 per call and is clamped on arrival, so it never passes the target.
 	/// </summary>
 	void ScrollingUV()
 	{
-			curValue = ThinkGearManager.instance.GetAttention()/200;
+			curValue = ThinkGearManager.instance.GetAttention()/200f;
 			if (uvOffset.y > -curValue) {
 				uvOffset.y += offset;
 				if(uvOffset.y<=-curValue)

@@ -232,6 +232,17 @@ public class ThinkGearManager : MonoBehaviour
 	float lastSignalTime = float.MinValue;
 
 	/// <summary>
+	/// Runs a second after Start in demo mode. The GUI buttons stand in for the headset, so the
+	/// device watch stops and the headset counts as connected with a clean signal, as OnGUI sets.
+	/// </summary>
+	void InitDemo ()
+	{
+		StopCoroutine ("FindBrainLink");
+		PoorSignal = 0;
+		bAndroidHeadsetConnected = true;
+	}
+
+	/// <summary>
 	/// Runs for the manager's life. The headset counts as connected while its readings come in
 	/// (the poor-signal reading arrives about once a second) with contact, PoorSignal under 200;
 	/// after two seconds without one, or with contact lost, it is not connected.
