@@ -21,9 +21,9 @@ public class MedalMessage : MonoBehaviour {
 	
 	void Start () {
 
-	// brainShow 0 means the tutorial has not run; Study sets it to 1 once the first event is
+	// award 0 means the tutorial has not run; Study sets it to 1 once the first event is
 	// clicked.
-	if (PlayerPrefs.GetInt("brainShow") == 0) {
+	if (PlayerPrefs.GetInt("award") == 0) {
 			study_click.SetActive(true);
 			study_Slide.SetActive(false);
 			study_labelChange.SetActive(false);
@@ -85,14 +85,14 @@ public class MedalMessage : MonoBehaviour {
 
 	IEnumerator Study()
 	{
-		if (PlayerPrefs.GetInt("brainShow") == 0) {
+		if (PlayerPrefs.GetInt("award") == 0) {
 						study_click.SetActive (false);
 						study_labelChange.SetActive (true);
 						yield return new WaitForSeconds (3);
 						study_labelChange.SetActive (false);
 						study_Slide.SetActive (true);
 						StartCoroutine ("Slide");
-						PlayerPrefs.SetInt ("brainShow", 1);
+						PlayerPrefs.SetInt ("award", 1);
 				}
 	}
 	

@@ -56,6 +56,7 @@ public class selectPlayer : MonoBehaviour
 					selectedPlayer = "baidoudou";
 					break;
 			}
+			playerSprite[i].spriteName = selectedPlayer;
 		}
 		players[0].SetActive(true);//默认显示第一个玩家
         startGameButton.SetActive(false);
