@@ -84,10 +84,10 @@ public class rankings_shejian : MonoBehaviour
                     scoreData[j] = int.Parse(Regex.Match(label[j].text, regex).Groups[1].Value);
                 else
                     scoreData[j] = 0;
-                // Running total: rounds 3, 5 and 2 give 3, 8 and 10. The last ScoreLabel written
-                // holds the full total.
+                // Running total on this player's ScoreLabel: rounds 3, 5 and 2 give 3, 8 and 10, so
+                // it ends on the full total.
                 mm = mm + scoreData[j];
-                ScoreLabel[j].text = mm.ToString();
+                ScoreLabel[System.Array.IndexOf(new[] { label1, label2, label3, label4, label5 }, label)].text = mm.ToString();
             }
 
      
@@ -109,7 +109,7 @@ public class rankings_shejian : MonoBehaviour
             else
                 scoreData[j] = 0;
             mm = mm + scoreData[j];
-            ScoreLabel[j].text = mm.ToString();
+            ScoreLabel[System.Array.IndexOf(new[] { label1, label2, label3, label4, label5 }, label)].text = mm.ToString();
         }
 
     }

@@ -134,4 +134,77 @@ public class ArcheryTests : ArcheryScene
 		Assert.Equal("2", Find<RoundTip>().roundNum.text);
 		Assert.Empty(EngineLoop.errors);
 	}
+
+	[Fact]
+	public void ArcheryForTwoTakesFiveArrowsEachInPickOrderThenTheBoardAndTheAwards()
+	{
+		BuildArchery("sdk", GameHelp.MultiMode, "bj", "mmt");
+		Play(1f, 95, 50);
+		game.SkipCurScene();
+		Assert.NotNull(GameObject.Find("bj(Clone)"));
+		MutliPlayerCard cards = Find<MutliPlayerCard>();
+		for (int shot = 1; shot <= 5; shot++)
+		{
+			Shoot(95);
+			Play(8f, 95, 50);
+		}
+		Assert.Equal("50", cards.playerCards[0].transform.Find("score").GetComponent<UILabel>().text);
+		ChangeBr handover = Find<ChangeBr>();
+		Assert.False(handover.startButton.activeSelf);
+		for (int s = 0; s < 5; s++) { Reading(0, 0, 200); EngineLoop.Run(1f); }
+		Reading(0, 0, 0);
+		EngineLoop.Tick();
+		Assert.True(handover.startButton.activeSelf);
+		handover.ClickStartButton();
+		Play(1f, 55, 50);
+		game.SkipCurScene();
+		Assert.NotNull(GameObject.Find("mmt(Clone)"));
+		for (int shot = 1; shot <= 5; shot++)
+		{
+			Shoot(55);
+			Play(8f, 55, 50);
+		}
+		Assert.Equal(new float[] { 10, 10, 10, 10, 10 }, GameHelp.MultiPlayScore1);
+		Assert.Equal(new float[] { 6, 6, 6, 6, 6 }, GameHelp.MultiPlayScore2);
+		Assert.Equal("30", cards.playerCards[1].transform.Find("score").GetComponent<UILabel>().text);
+		Assert.Equal("B", cards.playerCards[1].transform.Find("indexLabel").GetComponent<UILabel>().text);
+		Assert.Equal("bj", GameHelp.WinnerName);
+		Next("paihangbang_M(Clone)");
+		Assert.Equal(Localization.Get("bj"), Find<awards_mutilplay>().winLabel.text);
+		Assert.Empty(EngineLoop.errors);
+	}
+
+	[Fact]
+	public void ThePodiumTotalsEachPlayersRoundsRanksThemAndNamesTheWinner()
+	{
+		BuildArchery("sdk");
+		float[][] rounds = { new float[] { 8, 7, 9, 6, 8 }, new float[] { 10, 9, 10, 9, 10 }, new float[] { 5, 5, 5, 5, 5 }, new float[] { 9, 9, 9, 9, 9 }, new float[] { 1, 2, 3, 4, 5 } };
+		rankings_shejian board = null;
+		EngineLoop.Build(() =>
+		{
+			board = Add<rankings_shejian>("podium");
+			board.label1 = new UILabel[5]; board.label2 = new UILabel[5]; board.label3 = new UILabel[5]; board.label4 = new UILabel[5]; board.label5 = new UILabel[5];
+			board.playerName = new UILabel[5]; board.ScoreLabel = new UILabel[5];
+			EventDelegate.Callback[] turns = { board.label1Rotate, board.label2Rotate, board.label3Rotate, board.label4Rotate, board.label5Rotate };
+			for (int k = 0; k < 5; k++)
+			{
+				GameHelp.singlePlayerName.Add(names[k]);
+				new[] { GameHelp.singlePlayScore1, GameHelp.singlePlayScore2, GameHelp.singlePlayScore3, GameHelp.singlePlayScore4, GameHelp.singlePlayScore5 }[k].AddRange(rounds[k]);
+				GameObject people = board.peopleRanking[k] = P<UISprite>(board.gameObject, "people" + k).gameObject;
+				people.AddComponent<TweenPosition>();
+				people.AddComponent<TweenRotation>().onFinished.Add(new EventDelegate(turns[k]));
+				foreach (string n in new[] { "sj/Label", "sj/ScoreTotal", "sj/Score 01", "sj/Score 11", "sj/Score 21", "sj/Score 31", "sj/Score 41", "race", "three" }) P<UILabel>(people, n);
+				board.RankingPos[k] = new Vector3(0, -100 * k, 0);
+			}
+		});
+		EngineLoop.Run(2.5f);
+		Assert.Equal(new[] { "38", "48", "25", "45", "15" }, board.ScoreLabel.Select(l => l.text));
+		Assert.Equal(Localization.Get("ssx"), board.playerName[1].text);
+		Assert.Equal("ssx", GameHelp.WinnerName);
+		Assert.Equal(2, GameHelp.userIndex);
+		Assert.Equal(new[] { "people1", "people3", "people0", "people2", "people4" }, board.peopleRanking.Select(p => p.name));
+		Assert.Equal("paihangbangdiyiming", board.peopleRanking[0].GetComponent<UISprite>().spriteName);
+		Assert.Equal(new Vector3(0, -200, 0), board.peopleRanking[2].transform.localPosition);
+		Assert.Empty(EngineLoop.errors);
+	}
 }
