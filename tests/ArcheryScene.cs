@@ -76,6 +76,8 @@ public abstract class ArcheryScene : Host
 		GameHelp.eventTypeIndex = 3;
 		GameHelp.eventDifficult = 0;
 		GameHelp.userIndex = 0;
+		GameHelp.WinnerName = null;
+		GameKey.isLogin = false;
 		GameHelp.seed = new[] { 1, 2, 3, 4 };
 		GameHelp.singlePlayerName.Clear();
 		GameHelp.MultiPlayName.Clear();
@@ -145,7 +147,7 @@ public abstract class ArcheryScene : Host
 		Input.touches.Clear();
 		Input.touches.Add(new Touch(new Vector2(x, 400), phase));
 		EngineLoop.Tick();
-		Input.touches.Clear();
+		if (phase == TouchPhase.Ended) Input.touches.Clear();
 	}
 
 	/// <summary>A right-to-left swipe of pull pixels, held for hold seconds, then lifted unless told not to.</summary>
