@@ -42,7 +42,7 @@ public class DivingTests : DivingScene
 			if (round == 0)
 				Assert.Equal(new[] { 2.4f, 2.8f, 2.8f, 3.5f }, GameHelp.divingDegree.Skip(1).OrderBy(d => d));
 			for (int i = 1; i < 5; i++)
-				Assert.Contains(Singles[i][round] - GameHelp.divingDegree[i], new[] { -2f, 2f, 4f });
+				Assert.Contains(Singles[i][round], new[] { -2f, 2f, 4f }.Select(w => GameHelp.divingDegree[i] + w));
 			Assert.All(Singles, l => Assert.Equal(round + 1, l.Count));
 			rankings board = Find<rankings>();
 			EngineLoop.Run(3f);
@@ -158,20 +158,34 @@ public class DivingTests : DivingScene
 	}
 
 	[Fact]
-	public void SkippingScoresTheRemainingComputerDivesAtOnce()
+	public void SkippingScoresTheRemainingComputerDivesAtOnceAndOnlyNonWinnersDiveBold()
 	{
 		BuildDiving("single");
-		ChooseDegree(0);
-		Play(1f, 50, 70);
-		single.IsStart_S();
-		Assert.True(PlayUntil(() => ui.skipBt.activeSelf, 70, 30f));
-		single.SkipRound();
-		EngineLoop.Tick();
-		// No winner yet, so every computer diver took its normal degree: the middle splash, +2.
-		for (int i = 1; i < 5; i++) Assert.Equal(new[] { GameHelp.divingDegree[i] + 2f }, Singles[i]);
-		Assert.NotNull(Find<rankings>());
+		GameHelp.eventDifficult = 1;
+		for (int round = 0; round < 2; round++)
+		{
+			string winner = GameHelp.WinnerName;
+			ChooseDegree(0);
+			Play(1f, 50, 70);
+			single.IsStart_S();
+			Assert.True(PlayUntil(() => ui.skipBt.activeSelf, 70, 30f));
+			single.SkipRound();
+			EngineLoop.Tick();
+			// A normal dive scores the middle splash (+2); a bold one, never taken before there is a
+			// winner nor by the winner, scores the small (+4) or the large splash (-2).
+			for (int i = 1; i < 5; i++)
+			{
+				int at = 8 + 2 * single.randomSeed[i - 1] - 2;
+				bool bold = GameHelp.divingDegree[i] != GameHelp.npcAbility_diving[at];
+				Assert.True(!bold || (winner != null && winner != GameHelp.singlePlayerName[i] && GameHelp.divingDegree[i] == GameHelp.npcAbility_diving[at + 1]));
+				Assert.Contains(Singles[i][round], (bold ? new[] { 4f, -2f } : new[] { 2f }).Select(w => GameHelp.divingDegree[i] + w));
+			}
+			Assert.True(PlayUntil(() => Find<rankings>() != null, 70, 3f));
+			Play(3f, 50, 70);
+			Next(Find<rankings>());
+		}
 		Play(20f, 50, 70);
-		Assert.All(Singles, l => Assert.Single(l));
+		Assert.All(Singles, l => Assert.Equal(2, l.Count));
 		Assert.Empty(EngineLoop.errors);
 	}
 }
