@@ -544,7 +544,7 @@ public class Login : MonoBehaviour {
 							
 							
 							if (jj.Obj["NickName"] != null) {
-								spotrs.nick_name = jj.Obj["NickName"].ToString();
+								spotrs.nick_name = jj.Obj["NickName"].Str;
 							} else {
 								spotrs.nick_name = "null";
 							}
@@ -572,14 +572,14 @@ public class Login : MonoBehaviour {
 							
 							
 							if (jj.Obj["NickName"] != null) {
-								spotrs.nick_name = jj.Obj["NickName"].ToString();
+								spotrs.nick_name = jj.Obj["NickName"].Str;
 							} else {
 								spotrs.nick_name = "null";
 							}
 							
 							
 							if (jj.Obj["NationalityImg"] != null) {
-								spotrs.nationality = jj.Obj["NationalityImg"].ToString();
+								spotrs.nationality = jj.Obj["NationalityImg"].Str;
 							} else {
 								spotrs.nationality = "http://192.168.0.17:706/uploaduser/flag/201409231438562709.png";
 								
@@ -599,7 +599,7 @@ public class Login : MonoBehaviour {
 							
 							
 							if (jj.Obj["NickName"] != null) {
-								spotrs.nick_name = jj.Obj["NickName"].ToString();
+								spotrs.nick_name = jj.Obj["NickName"].Str;
 							} else {
 								spotrs.nick_name = "null";
 							}

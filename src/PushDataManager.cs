@@ -109,7 +109,7 @@ public class PushDataManager : MonoBehaviour
 
 
 
-			string msg = jd ["Msg"].ToString();
+			string msg = jd ["Msg"].Str;
 			string esg =  jd["En_Msg"].Str;
 
 			print ("longhewushi2:push error:" + error + ",msg" + msg+esg);
