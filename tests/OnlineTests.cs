@@ -300,4 +300,67 @@ public class OnlineTests : Host, IDisposable
 		Assert.False(web.loading.activeSelf);
 		Assert.Empty(EngineLoop.errors);
 	}
+
+	/// <summary>A signed upload as PushDataManager sends it; the server's Res.</summary>
+	static string SignedPush(string token, string nonce, string signedNonce)
+	{
+		string timestamp = BackgroundFunction.CreateTimestamp().ToString();
+		WWWForm form = new WWWForm();
+		form.AddField("token", token);
+		form.AddField("nonce", nonce);
+		form.AddField("timestamp", timestamp);
+		form.AddField("signature", BackgroundFunction.CreateSignature(token, signedNonce, timestamp));
+		WWW web = new WWW("http://www.elrorix.example/api/version1/addnlsportsdata", form);
+		Assert.True(web.isDone);
+		return Boomlagoon.JSON.JSONObject.Parse(web.text)["Res"].ToString();
+	}
+
+	[Fact]
+	public void TheServerTakesOnlyTheSignatureOfTheTokenNonceAndTimestampSent()
+	{
+		Enter(LoginPanel(), "ann@mail.example", "pw1");
+		Ranking();
+		string token = PlayerPrefs.GetString("Token"), nonce = BackgroundFunction.CreateRandomString();
+		Assert.NotEqual(nonce, BackgroundFunction.CreateRandomString());
+		Assert.Equal("0", SignedPush(token, nonce, nonce));
+		Assert.Equal("1", SignedPush(token, nonce, nonce + "x"));
+		Assert.Equal("2", SignedPush("forgotten", nonce, nonce));
+	}
+
+	[Fact]
+	public void LoginSendsOnlyAddressesOfTheEmailPattern()
+	{
+		Login lg = LoginPanel();
+		var mails = new[] { ("a_b-c.d@mail.example", true), ("a.b-c@mail.example", false), (" ann@sub.mail-x.example ", true), ("ann@mail", false),
+			("ann@mail.e", false), ("ann@mail.abcdefghijk", false), ("a b@mail.example", false), ("ann.@mail.example", false), ("ann@@mail.example", false) };
+		foreach (var (mail, sent) in mails)
+		{
+			lg.btLogin.enabled = true;
+			Enter(lg, mail, "pw");
+			Assert.True(sent != lg.btLogin.enabled, mail);
+		}
+	}
+
+	[Fact]
+	public void EachGenerationsCallerTakesOnlyItsOwnSuccessCode()
+	{
+		WebManager web = GameCentre(); // no account: the old generation refuses with "0"
+		Assert.True(web.panelLogin.activeSelf);
+		web.OnRegister();
+		EngineLoop.Tick();
+		Assert.Equal(1, PlayerPrefs.GetInt("isPushed"));
+		PlayerPrefs.SetInt("isPushed", 0);
+		web.OnRegister(); // the mailbox is taken
+		EngineLoop.Tick();
+		Assert.Equal(0, PlayerPrefs.GetInt("isPushed"));
+
+		Login lg = LoginPanel(); // the new generation answers the same account with 0, a wrong password with 1
+		Enter(lg, "1@1.example", "0000000");
+		EngineLoop.Tick();
+		Assert.False(GameKey.isLogin);
+		EngineLoop.Run(5f);
+		Enter(lg, "1@1.example", "000000");
+		Assert.Equal("yyy  1", Ranking().userLabel.text);
+		Assert.Empty(EngineLoop.errors);
+	}
 }
