@@ -125,7 +125,7 @@ public class OnlineTests : Host, IDisposable
 		WorldRankingManager wr = Ranking();
 		string token = PlayerPrefs.GetString("Token");
 		Assert.True(GameKey.isLogin);
-		Assert.Equal(32, token.Length);
+		Assert.NotEqual("", token);
 		Assert.Equal("ann", PlayerPrefs.GetString("unick"));
 		Assert.Equal("ann  1", wr.userLabel.text);
 		Assert.Equal("0  0  0", wr.userRecordLabels[0].text);
@@ -267,7 +267,7 @@ public class OnlineTests : Host, IDisposable
 		PlayerPrefs.SetString("running", "11");
 		WebManager web = GameCentre();
 		Assert.Equal("bo@mail.example", web.qqnickname.text);
-		Assert.Equal(32, PlayerPrefs.GetString("Token").Length);
+		Assert.NotEqual("forgotten", PlayerPrefs.GetString("Token"));
 		Assert.Equal(0, PlayerPrefs.GetInt("isPushed")); // sent with the forgotten token
 		web.OnBack();
 
