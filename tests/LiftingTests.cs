@@ -72,4 +72,37 @@ public class LiftingTests : LiftingHost
 		Assert.Equal(new[] { 700, 350, 100, 0, 0 }[GameHelp.userIndex], saved.Money);
 		Assert.Empty(EngineLoop.errors);
 	}
+
+	[Fact]
+	public void LiftingForTwoRunsThreeLiftsEachWithTheHandoverThenTheBoardAndAwards()
+	{
+		Lifting("Multiplay", "sdk", "sdk", "bj");
+		for (int lift = 0; lift < 6; lift++)
+		{
+			if (lift == 3)
+			{
+				// the headset changes heads: off for a few seconds, then on again brings the start button
+				ChangeBr handover = Object.FindObjectOfType<ChangeBr>();
+				Assert.False(Hold(0, 0, () => handover.startButton.activeSelf, 5f, 200));
+				Assert.True(Hold(0, 0, () => handover.startButton.activeSelf, 2f));
+				handover.ClickStartButton();
+			}
+			var scores = lift < 3 ? GameHelp.MultiPlayScore1 : GameHelp.MultiPlayScore2;
+			Assert.Equal(LiftingManager.LiftingStay.Snatch0, Lift(lift < 3 ? 1 : 2, 90, 90));
+			MutliPlayerCard card = Object.FindObjectOfType<MutliPlayerCard>();
+			Assert.Equal(lift == 0 ? "" : (60 * System.Math.Min(lift, 3)).ToString(), card.playerCards[0].transform.FindChild("score").GetComponent<UILabel>().text);
+			Assert.Equal("B", card.playerCards[1].transform.FindChild("indexLabel").GetComponent<UILabel>().text);
+			Assert.True(Hold(90, 90, () => scores.Count == lift % 3 + 1));
+			Assert.True(Hold(90, 90, () => lm.selectWeightUI.activeSelf || Object.FindObjectOfType<Ranking_M>() != null));
+		}
+		Assert.Equal(new[] { 60f, 60f, 60f }, GameHelp.MultiPlayScore1);
+		Assert.Equal(new[] { 70f, 70f, 70f }, GameHelp.MultiPlayScore2);
+		Ranking_M board = Object.FindObjectOfType<Ranking_M>();
+		EngineLoop.Tick();
+		Assert.Equal("bj", GameHelp.WinnerName);
+		Click(board.gameObject, "Camera/Panel_BR/NextButton");
+		EngineLoop.Tick();
+		Assert.Equal(Localization.Get("bj"), Object.FindObjectOfType<awards_mutilplay>().winLabel.text);
+		Assert.Empty(EngineLoop.errors);
+	}
 }
