@@ -38,8 +38,7 @@ public abstract class LiftingHost : Host
 		{
 			Fill(Add<AudioManager>("AudioManager"));
 			LiftingAnimation[] lifters = names.Select(n => Lifter(n)).ToArray();
-			GameObject root = Go("Lifting"), pause = Make(null, "pause");
-			pause.AddComponent<pauseManager>().tips = new[] { Make(pause, "tip") };
+			GameObject root = Go("Lifting"), pause = Pause();
 			lm = root.AddComponent<LiftingManager>();
 			lm.curWeight = Make(root, "curWeight", typeof(UILabel));
 			lm.heimu = Make(root, "heimu", typeof(UIPanel));
@@ -53,7 +52,7 @@ public abstract class LiftingHost : Host
 			lm.timeDownLabel_30s = Make(null, "td30");
 			Prefab(Make(lm.timeDownLabel_30s, "timeLabel", typeof(UILabel), typeof(TweenScale), typeof(TweenRotation)).transform.parent.gameObject);
 			lm.attChangeTip = Prefab(Make(null, "attTip", typeof(UIWidget), typeof(ChangeAttTip)));
-			lm.pausePrefab_S = lm.pausePrefab_M = Prefab(pause);
+			lm.pausePrefab_S = lm.pausePrefab_M = pause;
 			GameObject card = Make(null, "card");
 			card.AddComponent<MutliPlayerCard>().playerCards = Enumerable.Range(0, 5).Select(i =>
 				Kids(Make(card, "p" + i, typeof(UISprite)), typeof(UILabel), "score", "indexLabel", "name/l")).ToArray();
@@ -105,6 +104,14 @@ public abstract class LiftingHost : Host
 		}
 		foreach (Type t in components) root.AddComponent(t);
 		return root;
+	}
+
+	/// <summary>The pause overlay prefab (pauseManager with one tip).</summary>
+	protected static GameObject Pause()
+	{
+		GameObject pause = Make(null, "pause");
+		pause.AddComponent<pauseManager>().tips = new[] { Make(pause, "tip") };
+		return Prefab(pause);
 	}
 
 	/// <summary>root, with a child holding a component of type t at each path.</summary>

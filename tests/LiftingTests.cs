@@ -40,7 +40,7 @@ public class LiftingTests : LiftingHost
 		Assert.Equal(GameHelp.npcAbility[2 * single.randomSeed[0] - 2], GameHelp.liftingWeight[1]);
 		Assert.True(Hold(0, 0, () => GameHelp.singlePlayScore2.Count == 1));
 		rankings board = SkipToBoard();
-		Assert.Single(GameHelp.singlePlayScore5);
+		Assert.Equal(GameHelp.liftingWeight[4], GameHelp.singlePlayScore5.Single());
 		Assert.Equal("60.0", board.rs[0].lift[0].text);
 		Assert.Equal("60.0", board.rs[0].lift[3].text);
 		Click(board.gameObject, "Camera/Panel_BR/NextButton");
@@ -104,5 +104,138 @@ public class LiftingTests : LiftingHost
 		EngineLoop.Tick();
 		Assert.Equal(Localization.Get("bj"), Object.FindObjectOfType<awards_mutilplay>().winLabel.text);
 		Assert.Empty(EngineLoop.errors);
+	}
+
+	[Fact]
+	public void JuzhongManagerCountsThirtySecondsOnItsLabelAndPausesWithOneOverlay()
+	{
+		JuzhongManager juzhong = null;
+		EngineLoop.Build(() =>
+		{
+			juzhong = Fill(Add<JuzhongManager>("juzhong"), "pausePrefab");
+			juzhong.pausePrefab = Pause();
+			juzhong.PauseButton.onClick.Add(new EventDelegate(juzhong.ClickPauseButton));
+		});
+		EngineLoop.Run(10.05f);
+		Assert.Equal("20", juzhong.timeLabel.text);
+		Assert.False(juzhong.light1.activeSelf);
+		juzhong.PauseButton.OnClick();
+		juzhong.PauseButton.OnClick();
+		EngineLoop.Run(5f);
+		Assert.Equal("20", juzhong.timeLabel.text);
+		Object.FindObjectOfType<pauseManager>().Return();
+		EngineLoop.Tick();
+		Assert.Null(Object.FindObjectOfType<pauseManager>());
+		EngineLoop.Run(21f);
+		Assert.Equal("0", juzhong.timeLabel.text);
+		Assert.Empty(EngineLoop.errors);
+	}
+
+	[Fact]
+	public void RankingMessageSumsEachRowsThreeLiftsAndMovesTheRowsHighestFirst()
+	{
+		RankingMessage board = null;
+		string[][] rows = { new[] { "50", "X", "60" }, new[] { "60", "70", "80" }, new[] { "", "", "" }, new[] { "90", "100kg", "X" }, new[] { "50", "50", "50" } };
+		EngineLoop.Build(() =>
+		{
+			board = Fill(Add<RankingMessage>("ranking"));
+			board.peopleRanking = rows.Select((r, i) => Make(board.gameObject, "row" + i, typeof(TweenPosition), typeof(TweenRotation))).ToArray();
+			board.RankingPos = rows.Select((r, i) => new Vector3(0f, -100f * i, 0f)).ToArray();
+			for (int i = 0; i < 5; i++)
+			{
+				typeof(RankingMessage).GetField("text" + (i + 1)).SetValue(board, rows[i][1]);
+				foreach (int lift in new[] { 0, 2 }) ((UILabel)typeof(RankingMessage).GetField("label" + (i + 1) + "_" + (lift + 1)).GetValue(board)).text = rows[i][lift];
+			}
+		});
+		GameObject[] before = board.peopleRanking.ToArray();
+		for (int i = 1; i <= 5; i++) EngineLoop.Call(board, "label" + i + "Rotate");
+		Assert.Equal(new[] { "110kg", "210kg", "0kg", "190kg", "150kg" }, new[] { board.score1, board.score2, board.score3, board.score4, board.score5 }.Select(l => l.text));
+		EngineLoop.Run(1.5f);
+		Assert.Equal(new[] { 3, 0, 4, 1, 2 }.Select(i => board.RankingPos[i]), before.Select(r => r.transform.localPosition));
+		Assert.Empty(EngineLoop.errors);
+	}
+
+	[Fact]
+	public void WeightStepsByTenFromFiftyToHundredSetTheThresholdsAndScoresFileBySlot()
+	{
+		Lifting("single", "sdk");
+		lm.SubWeight();
+		var seen = new System.Collections.Generic.List<string>();
+		for (int i = 0; i < 7; i++, lm.AddWeight()) seen.Add(lm.SelectedWeight.text + " " + lm.medDifficulty1 + "/" + lm.medDifficulty2 + "/" + lm.attDifficulty);
+		Assert.Equal(new[] { "50kg 40/4/40", "60kg 45/4/45", "70kg 50/5/50", "80kg 60/6/60", "90kg 75/7/75", "100kg 90/9/90", "100kg 90/9/90" }, seen);
+		Assert.Equal(new[] { 5 }, Enumerable.Range(0, 6).Where(i => lm.barbellUI[i].activeSelf));
+		for (int slot = 0; slot < 6; slot++) lm.SetScore(slot, 10 * slot, "x");
+		GameHelp.playMode = "Multiplay";
+		lm.SetScore(1, 70, "x");
+		Assert.Equal(new[] { 0f, 10f, 20f, 30f, 40f }, new[] { GameHelp.singlePlayScore1, GameHelp.singlePlayScore2, GameHelp.singlePlayScore3, GameHelp.singlePlayScore4, GameHelp.singlePlayScore5 }.Select(s => s.Single()));
+		Assert.Equal(70f, GameHelp.MultiPlayScore2.Single());
+		Assert.Empty(GameHelp.MultiPlayScore1);
+	}
+
+	/// <summary>Starts the player's turn at 50 kg with n calm seconds in the countdown; returns the lift it picked.</summary>
+	LiftingManager.LiftingStay CalmSeconds(int n)
+	{
+		lm.StartButton();
+		Reading(0, 50);
+		EngineLoop.Tick();
+		single.IsStart_S();
+		EngineLoop.Run(0.5f);
+		Hold(0, 50, () => false, n - 1);
+		Assert.True(Hold(0, 0, () => lm.ls == LiftingManager.LiftingStay.Snatch0 || lm.ls == LiftingManager.LiftingStay.Jerk0, 12f));
+		return lm.ls;
+	}
+
+	/// <summary>Attention on and off every other second, for the given seconds or until the state changes.</summary>
+	void Alternate(float seconds, LiftingManager.LiftingStay state)
+	{
+		for (int s = 0; s < seconds && lm.ls == state; s++) Hold(s % 2 == 0 ? 90 : 0, 0, () => false, 1f);
+	}
+
+	[Fact]
+	public void CalmSecondsPickTheLiftAndTheLampsCountInARowExceptInTheJerk()
+	{
+		Lifting("single", "sdk");
+		Assert.Equal(LiftingManager.LiftingStay.Jerk0, CalmSeconds(3));
+		Assert.True(Hold(0, 0, () => lm.ls == LiftingManager.LiftingStay.Jerk));
+		Alternate(12f, LiftingManager.LiftingStay.Jerk);
+		Assert.Equal(LiftingManager.LiftingStay.Lift, lm.ls);
+		Alternate(10f, LiftingManager.LiftingStay.Lift);
+		Assert.Equal(LiftingManager.LiftingStay.Lift, lm.ls);
+		Assert.False(lm.light2.activeSelf);
+		Assert.True(Hold(90, 0, () => lm.light3.activeSelf));
+		Assert.True(lm.light1.activeSelf && lm.light2.activeSelf && lm.ls == LiftingManager.LiftingStay.Lift);
+		Assert.True(Hold(90, 0, () => GameHelp.singlePlayScore1.Count == 1, 3f));
+		Assert.Equal(50f, GameHelp.singlePlayScore1[0]);
+		Click(SkipToBoard().gameObject, "Camera/Panel_BR/NextButton");
+
+		Assert.Equal(LiftingManager.LiftingStay.Snatch0, CalmSeconds(4));
+		Assert.True(Hold(0, 0, () => lm.ls == LiftingManager.LiftingStay.Snatch));
+		Alternate(12f, LiftingManager.LiftingStay.Snatch);
+		Assert.Equal(LiftingManager.LiftingStay.Snatch, lm.ls);
+		Assert.Empty(EngineLoop.errors);
+	}
+
+	[Fact]
+	public void ComputerLiftersTakeTheLowerWeightUnlessTheyLostTheLastRoundWhenHalfPushHigher()
+	{
+		Lifting("single", "sdk");
+		GameHelp.eventDifficult = 1;
+		single.randomSeed = new[] { 1, 2, 3, 4 };
+		System.Reflection.MethodInfo npcAI = typeof(LiftingSingle).GetMethod("NPCAI", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+		int[] low = { 50, 60, 60, 70, 80 }, high = { 50, 70, 70, 80, 90 };
+		int pushes = 0;
+		for (int trial = 0; trial < 200; trial++)
+		{
+			GameHelp.WinnerName = trial == 0 ? null : "mmt";
+			GameHelp.liftingWeight.Clear();
+			GameHelp.liftingWeight.Add(50);
+			GameHelp.liftingWeightSpell.Clear();
+			for (single.playerNum = 1; single.playerNum < 5; single.playerNum++) npcAI.Invoke(single, null);
+			Assert.Equal(GameHelp.liftingWeightSpell.Prepend(0).Select((push, i) => push == 1 ? high[i] : low[i]), GameHelp.liftingWeight);
+			Assert.Equal(0, GameHelp.liftingWeightSpell[1]);
+			if (trial == 0) Assert.All(GameHelp.liftingWeightSpell, push => Assert.Equal(0, push));
+			pushes += GameHelp.liftingWeightSpell.Sum();
+		}
+		Assert.InRange(pushes, 240, 360);
 	}
 }
