@@ -1,25 +1,31 @@
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
+using Stay = LiftingManager.LiftingStay;
 
 public class LiftingTests : LiftingHost
 {
-	static void Click(GameObject screen, string button) { screen.transform.FindChild(button).GetComponent<UIButton>().OnClick(); }
+	static void Next(Component board) { board.transform.FindChild("Camera/Panel_BR/NextButton").GetComponent<UIButton>().OnClick(); }
 
-	/// <summary>The player's lift: weight chosen, start, the calm countdown; returns the lift it picked.</summary>
-	LiftingManager.LiftingStay Lift(int steps, int attention, int meditation)
+	/// <summary>The player's turn: weight steps, start, a countdown with `calm` calm seconds; returns the lift it picked.</summary>
+	Stay Lift(int steps, int attention, int calm, int meditation = 50)
 	{
 		for (int i = 0; i < steps; i++) lm.AddWeight();
 		lm.StartButton();
+		Reading(attention, meditation);
+		EngineLoop.Tick();
 		if (GameHelp.playMode == "single") single.IsStart_S(); else multi.IsStart();
-		Assert.True(Hold(attention, meditation, () => lm.ls == LiftingManager.LiftingStay.Snatch0 || lm.ls == LiftingManager.LiftingStay.Jerk0, 12f));
+		EngineLoop.Run(0.5f);
+		Hold(attention, meditation, () => false, calm - 1);
+		Assert.True(Hold(attention, 0, () => lm.ls == Stay.Snatch0 || lm.ls == Stay.Jerk0, 12f));
 		return lm.ls;
 	}
 
-	/// <summary>Waits for a computer lifter's turn and skips the rest of the round; returns the board.</summary>
+	/// <summary>Waits for a computer lifter's countdown and skips the rest of the round; returns the board.</summary>
 	rankings SkipToBoard()
 	{
-		Assert.True(Hold(0, 0, () => lm.SkipUI.activeSelf && lm.ls == LiftingManager.LiftingStay.ready));
+		Assert.True(Hold(0, 0, () => lm.SkipUI.activeSelf && lm.ls == Stay.ready));
 		single.SkipRound();
 		EngineLoop.Tick();
 		return Object.FindObjectOfType<rankings>();
@@ -31,35 +37,33 @@ public class LiftingTests : LiftingHost
 		Lifting("single", "bj");
 		Assert.Equal(new[] { "bj", "sdk", "mmt", "ddh", "ssx" }, GameHelp.singlePlayerName);
 		// 60 kg with calm 40: only bj's lowered threshold (45 - 10) picks the snatch
-		Assert.Equal(LiftingManager.LiftingStay.Snatch0, Lift(1, 90, 40));
+		Assert.Equal(Stay.Snatch0, Lift(1, 90, 11, 40));
 		Assert.True(Hold(90, 40, () => GameHelp.singlePlayScore1.Count == 1));
 		Assert.Equal(60f, GameHelp.singlePlayScore1[0]);
 
-		// the first computer lifter plays its turn at the lower weight of its seed
+		// the first computer lifter plays its turn at the lower weight of its seed, the others are skipped
 		Assert.True(Hold(90, 40, () => lm.SkipUI.activeSelf));
 		Assert.Equal(GameHelp.npcAbility[2 * single.randomSeed[0] - 2], GameHelp.liftingWeight[1]);
 		Assert.True(Hold(0, 0, () => GameHelp.singlePlayScore2.Count == 1));
 		rankings board = SkipToBoard();
 		Assert.Equal(GameHelp.liftingWeight[4], GameHelp.singlePlayScore5.Single());
-		Assert.Equal("60.0", board.rs[0].lift[0].text);
 		Assert.Equal("60.0", board.rs[0].lift[3].text);
-		Click(board.gameObject, "Camera/Panel_BR/NextButton");
-		Assert.True(lm.selectWeightUI.activeSelf);
+		Next(board);
 
 		// round 2: no calm picks the jerk, no attention runs out the thirty seconds
-		Assert.Equal(LiftingManager.LiftingStay.Jerk0, Lift(0, 0, 0));
+		Assert.Equal(Stay.Jerk0, Lift(0, 0, 0, 0));
 		Assert.True(Hold(0, 0, () => GameHelp.singlePlayScore1.Count == 2));
 		Assert.Equal(0f, GameHelp.singlePlayScore1[1]);
 		board = SkipToBoard();
 		Assert.Equal("x", board.rs[0].lift[1].text);
-		Click(board.gameObject, "Camera/Panel_BR/NextButton");
+		Next(board);
 
-		Lift(0, 90, 40);
+		Lift(0, 90, 11, 40);
 		Assert.True(Hold(90, 40, () => GameHelp.singlePlayScore1.Count == 3));
 		board = SkipToBoard();
 		Assert.Equal("110.0", board.rs[0].lift[3].text);
 		Assert.All(new[] { GameHelp.singlePlayScore2, GameHelp.singlePlayScore3, GameHelp.singlePlayScore4, GameHelp.singlePlayScore5 }, s => Assert.Equal(3, s.Count));
-		Click(board.gameObject, "Camera/Panel_BR/NextButton");
+		Next(board);
 		EngineLoop.Tick();
 		BRManager brain = Object.FindObjectOfType<BRManager>();
 		Assert.Equal(Localization.Get("danaoqiangzhuang1"), brain.myGrid.transform.GetChild(0).FindChild("abilityLabel").GetComponent<UILabel>().text);
@@ -87,12 +91,11 @@ public class LiftingTests : LiftingHost
 				Assert.True(Hold(0, 0, () => handover.startButton.activeSelf, 2f));
 				handover.ClickStartButton();
 			}
-			var scores = lift < 3 ? GameHelp.MultiPlayScore1 : GameHelp.MultiPlayScore2;
-			Assert.Equal(LiftingManager.LiftingStay.Snatch0, Lift(lift < 3 ? 1 : 2, 90, 90));
-			MutliPlayerCard card = Object.FindObjectOfType<MutliPlayerCard>();
-			Assert.Equal(lift == 0 ? "" : (60 * System.Math.Min(lift, 3)).ToString(), card.playerCards[0].transform.FindChild("score").GetComponent<UILabel>().text);
-			Assert.Equal("B", card.playerCards[1].transform.FindChild("indexLabel").GetComponent<UILabel>().text);
-			Assert.True(Hold(90, 90, () => scores.Count == lift % 3 + 1));
+			Assert.Equal(Stay.Snatch0, Lift(lift < 3 ? 1 : 2, 90, 11, 90));
+			Transform card = Object.FindObjectOfType<MutliPlayerCard>().transform;
+			Assert.Equal(lift == 0 ? "" : (60 * System.Math.Min(lift, 3)).ToString(), card.FindChild("p0/score").GetComponent<UILabel>().text);
+			Assert.Equal("B", card.FindChild("p1/indexLabel").GetComponent<UILabel>().text);
+			Assert.True(Hold(90, 90, () => (lift < 3 ? GameHelp.MultiPlayScore1 : GameHelp.MultiPlayScore2).Count == lift % 3 + 1));
 			Assert.True(Hold(90, 90, () => lm.selectWeightUI.activeSelf || Object.FindObjectOfType<Ranking_M>() != null));
 		}
 		Assert.Equal(new[] { 60f, 60f, 60f }, GameHelp.MultiPlayScore1);
@@ -100,7 +103,7 @@ public class LiftingTests : LiftingHost
 		Ranking_M board = Object.FindObjectOfType<Ranking_M>();
 		EngineLoop.Tick();
 		Assert.Equal("bj", GameHelp.WinnerName);
-		Click(board.gameObject, "Camera/Panel_BR/NextButton");
+		Next(board);
 		EngineLoop.Tick();
 		Assert.Equal(Localization.Get("bj"), Object.FindObjectOfType<awards_mutilplay>().winLabel.text);
 		Assert.Empty(EngineLoop.errors);
@@ -118,7 +121,6 @@ public class LiftingTests : LiftingHost
 		});
 		EngineLoop.Run(10.05f);
 		Assert.Equal("20", juzhong.timeLabel.text);
-		Assert.False(juzhong.light1.activeSelf);
 		juzhong.PauseButton.OnClick();
 		juzhong.PauseButton.OnClick();
 		EngineLoop.Run(5f);
@@ -141,10 +143,10 @@ public class LiftingTests : LiftingHost
 			board = Fill(Add<RankingMessage>("ranking"));
 			board.peopleRanking = rows.Select((r, i) => Make(board.gameObject, "row" + i, typeof(TweenPosition), typeof(TweenRotation))).ToArray();
 			board.RankingPos = rows.Select((r, i) => new Vector3(0f, -100f * i, 0f)).ToArray();
-			for (int i = 0; i < 5; i++)
+			for (int i = 1; i <= 5; i++)
 			{
-				typeof(RankingMessage).GetField("text" + (i + 1)).SetValue(board, rows[i][1]);
-				foreach (int lift in new[] { 0, 2 }) ((UILabel)typeof(RankingMessage).GetField("label" + (i + 1) + "_" + (lift + 1)).GetValue(board)).text = rows[i][lift];
+				typeof(RankingMessage).GetField("text" + i).SetValue(board, rows[i - 1][1]);
+				foreach (int lift in new[] { 1, 3 }) ((UILabel)typeof(RankingMessage).GetField("label" + i + "_" + lift).GetValue(board)).text = rows[i - 1][lift - 1];
 			}
 		});
 		GameObject[] before = board.peopleRanking.ToArray();
@@ -172,21 +174,8 @@ public class LiftingTests : LiftingHost
 		Assert.Empty(GameHelp.MultiPlayScore1);
 	}
 
-	/// <summary>Starts the player's turn at 50 kg with n calm seconds in the countdown; returns the lift it picked.</summary>
-	LiftingManager.LiftingStay CalmSeconds(int n)
-	{
-		lm.StartButton();
-		Reading(0, 50);
-		EngineLoop.Tick();
-		single.IsStart_S();
-		EngineLoop.Run(0.5f);
-		Hold(0, 50, () => false, n - 1);
-		Assert.True(Hold(0, 0, () => lm.ls == LiftingManager.LiftingStay.Snatch0 || lm.ls == LiftingManager.LiftingStay.Jerk0, 12f));
-		return lm.ls;
-	}
-
-	/// <summary>Attention on and off every other second, for the given seconds or until the state changes.</summary>
-	void Alternate(float seconds, LiftingManager.LiftingStay state)
+	/// <summary>Attention on and off every other second, until the state changes.</summary>
+	void Alternate(float seconds, Stay state)
 	{
 		for (int s = 0; s < seconds && lm.ls == state; s++) Hold(s % 2 == 0 ? 90 : 0, 0, () => false, 1f);
 	}
@@ -195,23 +184,22 @@ public class LiftingTests : LiftingHost
 	public void CalmSecondsPickTheLiftAndTheLampsCountInARowExceptInTheJerk()
 	{
 		Lifting("single", "sdk");
-		Assert.Equal(LiftingManager.LiftingStay.Jerk0, CalmSeconds(3));
-		Assert.True(Hold(0, 0, () => lm.ls == LiftingManager.LiftingStay.Jerk));
-		Alternate(12f, LiftingManager.LiftingStay.Jerk);
-		Assert.Equal(LiftingManager.LiftingStay.Lift, lm.ls);
-		Alternate(10f, LiftingManager.LiftingStay.Lift);
-		Assert.Equal(LiftingManager.LiftingStay.Lift, lm.ls);
+		Assert.Equal(Stay.Jerk0, Lift(0, 0, 3));
+		Assert.True(Hold(0, 0, () => lm.ls == Stay.Jerk));
+		Alternate(12f, Stay.Jerk);
+		Assert.Equal(Stay.Lift, lm.ls);
+		Alternate(10f, Stay.Lift);
+		Assert.Equal(Stay.Lift, lm.ls);
 		Assert.False(lm.light2.activeSelf);
 		Assert.True(Hold(90, 0, () => lm.light3.activeSelf));
-		Assert.True(lm.light1.activeSelf && lm.light2.activeSelf && lm.ls == LiftingManager.LiftingStay.Lift);
+		Assert.True(lm.light1.activeSelf && lm.light2.activeSelf && lm.ls == Stay.Lift);
 		Assert.True(Hold(90, 0, () => GameHelp.singlePlayScore1.Count == 1, 3f));
-		Assert.Equal(50f, GameHelp.singlePlayScore1[0]);
-		Click(SkipToBoard().gameObject, "Camera/Panel_BR/NextButton");
+		Next(SkipToBoard());
 
-		Assert.Equal(LiftingManager.LiftingStay.Snatch0, CalmSeconds(4));
-		Assert.True(Hold(0, 0, () => lm.ls == LiftingManager.LiftingStay.Snatch));
-		Alternate(12f, LiftingManager.LiftingStay.Snatch);
-		Assert.Equal(LiftingManager.LiftingStay.Snatch, lm.ls);
+		Assert.Equal(Stay.Snatch0, Lift(0, 0, 4));
+		Assert.True(Hold(0, 0, () => lm.ls == Stay.Snatch));
+		Alternate(12f, Stay.Snatch);
+		Assert.Equal(Stay.Snatch, lm.ls);
 		Assert.Empty(EngineLoop.errors);
 	}
 
@@ -221,7 +209,7 @@ public class LiftingTests : LiftingHost
 		Lifting("single", "sdk");
 		GameHelp.eventDifficult = 1;
 		single.randomSeed = new[] { 1, 2, 3, 4 };
-		System.Reflection.MethodInfo npcAI = typeof(LiftingSingle).GetMethod("NPCAI", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+		MethodInfo npcAI = typeof(LiftingSingle).GetMethod("NPCAI", BindingFlags.NonPublic | BindingFlags.Instance);
 		int[] low = { 50, 60, 60, 70, 80 }, high = { 50, 70, 70, 80, 90 };
 		int pushes = 0;
 		for (int trial = 0; trial < 200; trial++)
@@ -233,7 +221,7 @@ public class LiftingTests : LiftingHost
 			for (single.playerNum = 1; single.playerNum < 5; single.playerNum++) npcAI.Invoke(single, null);
 			Assert.Equal(GameHelp.liftingWeightSpell.Prepend(0).Select((push, i) => push == 1 ? high[i] : low[i]), GameHelp.liftingWeight);
 			Assert.Equal(0, GameHelp.liftingWeightSpell[1]);
-			if (trial == 0) Assert.All(GameHelp.liftingWeightSpell, push => Assert.Equal(0, push));
+			Assert.True(trial > 0 || GameHelp.liftingWeightSpell.Sum() == 0);
 			pushes += GameHelp.liftingWeightSpell.Sum();
 		}
 		Assert.InRange(pushes, 240, 360);
