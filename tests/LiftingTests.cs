@@ -38,7 +38,9 @@ public class LiftingTests : LiftingHost
 		Assert.Equal(new[] { "bj", "sdk", "mmt", "ddh", "ssx" }, GameHelp.singlePlayerName);
 		// 60 kg with calm 40: only bj's lowered threshold (45 - 10) picks the snatch
 		Assert.Equal(Stay.Snatch0, Lift(1, 90, 11, 40));
+		Assert.True(lm.act != null);
 		Assert.True(Hold(90, 40, () => GameHelp.singlePlayScore1.Count == 1));
+		Assert.True(lm.act == null);
 		Assert.Equal(60f, GameHelp.singlePlayScore1[0]);
 
 		// the first computer lifter plays its turn at the lower weight of its seed, the others are skipped
