@@ -63,9 +63,9 @@ public class GameHelp
 	public static int[] seed = { 1, 2, 3, 4 };
 	/// <summary>
 	/// Returns a shuffled copy of arr as an array of the given element type, but it also reorders
-	/// arr itself. Each step picks from the first Length-i entries and moves the entry at the end
-	/// of that range into the picked slot. Example with {1,2,3,4}: picking index 1 returns 2 first
-	/// and leaves arr as {1,4,3,4}.
+	/// arr itself. Each step picks from the first Length-i entries and swaps the picked entry with
+	/// the entry at the end of that range, so arr keeps its values. Example with {1,2,3,4}: picking
+	/// index 1 returns 2 first and leaves arr as {1,4,3,2}.
 	/// </summary>
 	public static System.Array MixArray(System.Array arr, System.Type type)
 	{
@@ -82,6 +82,7 @@ public class GameHelp
 			array.SetValue(arr.GetValue(index), i);
 
 			arr.SetValue(arr.GetValue(arr.Length - 1 - i), index);
+			arr.SetValue(array.GetValue(i), arr.Length - 1 - i);
 		}
 		return array;
 	}
