@@ -1,0 +1,129 @@
+using System.Reflection;
+using UnityEngine;
+
+/// <summary>
+/// Builds the prefabs of the screens all four sports share (results board, brain report, awards, and for two or more
+/// players the score cards, board and awards) as the game's prefabs hold them. Call the builders inside EngineLoop.Build.
+/// </summary>
+public abstract class BoardsScene : Host
+{
+	/// <summary>The T on the object at path under root; missing objects and the component are made.</summary>
+	protected static T At<T>(GameObject root, string path) where T : Component
+	{
+		Transform t = root.transform;
+		foreach (string part in path.Split('/')) t = t.Find(part) ?? Go(part, t.gameObject).transform;
+		return t.GetComponent<T>() ?? t.gameObject.AddComponent<T>();
+	}
+
+	/// <summary>Gives each unset public object, component and widget-array field of c a new child named after it.</summary>
+	protected static T Fill<T>(T c) where T : Component
+	{
+		foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+		{
+			System.Type t = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
+			if (f.FieldType.IsArray && typeof(UIWidget).IsAssignableFrom(t) && f.GetValue(c) != null)
+			{
+				System.Array a = (System.Array)f.GetValue(c);
+				for (int i = 0; i < a.Length; i++) if ((a.GetValue(i) as Object) == null) a.SetValue(At(c, f.Name + i, t), i);
+			}
+			else if (!f.FieldType.IsArray && (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t)) && (f.GetValue(c) as Object) == null)
+				f.SetValue(c, At(c, f.Name, t));
+		}
+		return c;
+	}
+
+	static object At(Component c, string name, System.Type t)
+	{
+		GameObject go = Go(name, c.gameObject);
+		return t == typeof(GameObject) ? go : t == typeof(Transform) ? go.transform : (object)go.AddComponent(t);
+	}
+
+	/// <summary>A prefab with a label at each path.</summary>
+	protected static GameObject Labels(string name, params string[] paths)
+	{
+		GameObject go = Go(name);
+		foreach (string p in paths) At<UILabel>(go, p);
+		return EngineLoop.Prefab(go);
+	}
+
+	/// <summary>The awards screens' character models, with their Animators.</summary>
+	static T Models<T>(T screen) where T : Component
+	{
+		foreach (string n in new[] { "sdk", "ssx", "mmt", "ddh", "bj" })
+			typeof(T).GetField("player_" + n).SetValue(screen, EngineLoop.Prefab(Add<Animator>(n).gameObject));
+		return Fill(screen);
+	}
+
+	static GameObject Next(Component board)
+	{
+		At<UIButton>(board.gameObject, "Camera/Panel_BR/NextButton");
+		return EngineLoop.Prefab(board.gameObject);
+	}
+
+	/// <summary>The results board (rankings) with its row prefab (RankSeed) and Next button.</summary>
+	protected static GameObject RankingBoard()
+	{
+		RankSeed row = Fill(Add<RankSeed>("seed"));
+		row.gameObject.AddComponent<TweenPosition>().enabled = false;
+		rankings board = Add<rankings>("phb_S");
+		board.rankSeed = EngineLoop.Prefab(row.gameObject);
+		return Next(Fill(board));
+	}
+
+	/// <summary>The brain report (BRManager): seven ability rows, unlit, and the awards it opens.</summary>
+	protected static GameObject BrainReport(GameObject awardsPrefab)
+	{
+		BRManager br = Add<BRManager>("showBrain");
+		br.abilityInfo = Labels("abilityInfo", "abilityLabel", "infoLabel", "improve");
+		br.awards_S = awardsPrefab;
+		br.myGrid = Add<UIGrid>("grid", Go("scroll", br.gameObject)).gameObject;
+		br.abilityProgress = new GameObject[7];
+		for (int i = 0; i < 7; i++)
+		{
+			GameObject row = br.abilityProgress[i] = Go("ability" + i, br.gameObject);
+			At<UILabel>(row, "Label 1");
+			At<UILabel>(row, "Label");
+			Go("Sprite", row).SetActive(false);
+		}
+		return EngineLoop.Prefab(Fill(br).gameObject);
+	}
+
+	/// <summary>The single-player awards screen.</summary>
+	protected static GameObject Awards() { return EngineLoop.Prefab(Models(Add<awards>("awards")).gameObject); }
+
+	/// <summary>The score cards of up to five players (MutliPlayerCard).</summary>
+	protected static GameObject PlayerCards()
+	{
+		MutliPlayerCard cards = Add<MutliPlayerCard>("playerCard");
+		cards.playerCards = new GameObject[5];
+		for (int i = 0; i < 5; i++)
+		{
+			GameObject card = cards.playerCards[i] = At<UISprite>(cards.gameObject, "card" + i).gameObject;
+			foreach (string n in new[] { "score", "indexLabel", "name" }) At<UILabel>(card, n);
+		}
+		return EngineLoop.Prefab(cards.gameObject);
+	}
+
+	/// <summary>The two-player board (Ranking_M) with a row for each of the given tries.</summary>
+	protected static GameObject RankingBoardM(int tries)
+	{
+		Ranking_M board = Add<Ranking_M>("phb_M");
+		board.seed_M = Labels("seed_M", "Label", "Score 1", "Score 2");
+		board.playerInfo = Labels("playerInfo", "Player1/Label", "Player2/Label");
+		At<UISprite>(board.playerInfo, "Player1");
+		At<UISprite>(board.playerInfo, "Player2");
+		board.scorePrefab = Labels("score", "Sprite_bottom/player1Score", "Sprite_bottom 1/player2Score");
+		board.rootPanel = board.gameObject;
+		board.sm_sj = new Vector3[tries];
+		board.sm_other = new Vector3[tries];
+		return Next(Fill(board));
+	}
+
+	/// <summary>The awards screen for two or more players (awards_mutilplay).</summary>
+	protected static GameObject AwardsM()
+	{
+		awards_mutilplay screen = Add<awards_mutilplay>("awards_M");
+		Go("Camera 1", screen.gameObject);
+		return EngineLoop.Prefab(Models(screen).gameObject);
+	}
+}

@@ -1,0 +1,183 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class RaceTests : BoardsScene
+{
+	raceManager rm;
+	raceSingle rs;
+	raceMultiplay rmu;
+	ending end;
+	Final100 final;
+	raceAnimator[] runners;
+	readonly Dictionary<raceAnimator, float> was = new Dictionary<raceAnimator, float>();
+
+	/// <summary>The race scene as the host builds it, with the headset on and sdk saved as the character.</summary>
+	void Scene(string mode, float runLength, params string[] players)
+	{
+		GameHelp.playMode = mode;
+		GameHelp.eventTypeIndex = 2;
+		GameHelp.eventDifficult = 0;
+		GameHelp.curEventSpriteName = "eventName3";
+		GameHelp.seed = new[] { 1, 2, 3, 4 };
+		GameHelp.MultiPlayName = players.ToList();
+		foreach (var list in new[] { GameHelp.singlePlayScore, GameHelp.MultiPlayScore1, GameHelp.MultiPlayScore2 }) list.Clear();
+		GameHelp.singlePlayerName.Clear();
+		GameKey.isLogin = false;
+		XmlManager.ObjectToXml("dd", new GameData { UserName = "sdk", Money = 100, eventName = "", Medal = "" }, typeof(GameData));
+		PlayerPrefs.SetString("loadlevelName", "race");
+		Headset();
+		EngineLoop.Build(() =>
+		{
+			Fill(Add<AudioManager>("AudioManager"));
+			rm = Add<raceManager>("raceManager");
+			GameObject face = Go("face"), cam = Go("userCamera"), flash = EngineLoop.Prefab(Go("flash"));
+			ExpressinManager faces = face.AddComponent<ExpressinManager>();
+			faces.ep = Enumerable.Range(0, 4).Select(i => Go("ep" + i, face)).ToArray();
+			face.AddComponent<SmoothLookAt>();
+			cam.AddComponent<TweenRotation>().enabled = false;
+			Go("Camera01", cam);
+			runners = new[] { "ssx", "bj", "sdk", "mmt", "ddh" }.Select(n =>
+			{
+				GameObject go = Go(n);
+				go.tag = "chongci";
+				go.AddComponent<Animator>();
+				go.AddComponent<BoxCollider>();
+				Animation anim = go.AddComponent<Animation>();
+				anim.AddClip(new AnimationClip { length = runLength }, "run");
+				anim["run"].wrapMode = WrapMode.ClampForever;
+				anim.Play("run");
+				raceAnimator r = go.AddComponent<raceAnimator>();
+				r.at = anim;
+				r.expressionPrefab = EngineLoop.Prefab(face);
+				r.expressionParent = Go("head", go);
+				r.flashEffects = flash;
+				return r;
+			}).ToArray();
+			rs = Add<raceSingle>("single");
+			rmu = Add<raceMultiplay>("multi");
+			rs.players = (raceAnimator[])runners.Clone();
+			rmu.player = (raceAnimator[])runners.Clone();
+			rs.playerAnimation = runners.Select(r => r.at).ToArray();
+			rmu.playerAnimation = runners.Select(r => r.at).ToArray();
+			rs.userCameraPrefab = rmu.userCameraPrefab = EngineLoop.Prefab(cam);
+			rmu.mutliPlayerCard_prefab = PlayerCards();
+			rmu.phb_M = RankingBoardM(3);
+			rmu.awards_M = AwardsM();
+			rmu.changeBrPrefab = EngineLoop.Prefab(Fill(Add<ChangeBr>("changeBr")).gameObject);
+			rmu.roundNumPrafab = EngineLoop.Prefab(Fill(Add<RoundTip>("round")).gameObject);
+			rmu.playerCardParent = Go("cards").transform;
+			rmu.roundNumParent = Go("rounds").transform;
+			rs.RM = rmu.RM = rm;
+			rm.RS = rs;
+			rm.rMulti = rmu;
+			rm.singlePlay = rs.gameObject;
+			rm.MultiPlay = rmu.gameObject;
+			rm.awards_s = Awards();
+			rm.attChangeTip = EngineLoop.Prefab(Add<ChangeAttTip>("attTip").gameObject);
+			rm.falseStartTip = Go("falseStartTip");
+			rm.falseStartTip.SetActive(false);
+			rm.falseStartTip.AddComponent<FalseStartTip>();
+			rm.heimu = Add<UIPanel>("heimu").gameObject;
+			rm.timeDownLabel = Add<TweenScale>("timeDown").gameObject;
+			rm.timeDownLabel.AddComponent<UILabel>();
+			rm.topTimeLabel = At<UILabel>(Go("topTime"), "raceTime").transform.parent.gameObject;
+			rm.study_heimu = At<Transform>(Go("study"), "run").parent.gameObject;
+			Go("start", rm.study_heimu);
+			Fill(rm);
+			end = Add<ending>("finishLine");
+			final = Add<Final100>("final100");
+			end.rm = final.rm = rm;
+			end.phb_S = RankingBoard();
+			end.showBrain_S = BrainReport(rm.awards_s);
+		});
+	}
+
+	/// <summary>
+	/// Runs the game for whole seconds, the headset sending one reading a second, and does the host's part each frame: the
+	/// tutorial is clicked away, the controller enters the false-start state, and the physics engine fires Final100's
+	/// trigger on the last fifth of a runner's run clip and the finish line's when the clip has run its length.
+	/// </summary>
+	void Race(float seconds, int attention, int meditation)
+	{
+		for (int s = 0; s < seconds; s++)
+		{
+			Reading(attention, meditation);
+			for (int f = 0; f < 60; f++)
+			{
+				EngineLoop.Tick();
+				if (rm == null) continue;
+				if (rm.study_heimu.activeSelf) rm.StudyNextButton();
+				foreach (raceAnimator r in runners.Where(r => r.gameObject.activeInHierarchy))
+				{
+					if (r.am.GetBool("isQiangpao") && !r.am.GetCurrentAnimatorStateInfo(0).IsName("qiangpao")) r.am.Play("qiangpao");
+					float before, now = r.at["run"].normalizedTime;
+					was.TryGetValue(r, out before);
+					was[r] = now;
+					if (before < 0.8f && now >= 0.8f && final.gameObject.activeSelf) EngineLoop.Call(final, "OnTriggerEnter", r.GetComponent<Collider>());
+					if (before < 1f && now >= 1f) EngineLoop.Call(end, "OnTriggerEnter", r.GetComponent<Collider>());
+				}
+			}
+		}
+	}
+
+	[Fact]
+	public void RaceAloneRunsFromTheCountdownThroughTheBoardAndBrainReportToTheAwards()
+	{
+		Scene(GameHelp.SingleMode, 26f);
+		EngineLoop.Tick();
+		raceAnimator user = rs.players[0];
+		Assert.Equal("sdk", user.name);
+		Assert.Equal(new[] { "30-45", "45-55", "45-55", "55-70" }, rs.minRandom.Select((m, i) => m + "-" + rs.maxRandom[i]).OrderBy(r => r));
+		rs.IsStart();
+		Race(11f, 75, 60);
+		Assert.All(runners, r => Assert.Equal(raceManager.RaceStay.run, r.playerStay));
+		Assert.NotNull(Object.FindObjectOfType<ChangeAttTip>());
+		Race(4f, 75, 60);
+		Assert.Equal(1.1f, user.at["run"].speed);
+		Race(15f, 75, 60);
+		Assert.Equal(raceManager.RaceStay.flash, user.playerStay);
+		Assert.Equal(1.3f, user.at["run"].speed);
+		Race(6f, 75, 60);
+		Assert.Equal("sdk", GameHelp.singlePlayerName[0]);
+		Assert.Equal(5, GameHelp.singlePlayerName.Distinct().Count());
+		Assert.Equal(GameHelp.singlePlayScore.Min(), GameHelp.singlePlayScore[0]);
+
+		rankings board = Object.FindObjectOfType<rankings>();
+		Assert.Equal("sdk", GameHelp.WinnerName);
+		Assert.Equal(0, GameHelp.userIndex);
+		RankSeed top = board.peopleRanking[0].GetComponent<RankSeed>();
+		Assert.Equal("SDK", top.playerName.text);
+		Assert.Equal(241f / 255, top.ScoreLabel.color.g);
+		Click(board.gameObject, "Camera/Panel_BR/NextButton");
+		EngineLoop.Tick();
+		BRManager report = Object.FindObjectOfType<BRManager>();
+		Assert.True(report.abilityProgress[1].transform.Find("Sprite").gameObject.activeSelf);
+		Assert.Equal("+0.03%", report.abilityProgress[4].transform.Find("Label 1").GetComponent<UILabel>().text);
+		Assert.Equal(0.03f, Saved().zhuanzhuwendingAbility);
+		Assert.Null(Object.FindObjectOfType<rankings>());
+
+		report.ShowAwards_S();
+		EngineLoop.Tick();
+		awards prize = Object.FindObjectOfType<awards>();
+		Assert.Equal("jinpai", prize.model.spriteName);
+		Assert.Equal(800, Saved().Money);
+		Assert.Equal("jinpai", Saved().Medal);
+		Assert.Equal(1, GameHelp.runingGold_0);
+		prize.menu();
+		EngineLoop.Tick();
+		Assert.Equal("gameLoading", EngineLoop.currentScene);
+		Assert.Empty(GameHelp.singlePlayerName);
+		Assert.Empty(GameHelp.singlePlayScore);
+		Assert.Empty(EngineLoop.errors);
+	}
+
+	static GameData Saved() { return XmlManager.XmlToObject("dd", typeof(GameData)); }
+	static void Click(GameObject screen, string path) { screen.transform.Find(path).GetComponent<UIButton>().OnClick(); }
+	static object Call(object o, string method, params object[] args)
+	{
+		return o.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(o, args);
+	}
+}
