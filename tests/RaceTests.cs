@@ -174,6 +174,74 @@ public class RaceTests : BoardsScene
 		Assert.Empty(EngineLoop.errors);
 	}
 
+	[Fact]
+	public void TheSecondFalseStartEndsTheRaceInLastPlace()
+	{
+		Scene(GameHelp.SingleMode, 26f);
+		rs.IsStart();
+		Race(11f, 80, 30);
+		Assert.Equal(raceManager.RaceStay.qiangpao, rs.players[0].playerStay);
+		Assert.True(rm.falseStartTip.activeSelf);
+		Assert.Equal(0f, Time.timeScale);
+		rm.falseStartTip.GetComponent<FalseStartTip>().SureBt();
+		Race(5f, 80, 30);
+		Assert.True(rm.startButton_S.activeSelf);
+		Assert.False(rm.falseStartTip.activeSelf);
+		Assert.All(runners, r => Assert.Equal(0f, r.at["run"].time));
+		rs.IsStart();
+		Race(12f, 80, 30);
+		Assert.Equal(4, GameHelp.userIndex);
+		Assert.Equal("mupai", Object.FindObjectOfType<awards>().model.spriteName);
+		Assert.Equal(100, Saved().Money);
+		Assert.Equal("mupai", Saved().Medal);
+		Assert.Empty(EngineLoop.errors);
+	}
+
+	[Fact]
+	public void RaceForTwoTakesThreeTriesEachAndNamesTheLowerBestTime()
+	{
+		Scene(GameHelp.MultiMode, 8f, "sdk", "bj");
+		string firstTry = null;
+		EngineLoop.Tick();
+		Assert.Equal(new[] { false, false, true, false, false }, runners.Select(r => r.gameObject.activeSelf));
+		for (int player = 0; player < 2; player++)
+		{
+			for (int round = 0; round < 3; round++)
+			{
+				rmu.IsStart();
+				Race(1f, 0, 60);
+				Assert.Equal((round + 1).ToString(), Object.FindObjectOfType<RoundTip>().roundNum.text);
+				Race(21f, player == 0 ? 55 : 90, 60);
+				Assert.Equal(round + 1, (player == 0 ? GameHelp.MultiPlayScore1 : GameHelp.MultiPlayScore2).Count);
+				if (player + round == 0) firstTry = Object.FindObjectOfType<MutliPlayerCard>().playerCards[0].transform.Find("score").GetComponent<UILabel>().text;
+			}
+			if (player == 1) break;
+			Assert.Equal("bj", rmu.player[rmu.MultiIndex[1]].name);
+			Assert.True(rmu.player[rmu.MultiIndex[1]].gameObject.activeSelf);
+			ChangeBr handover = Object.FindObjectOfType<ChangeBr>();
+			for (int s = 0; s < 5; s++) { Reading(0, 0, 200); EngineLoop.Run(1f); }
+			Assert.False(handover.startButton.activeSelf);
+			Race(1f, 0, 60);
+			Assert.True(handover.startButton.activeSelf);
+			handover.ClickStartButton();
+		}
+		Ranking_M board = Object.FindObjectOfType<Ranking_M>();
+		Assert.Equal("bj", GameHelp.WinnerName);
+		Assert.True(GameHelp.MultiPlayScore2.Max() < GameHelp.MultiPlayScore1.Min());
+		Assert.Equal(firstTry, board.smPanel.transform.GetChild(0).Find("Score 1").GetComponent<UILabel>().text);
+		Click(board.gameObject, "Camera/Panel_BR/NextButton");
+		EngineLoop.Tick();
+		awards_mutilplay prize = Object.FindObjectOfType<awards_mutilplay>();
+		Assert.Equal("BJ", prize.winLabel.text);
+		prize.PlayAgain();
+		EngineLoop.Tick();
+		Assert.Equal("race", EngineLoop.currentScene);
+		Assert.Equal(new[] { "sdk", "bj" }, GameHelp.MultiPlayName);
+		Assert.Empty(GameHelp.MultiPlayScore1);
+		Assert.Empty(GameHelp.WinnerName);
+		Assert.Empty(EngineLoop.errors);
+	}
+
 	static GameData Saved() { return XmlManager.XmlToObject("dd", typeof(GameData)); }
 	static void Click(GameObject screen, string path) { screen.transform.Find(path).GetComponent<UIButton>().OnClick(); }
 	static object Call(object o, string method, params object[] args)
