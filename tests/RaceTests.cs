@@ -242,6 +242,110 @@ public class RaceTests : BoardsScene
 		Assert.Empty(EngineLoop.errors);
 	}
 
+	[Fact]
+	public void FalseStartIsAnIntegerAverageOfMeditationUnder40AndSpeedFollowsAttentionByTimeBands()
+	{
+		Scene(GameHelp.SingleMode, 26f);
+		EngineLoop.Tick();
+		rs.IsStart();
+		Assert.Equal("", Call(rm, "FalseStart", Enumerable.Repeat(40, 9).ToList(), "sdk"));
+		Assert.Equal("sdk", Call(rm, "FalseStart", Enumerable.Repeat(40, 8).Append(39).ToList(), "sdk"));
+		raceAnimator r = rs.players[1];
+		r.playerStay = raceManager.RaceStay.run;
+		foreach (var (method, time, att, speed) in new[] { ("S", 5f, 95, 1.3f), ("S", 15f, 34, .5f), ("S", 15f, 35, .9f), ("S", 25f, 44, .5f),
+			("S", 25f, 60, 1f), ("S", 35f, 49, .5f), ("S", 35f, 85, 1.2f), ("S", 35f, 75, 1.1f), ("M", 3f, 34, .5f), ("M", 5f, 44, .5f),
+			("M", 8f, 49, .5f), ("M", 8f, 50, 1f), ("M", 1f, 20, .8f) })
+		{
+			rm.playTime = time;
+			Call(rm, "TiredTrasition_" + method, r, att);
+			Call(rm, "TiredTrasition_" + method, r, att);
+			Assert.Equal(speed, r.at["run"].speed);
+			Assert.Equal(speed == .5f, r.am.GetBool("isTired"));
+		}
+	}
+
+	[Fact]
+	public void TheBoardRanksTimesUpwardsKeepingTiesInEntryOrderAndTimesReadMinutesSecondsHundredths()
+	{
+		GameObject prefab = null;
+		EngineLoop.Build(() => prefab = RankingBoard());
+		GameHelp.eventTypeIndex = 2;
+		GameHelp.playMode = GameHelp.SingleMode;
+		GameHelp.singlePlayerName = new List<string> { "sdk", "ssx", "bj", "mmt", "ddh" };
+		GameHelp.singlePlayScore = new List<float> { 30f, 20f, 25f, 20f, 40f };
+		rankings board = ((GameObject)Object.Instantiate(prefab)).GetComponent<rankings>();
+		EngineLoop.Tick();
+		Assert.Equal(new[] { "SSX", "MMT", "BJ", "SDK", "DDH" }, board.peopleRanking.Select(p => p.GetComponent<RankSeed>().playerName.text));
+		Assert.Equal("00:20:00", board.peopleRanking[0].GetComponent<RankSeed>().ScoreLabel.text);
+		Assert.Equal(3, GameHelp.userIndex);
+		foreach (Component c in new Component[] { board, Add<MutliPlayerCard>("cards"), Add<Ranking_M>("phb_M") })
+			Assert.Equal(new[] { "00:00:05", "00:05:25", "01:15:50", "10:00:75", "01:01:50" },
+				new[] { .05f, 5.25f, 75.5f, 600.75f, 3661.5f }.Select(t => Call(c, "RunTimer", t)));
+	}
+
+	[Fact]
+	public void TheTwoPlayerBoardNamesTheLowerBestTimeAndAPlayerWithNoTimeLoses()
+	{
+		GameObject prefab = null;
+		EngineLoop.Build(() => prefab = RankingBoardM(3));
+		GameHelp.eventTypeIndex = 2;
+		GameHelp.MultiPlayName = new List<string> { "sdk", "bj" };
+		foreach (var (one, two, winner) in new[] { (new[] { 10f, 0, 12 }, new[] { 11f, 9.5f, 0 }, "bj"), (new[] { 10f, 11, 12 }, new[] { 12f, 10, 11 }, "sdk"),
+			(new[] { 0f, 0, 0 }, new[] { 20f, 0, 0 }, "bj"), (new[] { 20f, 0, 0 }, new[] { 0f, 0, 0 }, "sdk"), (new[] { 0f, 0, 0 }, new[] { 0f, 0, 0 }, "sdk") })
+		{
+			GameHelp.MultiPlayScore1 = one.ToList();
+			GameHelp.MultiPlayScore2 = two.ToList();
+			Ranking_M board = ((GameObject)Object.Instantiate(prefab)).GetComponent<Ranking_M>();
+			EngineLoop.Tick();
+			Assert.Equal(winner, GameHelp.WinnerName);
+			Assert.Equal(one[1] == 0 ? "x" : "00:11:00", board.smPanel.transform.GetChild(1).Find("Score 1").GetComponent<UILabel>().text);
+			Object.DestroyImmediate(board.gameObject);
+		}
+	}
+
+	[Fact]
+	public void AwardsPayThePrizeForPlaceAndDifficultyAndTheReportGrowsByTheTable()
+	{
+		Headset();
+		GameObject prefab = null;
+		EngineLoop.Build(() => { Fill(Add<AudioManager>("audio")); prefab = Awards(); });
+		XmlManager.ObjectToXml("dd", new GameData { Money = 0, eventName = "", Medal = "" }, typeof(GameData));
+		GameHelp.singlePlayerName = new List<string> { "sdk" };
+		GameHelp.eventTypeIndex = 2;
+		int money = 0;
+		foreach (var (difficulty, place, prize, medal) in new[] { (0, 0, 700, "jinpai"), (1, 1, 1000, "yinpai"), (2, 2, 1400, "tongpai"), (2, 0, 5000, "jinpai"), (1, 3, 0, "mupai") })
+		{
+			GameHelp.eventDifficult = difficulty;
+			GameHelp.userIndex = place;
+			awards screen = ((GameObject)Object.Instantiate(prefab)).GetComponent<awards>();
+			EngineLoop.Tick();
+			Assert.Equal(money += prize, Saved().Money);
+			Assert.Equal(medal, screen.model.spriteName);
+			if (place < 3) Assert.Equal(1, typeof(GameHelp).GetField("runing" + new[] { "Gold", "Silver", "Bronze" }[place] + "_" + difficulty).GetValue(null));
+			Object.DestroyImmediate(screen.gameObject);
+		}
+		Assert.Equal(0, GameHelp.runingBronze_2);
+		BRManager report = Add<BRManager>("report");
+		float[,] growth = { { .03f, .01f, .005f, 0 }, { .05f, .03f, .01f, 0 }, { .1f, .05f, .03f, 0 } };
+		for (int d = 0; d < 3; d++)
+			for (GameHelp.userIndex = 0; GameHelp.userIndex < 4; GameHelp.userIndex++)
+			{
+				GameHelp.eventDifficult = d;
+				Assert.Equal(growth[d, GameHelp.userIndex], Call(report, "AbilityGrowth"));
+			}
+	}
+
+	[Fact]
+	public void MixArrayShufflesACopyAndTheSeedKeepsItsValues()
+	{
+		int[] seed = { 1, 2, 3, 4 };
+		for (int i = 0; i < 20; i++)
+		{
+			Assert.Equal(new[] { 1, 2, 3, 4 }, ((int[])GameHelp.MixArray(seed, typeof(int))).OrderBy(v => v));
+			Assert.Equal(new[] { 1, 2, 3, 4 }, seed.OrderBy(v => v));
+		}
+	}
+
 	static GameData Saved() { return XmlManager.XmlToObject("dd", typeof(GameData)); }
 	static void Click(GameObject screen, string path) { screen.transform.Find(path).GetComponent<UIButton>().OnClick(); }
 	static object Call(object o, string method, params object[] args)
