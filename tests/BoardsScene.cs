@@ -81,8 +81,8 @@ public abstract class BoardsScene : Host
 		for (int i = 0; i < 7; i++)
 		{
 			GameObject row = br.abilityProgress[i] = Go("ability" + i, br.gameObject);
-			At<UILabel>(row, "Label 1");
 			At<UILabel>(row, "Label");
+			At<UILabel>(row, "Label 1");
 			Go("Sprite", row).SetActive(false);
 		}
 		return EngineLoop.Prefab(Fill(br).gameObject);
@@ -110,8 +110,7 @@ public abstract class BoardsScene : Host
 		Ranking_M board = Add<Ranking_M>("phb_M");
 		board.seed_M = Labels("seed_M", "Label", "Score 1", "Score 2");
 		board.playerInfo = Labels("playerInfo", "Player1/Label", "Player2/Label");
-		At<UISprite>(board.playerInfo, "Player1");
-		At<UISprite>(board.playerInfo, "Player2");
+		for (int p = 1; p <= 2; p++) At<UISprite>(board.playerInfo, "Player" + p);
 		board.scorePrefab = Labels("score", "Sprite_bottom/player1Score", "Sprite_bottom 1/player2Score");
 		board.rootPanel = board.gameObject;
 		board.sm_sj = new Vector3[tries];

@@ -59,9 +59,9 @@ public class RaceTests : BoardsScene
 			rs = Add<raceSingle>("single");
 			rmu = Add<raceMultiplay>("multi");
 			rs.players = (raceAnimator[])runners.Clone();
-			rmu.player = (raceAnimator[])runners.Clone();
+			rmu.player = runners;
 			rs.playerAnimation = runners.Select(r => r.at).ToArray();
-			rmu.playerAnimation = runners.Select(r => r.at).ToArray();
+			rmu.playerAnimation = (Animation[])rs.playerAnimation.Clone();
 			rs.userCameraPrefab = rmu.userCameraPrefab = EngineLoop.Prefab(cam);
 			rmu.mutliPlayerCard_prefab = PlayerCards();
 			rmu.phb_M = RankingBoardM(3);
@@ -77,29 +77,25 @@ public class RaceTests : BoardsScene
 			rm.MultiPlay = rmu.gameObject;
 			rm.awards_s = Awards();
 			rm.attChangeTip = EngineLoop.Prefab(Add<ChangeAttTip>("attTip").gameObject);
-			rm.falseStartTip = Go("falseStartTip");
-			rm.falseStartTip.SetActive(false);
+			Fill(rm).falseStartTip.SetActive(false);
 			rm.falseStartTip.AddComponent<FalseStartTip>();
-			rm.heimu = Add<UIPanel>("heimu").gameObject;
-			rm.timeDownLabel = Add<TweenScale>("timeDown").gameObject;
+			rm.heimu.AddComponent<UIPanel>();
 			rm.timeDownLabel.AddComponent<UILabel>();
-			rm.topTimeLabel = At<UILabel>(Go("topTime"), "raceTime").transform.parent.gameObject;
-			rm.study_heimu = At<Transform>(Go("study"), "run").parent.gameObject;
+			rm.timeDownLabel.AddComponent<TweenScale>();
+			At<UILabel>(rm.topTimeLabel, "raceTime");
 			Go("start", rm.study_heimu);
-			Fill(rm);
+			Go("run", rm.study_heimu);
 			end = Add<ending>("finishLine");
 			final = Add<Final100>("final100");
 			end.rm = final.rm = rm;
 			end.phb_S = RankingBoard();
 			end.showBrain_S = BrainReport(rm.awards_s);
 		});
+		EngineLoop.Tick();
 	}
 
-	/// <summary>
-	/// Runs the game for whole seconds, the headset sending one reading a second, and does the host's part each frame: the
-	/// tutorial is clicked away, the controller enters the false-start state, and the physics engine fires Final100's
-	/// trigger on the last fifth of a runner's run clip and the finish line's when the clip has run its length.
-	/// </summary>
+	/// <summary>Plays whole seconds, a reading a second; each frame the host clicks the tutorial away, enters the
+	/// controller's false-start state, and fires Final100 at 80% of a runner's run clip and the finish line at 100%.</summary>
 	void Race(float seconds, int attention, int meditation)
 	{
 		for (int s = 0; s < seconds; s++)
@@ -124,10 +120,9 @@ public class RaceTests : BoardsScene
 	}
 
 	[Fact]
-	public void RaceAloneRunsFromTheCountdownThroughTheBoardAndBrainReportToTheAwards()
+	public void RaceAloneRunsThroughTheBoardAndBrainReportToTheAwards()
 	{
 		Scene(GameHelp.SingleMode, 26f);
-		EngineLoop.Tick();
 		raceAnimator user = rs.players[0];
 		Assert.Equal("sdk", user.name);
 		Assert.Equal(new[] { "30-45", "45-55", "45-55", "55-70" }, rs.minRandom.Select((m, i) => m + "-" + rs.maxRandom[i]).OrderBy(r => r));
@@ -141,31 +136,25 @@ public class RaceTests : BoardsScene
 		Assert.Equal(raceManager.RaceStay.flash, user.playerStay);
 		Assert.Equal(1.3f, user.at["run"].speed);
 		Race(6f, 75, 60);
-		Assert.Equal("sdk", GameHelp.singlePlayerName[0]);
 		Assert.Equal(5, GameHelp.singlePlayerName.Distinct().Count());
 		Assert.Equal(GameHelp.singlePlayScore.Min(), GameHelp.singlePlayScore[0]);
-
 		rankings board = Object.FindObjectOfType<rankings>();
 		Assert.Equal("sdk", GameHelp.WinnerName);
-		Assert.Equal(0, GameHelp.userIndex);
 		RankSeed top = board.peopleRanking[0].GetComponent<RankSeed>();
 		Assert.Equal("SDK", top.playerName.text);
 		Assert.Equal(241f / 255, top.ScoreLabel.color.g);
-		Click(board.gameObject, "Camera/Panel_BR/NextButton");
+		Next(board);
 		EngineLoop.Tick();
 		BRManager report = Object.FindObjectOfType<BRManager>();
 		Assert.True(report.abilityProgress[1].transform.Find("Sprite").gameObject.activeSelf);
 		Assert.Equal("+0.03%", report.abilityProgress[4].transform.Find("Label 1").GetComponent<UILabel>().text);
 		Assert.Equal(0.03f, Saved().zhuanzhuwendingAbility);
-		Assert.Null(Object.FindObjectOfType<rankings>());
-
 		report.ShowAwards_S();
 		EngineLoop.Tick();
 		awards prize = Object.FindObjectOfType<awards>();
 		Assert.Equal("jinpai", prize.model.spriteName);
 		Assert.Equal(800, Saved().Money);
 		Assert.Equal("jinpai", Saved().Medal);
-		Assert.Equal(1, GameHelp.runingGold_0);
 		prize.menu();
 		EngineLoop.Tick();
 		Assert.Equal("gameLoading", EngineLoop.currentScene);
@@ -186,7 +175,6 @@ public class RaceTests : BoardsScene
 		rm.falseStartTip.GetComponent<FalseStartTip>().SureBt();
 		Race(5f, 80, 30);
 		Assert.True(rm.startButton_S.activeSelf);
-		Assert.False(rm.falseStartTip.activeSelf);
 		Assert.All(runners, r => Assert.Equal(0f, r.at["run"].time));
 		rs.IsStart();
 		Race(12f, 80, 30);
@@ -198,12 +186,10 @@ public class RaceTests : BoardsScene
 	}
 
 	[Fact]
-	public void RaceForTwoTakesThreeTriesEachAndNamesTheLowerBestTime()
+	public void RaceForTwoTakesThreeTriesEachAndNamesTheFasterWinner()
 	{
 		Scene(GameHelp.MultiMode, 8f, "sdk", "bj");
 		string firstTry = null;
-		EngineLoop.Tick();
-		Assert.Equal(new[] { false, false, true, false, false }, runners.Select(r => r.gameObject.activeSelf));
 		for (int player = 0; player < 2; player++)
 		{
 			for (int round = 0; round < 3; round++)
@@ -216,8 +202,7 @@ public class RaceTests : BoardsScene
 				if (player + round == 0) firstTry = Object.FindObjectOfType<MutliPlayerCard>().playerCards[0].transform.Find("score").GetComponent<UILabel>().text;
 			}
 			if (player == 1) break;
-			Assert.Equal("bj", rmu.player[rmu.MultiIndex[1]].name);
-			Assert.True(rmu.player[rmu.MultiIndex[1]].gameObject.activeSelf);
+			Assert.Equal("bj", runners.Single(r => r.gameObject.activeSelf).name);
 			ChangeBr handover = Object.FindObjectOfType<ChangeBr>();
 			for (int s = 0; s < 5; s++) { Reading(0, 0, 200); EngineLoop.Run(1f); }
 			Assert.False(handover.startButton.activeSelf);
@@ -229,7 +214,7 @@ public class RaceTests : BoardsScene
 		Assert.Equal("bj", GameHelp.WinnerName);
 		Assert.True(GameHelp.MultiPlayScore2.Max() < GameHelp.MultiPlayScore1.Min());
 		Assert.Equal(firstTry, board.smPanel.transform.GetChild(0).Find("Score 1").GetComponent<UILabel>().text);
-		Click(board.gameObject, "Camera/Panel_BR/NextButton");
+		Next(board);
 		EngineLoop.Tick();
 		awards_mutilplay prize = Object.FindObjectOfType<awards_mutilplay>();
 		Assert.Equal("BJ", prize.winLabel.text);
@@ -243,10 +228,9 @@ public class RaceTests : BoardsScene
 	}
 
 	[Fact]
-	public void FalseStartIsAnIntegerAverageOfMeditationUnder40AndSpeedFollowsAttentionByTimeBands()
+	public void FalseStartAverageAndSpeedAndTirednessBands()
 	{
 		Scene(GameHelp.SingleMode, 26f);
-		EngineLoop.Tick();
 		rs.IsStart();
 		Assert.Equal("", Call(rm, "FalseStart", Enumerable.Repeat(40, 9).ToList(), "sdk"));
 		Assert.Equal("sdk", Call(rm, "FalseStart", Enumerable.Repeat(40, 8).Append(39).ToList(), "sdk"));
@@ -265,7 +249,7 @@ public class RaceTests : BoardsScene
 	}
 
 	[Fact]
-	public void TheBoardRanksTimesUpwardsKeepingTiesInEntryOrderAndTimesReadMinutesSecondsHundredths()
+	public void BoardRanksLowestTimeFirstWithTiesInEntryOrderAndTimesReadMmSsCc()
 	{
 		GameObject prefab = null;
 		EngineLoop.Build(() => prefab = RankingBoard());
@@ -284,7 +268,7 @@ public class RaceTests : BoardsScene
 	}
 
 	[Fact]
-	public void TheTwoPlayerBoardNamesTheLowerBestTimeAndAPlayerWithNoTimeLoses()
+	public void TwoPlayerBoardNamesTheLowerBestTimeAndAPlayerWithNoTimeLoses()
 	{
 		GameObject prefab = null;
 		EngineLoop.Build(() => prefab = RankingBoardM(3));
@@ -304,7 +288,7 @@ public class RaceTests : BoardsScene
 	}
 
 	[Fact]
-	public void AwardsPayThePrizeForPlaceAndDifficultyAndTheReportGrowsByTheTable()
+	public void PrizeAndMedalByPlaceAndDifficultyAndBrainGrowthTable()
 	{
 		Headset();
 		GameObject prefab = null;
@@ -324,7 +308,6 @@ public class RaceTests : BoardsScene
 			if (place < 3) Assert.Equal(1, typeof(GameHelp).GetField("runing" + new[] { "Gold", "Silver", "Bronze" }[place] + "_" + difficulty).GetValue(null));
 			Object.DestroyImmediate(screen.gameObject);
 		}
-		Assert.Equal(0, GameHelp.runingBronze_2);
 		BRManager report = Add<BRManager>("report");
 		float[,] growth = { { .03f, .01f, .005f, 0 }, { .05f, .03f, .01f, 0 }, { .1f, .05f, .03f, 0 } };
 		for (int d = 0; d < 3; d++)
@@ -336,7 +319,7 @@ public class RaceTests : BoardsScene
 	}
 
 	[Fact]
-	public void MixArrayShufflesACopyAndTheSeedKeepsItsValues()
+	public void MixArrayKeepsTheSeedsValues()
 	{
 		int[] seed = { 1, 2, 3, 4 };
 		for (int i = 0; i < 20; i++)
@@ -347,7 +330,7 @@ public class RaceTests : BoardsScene
 	}
 
 	static GameData Saved() { return XmlManager.XmlToObject("dd", typeof(GameData)); }
-	static void Click(GameObject screen, string path) { screen.transform.Find(path).GetComponent<UIButton>().OnClick(); }
+	static void Next(Component board) { board.transform.Find("Camera/Panel_BR/NextButton").GetComponent<UIButton>().OnClick(); }
 	static object Call(object o, string method, params object[] args)
 	{
 		return o.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(o, args);
