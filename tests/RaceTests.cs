@@ -249,7 +249,7 @@ public class RaceTests : BoardsScene
 	}
 
 	[Fact]
-	public void BoardRanksLowestTimeFirstWithTiesInEntryOrderAndTimesReadMmSsCc()
+	public void BoardRanksTimesUpAndScoresDownWithTiesInEntryOrderAndTimesReadMmSsCc()
 	{
 		GameObject prefab = null;
 		EngineLoop.Build(() => prefab = RankingBoard());
@@ -265,18 +265,31 @@ public class RaceTests : BoardsScene
 		foreach (Component c in new Component[] { board, Add<MutliPlayerCard>("cards"), Add<Ranking_M>("phb_M") })
 			Assert.Equal(new[] { "00:00:05", "00:05:25", "01:15:50", "10:00:75", "01:01:50" },
 				new[] { .05f, 5.25f, 75.5f, 600.75f, 3661.5f }.Select(t => Call(c, "RunTimer", t)));
+		GameHelp.eventTypeIndex = 0;
+		GameHelp.singlePlayScore1 = new List<float> { 50, 0, 80 };
+		GameHelp.singlePlayScore2 = new List<float> { 70, 70, 0 };
+		GameHelp.singlePlayScore3 = new List<float> { 40, 40, 40 };
+		GameHelp.singlePlayScore4 = new List<float> { 0, 0, 0 };
+		GameHelp.singlePlayScore5 = new List<float> { 100, 20, 0 };
+		board = ((GameObject)Object.Instantiate(prefab)).GetComponent<rankings>();
+		EngineLoop.Tick();
+		Assert.Equal(new[] { "SSX", "SDK", "BJ", "DDH", "MMT" }, board.peopleRanking.Select(p => p.GetComponent<RankSeed>().playerName.text));
+		Assert.Equal(new[] { "50.0", "x", "80.0", "130.0" }, board.peopleRanking[1].GetComponent<RankSeed>().lift.Select(l => l.text));
+		Assert.Equal(130f, GameHelp.liftingScore);
+		Assert.Equal(1, GameHelp.userIndex);
 	}
 
 	[Fact]
-	public void TwoPlayerBoardNamesTheLowerBestTimeAndAPlayerWithNoTimeLoses()
+	public void TwoPlayerBoardNamesTheLowerBestTimeOrHigherTotalAndAPlayerWithNoTimeLoses()
 	{
 		GameObject prefab = null;
 		EngineLoop.Build(() => prefab = RankingBoardM(3));
-		GameHelp.eventTypeIndex = 2;
 		GameHelp.MultiPlayName = new List<string> { "sdk", "bj" };
-		foreach (var (one, two, winner) in new[] { (new[] { 10f, 0, 12 }, new[] { 11f, 9.5f, 0 }, "bj"), (new[] { 10f, 11, 12 }, new[] { 12f, 10, 11 }, "sdk"),
-			(new[] { 0f, 0, 0 }, new[] { 20f, 0, 0 }, "bj"), (new[] { 20f, 0, 0 }, new[] { 0f, 0, 0 }, "sdk"), (new[] { 0f, 0, 0 }, new[] { 0f, 0, 0 }, "sdk") })
+		foreach (var (type, one, two, winner) in new[] { (2, new[] { 10f, 0, 12 }, new[] { 11f, 9.5f, 0 }, "bj"), (2, new[] { 10f, 11, 12 }, new[] { 12f, 10, 11 }, "sdk"),
+			(2, new[] { 0f, 0, 0 }, new[] { 20f, 0, 0 }, "bj"), (2, new[] { 20f, 0, 0 }, new[] { 0f, 0, 0 }, "sdk"), (2, new[] { 0f, 0, 0 }, new[] { 0f, 0, 0 }, "sdk"),
+			(0, new[] { 5f, 0, 5 }, new[] { 4f, 4, 2 }, "sdk"), (0, new[] { 1f, 0, 3 }, new[] { 3f, 3, 1 }, "bj") })
 		{
+			GameHelp.eventTypeIndex = type;
 			GameHelp.MultiPlayScore1 = one.ToList();
 			GameHelp.MultiPlayScore2 = two.ToList();
 			Ranking_M board = ((GameObject)Object.Instantiate(prefab)).GetComponent<Ranking_M>();
