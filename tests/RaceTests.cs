@@ -34,8 +34,7 @@ public class RaceTests : BoardsScene
 			Fill(Add<AudioManager>("AudioManager"));
 			rm = Add<raceManager>("raceManager");
 			GameObject face = Go("face"), cam = Go("userCamera"), flash = EngineLoop.Prefab(Go("flash"));
-			ExpressinManager faces = face.AddComponent<ExpressinManager>();
-			faces.ep = Enumerable.Range(0, 4).Select(i => Go("ep" + i, face)).ToArray();
+			face.AddComponent<ExpressinManager>().ep = Enumerable.Range(0, 4).Select(i => Go("ep" + i, face)).ToArray();
 			face.AddComponent<SmoothLookAt>();
 			cam.AddComponent<TweenRotation>().enabled = false;
 			Go("Camera01", cam);
@@ -257,9 +256,8 @@ public class RaceTests : BoardsScene
 		GameHelp.playMode = GameHelp.SingleMode;
 		GameHelp.singlePlayerName = new List<string> { "sdk", "ssx", "bj", "mmt", "ddh" };
 		GameHelp.singlePlayScore = new List<float> { 30f, 20f, 25f, 20f, 40f };
-		rankings board = ((GameObject)Object.Instantiate(prefab)).GetComponent<rankings>();
-		EngineLoop.Tick();
-		Assert.Equal(new[] { "SSX", "MMT", "BJ", "SDK", "DDH" }, board.peopleRanking.Select(p => p.GetComponent<RankSeed>().playerName.text));
+		rankings board = Open<rankings>(prefab);
+		Assert.Equal(new[] { "SSX", "MMT", "BJ", "SDK", "DDH" }, Rows(board));
 		Assert.Equal("00:20:00", board.peopleRanking[0].GetComponent<RankSeed>().ScoreLabel.text);
 		Assert.Equal(3, GameHelp.userIndex);
 		foreach (Component c in new Component[] { board, Add<MutliPlayerCard>("cards"), Add<Ranking_M>("phb_M") })
@@ -271,9 +269,8 @@ public class RaceTests : BoardsScene
 		GameHelp.singlePlayScore3 = new List<float> { 40, 40, 40 };
 		GameHelp.singlePlayScore4 = new List<float> { 0, 0, 0 };
 		GameHelp.singlePlayScore5 = new List<float> { 100, 20, 0 };
-		board = ((GameObject)Object.Instantiate(prefab)).GetComponent<rankings>();
-		EngineLoop.Tick();
-		Assert.Equal(new[] { "SSX", "SDK", "BJ", "DDH", "MMT" }, board.peopleRanking.Select(p => p.GetComponent<RankSeed>().playerName.text));
+		board = Open<rankings>(prefab);
+		Assert.Equal(new[] { "SSX", "SDK", "BJ", "DDH", "MMT" }, Rows(board));
 		Assert.Equal(new[] { "50.0", "x", "80.0", "130.0" }, board.peopleRanking[1].GetComponent<RankSeed>().lift.Select(l => l.text));
 		Assert.Equal(130f, GameHelp.liftingScore);
 		Assert.Equal(1, GameHelp.userIndex);
@@ -292,8 +289,7 @@ public class RaceTests : BoardsScene
 			GameHelp.eventTypeIndex = type;
 			GameHelp.MultiPlayScore1 = one.ToList();
 			GameHelp.MultiPlayScore2 = two.ToList();
-			Ranking_M board = ((GameObject)Object.Instantiate(prefab)).GetComponent<Ranking_M>();
-			EngineLoop.Tick();
+			Ranking_M board = Open<Ranking_M>(prefab);
 			Assert.Equal(winner, GameHelp.WinnerName);
 			Assert.Equal(one[1] == 0 ? "x" : "00:11:00", board.smPanel.transform.GetChild(1).Find("Score 1").GetComponent<UILabel>().text);
 			Object.DestroyImmediate(board.gameObject);
@@ -314,8 +310,7 @@ public class RaceTests : BoardsScene
 		{
 			GameHelp.eventDifficult = difficulty;
 			GameHelp.userIndex = place;
-			awards screen = ((GameObject)Object.Instantiate(prefab)).GetComponent<awards>();
-			EngineLoop.Tick();
+			awards screen = Open<awards>(prefab);
 			Assert.Equal(money += prize, Saved().Money);
 			Assert.Equal(medal, screen.model.spriteName);
 			if (place < 3) Assert.Equal(1, typeof(GameHelp).GetField("runing" + new[] { "Gold", "Silver", "Bronze" }[place] + "_" + difficulty).GetValue(null));
@@ -341,6 +336,15 @@ public class RaceTests : BoardsScene
 			Assert.Equal(new[] { 1, 2, 3, 4 }, seed.OrderBy(v => v));
 		}
 	}
+
+	static T Open<T>(GameObject prefab) where T : Component
+	{
+		T screen = ((GameObject)Object.Instantiate(prefab)).GetComponent<T>();
+		EngineLoop.Tick();
+		return screen;
+	}
+
+	static string[] Rows(rankings board) { return board.peopleRanking.Select(p => p.GetComponent<RankSeed>().playerName.text).ToArray(); }
 
 	static GameData Saved() { return XmlManager.XmlToObject("dd", typeof(GameData)); }
 	static void Next(Component board) { board.transform.Find("Camera/Panel_BR/NextButton").GetComponent<UIButton>().OnClick(); }
