@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -7,37 +6,6 @@ using UnityEngine;
 /// </summary>
 public abstract class BoardsScene : Host
 {
-	/// <summary>The T on the object at path under root; missing objects and the component are made.</summary>
-	protected static T At<T>(GameObject root, string path) where T : Component
-	{
-		Transform t = root.transform;
-		foreach (string part in path.Split('/')) t = t.Find(part) ?? Go(part, t.gameObject).transform;
-		return t.GetComponent<T>() ?? t.gameObject.AddComponent<T>();
-	}
-
-	/// <summary>Gives each unset public object, component and widget-array field of c a new child named after it.</summary>
-	protected static T Fill<T>(T c) where T : Component
-	{
-		foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
-		{
-			System.Type t = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
-			if (f.FieldType.IsArray && typeof(UIWidget).IsAssignableFrom(t) && f.GetValue(c) != null)
-			{
-				System.Array a = (System.Array)f.GetValue(c);
-				for (int i = 0; i < a.Length; i++) if ((a.GetValue(i) as Object) == null) a.SetValue(At(c, f.Name + i, t), i);
-			}
-			else if (!f.FieldType.IsArray && (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t)) && (f.GetValue(c) as Object) == null)
-				f.SetValue(c, At(c, f.Name, t));
-		}
-		return c;
-	}
-
-	static object At(Component c, string name, System.Type t)
-	{
-		GameObject go = Go(name, c.gameObject);
-		return t == typeof(GameObject) ? go : t == typeof(Transform) ? go.transform : (object)go.AddComponent(t);
-	}
-
 	/// <summary>A prefab with a label at each path.</summary>
 	protected static GameObject Labels(string name, params string[] paths)
 	{
@@ -54,7 +22,10 @@ public abstract class BoardsScene : Host
 		return Fill(screen);
 	}
 
-	static GameObject Next(Component board)
+	/// <summary>Clicks a board's Next button.</summary>
+	protected static void Next(Component board) { board.transform.Find("Camera/Panel_BR/NextButton").GetComponent<UIButton>().OnClick(); }
+
+	static GameObject WithNext(Component board)
 	{
 		At<UIButton>(board.gameObject, "Camera/Panel_BR/NextButton");
 		return EngineLoop.Prefab(board.gameObject);
@@ -67,7 +38,7 @@ public abstract class BoardsScene : Host
 		row.gameObject.AddComponent<TweenPosition>().enabled = false;
 		rankings board = Add<rankings>("phb_S");
 		board.rankSeed = EngineLoop.Prefab(row.gameObject);
-		return Next(Fill(board));
+		return WithNext(Fill(board));
 	}
 
 	/// <summary>The brain report (BRManager): seven ability rows, unlit, and the awards it opens.</summary>
@@ -115,7 +86,15 @@ public abstract class BoardsScene : Host
 		board.rootPanel = board.gameObject;
 		board.sm_sj = new Vector3[tries];
 		board.sm_other = new Vector3[tries];
-		return Next(Fill(board));
+		return WithNext(Fill(board));
+	}
+
+	/// <summary>The headset handover between two players (ChangeBr), with the pause it opens.</summary>
+	protected static GameObject Handover(GameObject pause = null)
+	{
+		ChangeBr handover = Add<ChangeBr>("changeBr");
+		handover.pausePrefab = pause;
+		return EngineLoop.Prefab(Fill(handover).gameObject);
 	}
 
 	/// <summary>The awards screen for two or more players (awards_mutilplay).</summary>

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -79,5 +81,49 @@ public abstract class Host : IDisposable
 	protected static T Add<T>(string name, GameObject parent = null) where T : Component
 	{
 		return Go(name, parent).AddComponent<T>();
+	}
+
+	/// <summary>The T on the object at path under root; missing objects and the component are made.</summary>
+	protected static T At<T>(GameObject root, string path) where T : Component { return (T)At(root, path, typeof(T)); }
+
+	static object At(GameObject root, string path, Type t)
+	{
+		Transform p = root.transform;
+		foreach (string part in path.Split('/')) p = p.Find(part) ?? Go(part, p.gameObject).transform;
+		if (t == typeof(GameObject)) return p.gameObject;
+		Component c = p.gameObject.GetComponent(t);
+		if (c != null) return c;
+		c = p.gameObject.AddComponent(t);
+		if (c is AudioSource) ((AudioSource)c).clip = new AudioClip();
+		return c;
+	}
+
+	/// <summary>Wires each empty public field of c as the inspector would: an object, Transform or engine/NGUI component
+	/// gets a child named after the field (a sound source with a clip), a clip a clip, and each empty entry of an array
+	/// of components a child named after the field and its index; the names given stay empty.</summary>
+	protected static T Fill<T>(T c, params string[] leaveEmpty) where T : Component
+	{
+		foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+		{
+			Type t = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
+			if (leaveEmpty.Contains(f.Name) || t.Assembly != typeof(GameObject).Assembly) continue;
+			if (t == typeof(AudioClip) && f.GetValue(c) == null) f.SetValue(c, new AudioClip());
+			else if (f.FieldType.IsArray && t.IsSubclassOf(typeof(Component)) && f.GetValue(c) != null)
+			{
+				Array a = (Array)f.GetValue(c);
+				for (int i = 0; i < a.Length; i++) if ((a.GetValue(i) as UnityEngine.Object) == null) a.SetValue(At(c.gameObject, f.Name + i, t), i);
+			}
+			else if (!f.FieldType.IsArray && (t == typeof(GameObject) || t.IsSubclassOf(typeof(Component))) && (f.GetValue(c) as UnityEngine.Object) == null)
+				f.SetValue(c, At(c.gameObject, f.Name, t));
+		}
+		return c;
+	}
+
+	/// <summary>The pause overlay prefab: pauseManager with one tip.</summary>
+	protected static GameObject Pause()
+	{
+		pauseManager pause = Add<pauseManager>("pause");
+		pause.tips = new[] { Go("tip", pause.gameObject) };
+		return EngineLoop.Prefab(pause.gameObject);
 	}
 }

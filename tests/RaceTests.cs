@@ -65,7 +65,7 @@ public class RaceTests : BoardsScene
 			rmu.mutliPlayerCard_prefab = PlayerCards();
 			rmu.phb_M = RankingBoardM(3);
 			rmu.awards_M = AwardsM();
-			rmu.changeBrPrefab = EngineLoop.Prefab(Fill(Add<ChangeBr>("changeBr")).gameObject);
+			rmu.changeBrPrefab = Handover();
 			rmu.roundNumPrafab = EngineLoop.Prefab(Fill(Add<RoundTip>("round")).gameObject);
 			rmu.playerCardParent = Go("cards").transform;
 			rmu.roundNumParent = Go("rounds").transform;
@@ -347,7 +347,6 @@ public class RaceTests : BoardsScene
 	static string[] Rows(rankings board) { return board.peopleRanking.Select(p => p.GetComponent<RankSeed>().playerName.text).ToArray(); }
 
 	static GameData Saved() { return XmlManager.XmlToObject("dd", typeof(GameData)); }
-	static void Next(Component board) { board.transform.Find("Camera/Panel_BR/NextButton").GetComponent<UIButton>().OnClick(); }
 	static object Call(object o, string method, params object[] args)
 	{
 		return o.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(o, args);
