@@ -1,8 +1,6 @@
-using System.Reflection;
 using UnityEngine;
 
-/// <summary>Builds the menu's screens as prefabs hold them: Wire gives each unset public object field a child
-/// named after it (sources get a clip), as the inspector would; arrays are filled by hand.</summary>
+/// <summary>Builds the menu's screens as prefabs hold them; Fill wires what the inspector would.</summary>
 public abstract class MenuHost : Host
 {
 	protected AudioManager audio;
@@ -18,23 +16,6 @@ public abstract class MenuHost : Host
 		GameHelp.curEventName = GameHelp.curEventSpriteName = null;
 		Application.openedURLs.Clear();
 		UICamera.currentTouch.current = null;
-	}
-
-	protected static T Wire<T>(T c) where T : Component
-	{
-		foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
-		{
-			if (f.GetValue(c) != null) continue;
-			if (f.FieldType == typeof(GameObject)) f.SetValue(c, Go(f.Name, c.gameObject));
-			else if (f.FieldType == typeof(AudioClip)) f.SetValue(c, new AudioClip());
-			else if (typeof(Component).IsAssignableFrom(f.FieldType))
-			{
-				Component part = Go(f.Name, c.gameObject).AddComponent(f.FieldType);
-				if (part is AudioSource) ((AudioSource)part).clip = new AudioClip();
-				f.SetValue(c, part);
-			}
-		}
-		return c;
 	}
 
 	protected static void Save(int money, string bought = "sdk", string events = "", string medals = "")
@@ -57,7 +38,7 @@ public abstract class MenuHost : Host
 		return loaded;
 	}
 
-	protected void Audio() { audio = Wire(Add<AudioManager>("AudioManager")); }
+	protected void Audio() { audio = Fill(Add<AudioManager>("AudioManager")); }
 
 	/// <summary>The event calendar; its first week (startData) began the given number of weeks before this one.</summary>
 	protected static eventMessage Calendar(int weeksAgo)
@@ -65,13 +46,13 @@ public abstract class MenuHost : Host
 		eventMessage e = Add<eventMessage>("eventUI");
 		System.DateTime sunday = System.DateTime.Now.AddDays(-(int)System.DateTime.Now.DayOfWeek - 7 * weeksAgo);
 		e.startData = int.Parse(sunday.ToString("yyyyMMdd"));
-		e.eventPanel = EngineLoop.Prefab(Wire(Add<EventInfo>("eventCard")).gameObject);
+		e.eventPanel = EngineLoop.Prefab(Fill(Add<EventInfo>("eventCard")).gameObject);
 		for (int i = 0; i < 20; i++) e.mapPoint[i] = Go("mapPoint" + i, e.gameObject);
 		for (int i = 0; i < 39; i++) e.eventsList[i] = Go("scene" + (i + 1), e.gameObject);
 		ChoosePeopleMessage people = People();
 		people.singleSelectEvent = e.gameObject;
 		e.selectPlayer = EngineLoop.Prefab(people.gameObject);
-		Wire(e);
+		Fill(e);
 		Add<UILabel>("Label", e.userMoney);
 		e.eventInfoscrollView.AddComponent<UIPanel>();
 		e.topEventName.AddComponent<UIPanel>();
@@ -90,7 +71,7 @@ public abstract class MenuHost : Host
 			Go("bg_hei", card);
 			p.playerSprite[i] = card;
 		}
-		return Wire(p);
+		return Fill(p);
 	}
 
 	protected static MultiplayMode Multiplay()
@@ -108,7 +89,7 @@ public abstract class MenuHost : Host
 		}
 		selectPlayer s = Add<selectPlayer>("SelectPeoplePanel", m.gameObject);
 		m.SelectPeoplePanel = s.gameObject;
-		Wire(m);
+		Fill(m);
 		s.playerAudio = new AudioSource[5];
 		string[] white = { "baishandiankong", "baimiaomiao", "baibajun", "baishensuan", "baidoudou" };
 		for (int i = 0; i < 5; i++)
@@ -126,7 +107,7 @@ public abstract class MenuHost : Host
 		}
 		s.MultiplayMainMenu = m;
 		s.SelectEventPanel = m.SelectSportPanel;
-		Wire(s).gameObject.SetActive(false);
+		Fill(s).gameObject.SetActive(false);
 		return m;
 	}
 
@@ -142,7 +123,7 @@ public abstract class MenuHost : Host
 			title.gameObject.AddComponent<UIButton>();
 			Add<UISprite>("medal", m.awardsEventSprite[j]).gameObject.SetActive(false);
 		}
-		Wire(m).study_click.SetActive(false);
+		Fill(m).study_click.SetActive(false);
 		m.study_Slide.SetActive(false);
 		m.study_labelChange.SetActive(false);
 		return m;
@@ -153,7 +134,7 @@ public abstract class MenuHost : Host
 		brainShowManager b = Add<brainShowManager>("brainShow");
 		b.kuangkaung = new GameObject[7];
 		for (int i = 0; i < 7; i++) b.kuangkaung[i] = Go("kuang" + i, b.gameObject);
-		Wire(b).study.SetActive(false);
+		Fill(b).study.SetActive(false);
 		return b;
 	}
 
@@ -168,6 +149,6 @@ public abstract class MenuHost : Host
 		m.medalUI = EngineLoop.Prefab(Medals("scene1").gameObject);
 		m.brainShowPrefab = EngineLoop.Prefab(BrainShow().gameObject);
 		m.worldRanKingUI = EngineLoop.Prefab(Go("worldRanking"));
-		return Wire(m);
+		return Fill(m);
 	}
 }

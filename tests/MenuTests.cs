@@ -329,10 +329,10 @@ public class MenuTests : MenuHost
 		TipManager tip = null;
 		EngineLoop.Build(() =>
 		{
-			weight = Wire(Add<ChooseGameDifficult>("weight"));
+			weight = Fill(Add<ChooseGameDifficult>("weight"));
 			tip = Add<TipManager>("Tip");
 			tip.gameObject.AddComponent<AudioSource>();
-			Wire(tip).DoubleButton1.AddComponent<UIButtonMessage>();
+			Fill(tip).DoubleButton1.AddComponent<UIButtonMessage>();
 			tip.DoubleButton2.AddComponent<UIButtonMessage>();
 		});
 		weight.selectWeightLabel.text = "90";
