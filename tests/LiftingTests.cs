@@ -6,8 +6,6 @@ using Stay = LiftingManager.LiftingStay;
 
 public class LiftingTests : LiftingHost
 {
-	static void Next(Component board) { board.transform.FindChild("Camera/Panel_BR/NextButton").GetComponent<UIButton>().OnClick(); }
-
 	/// <summary>The player's turn: weight steps, start, a countdown with `calm` calm seconds; returns the lift it picked.</summary>
 	Stay Lift(int steps, int attention, int calm, int meditation = 50)
 	{
@@ -95,8 +93,8 @@ public class LiftingTests : LiftingHost
 			}
 			Assert.Equal(Stay.Snatch0, Lift(lift < 3 ? 1 : 2, 90, 11, 90));
 			Transform card = Object.FindObjectOfType<MutliPlayerCard>().transform;
-			Assert.Equal(lift == 0 ? "" : (60 * System.Math.Min(lift, 3)).ToString(), card.FindChild("p0/score").GetComponent<UILabel>().text);
-			Assert.Equal("B", card.FindChild("p1/indexLabel").GetComponent<UILabel>().text);
+			Assert.Equal(lift == 0 ? "" : (60 * System.Math.Min(lift, 3)).ToString(), card.FindChild("card0/score").GetComponent<UILabel>().text);
+			Assert.Equal("B", card.FindChild("card1/indexLabel").GetComponent<UILabel>().text);
 			Assert.True(Hold(90, 90, () => (lift < 3 ? GameHelp.MultiPlayScore1 : GameHelp.MultiPlayScore2).Count == lift % 3 + 1));
 			Assert.True(Hold(90, 90, () => lm.selectWeightUI.activeSelf || Object.FindObjectOfType<Ranking_M>() != null));
 		}
