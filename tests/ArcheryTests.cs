@@ -169,7 +169,7 @@ public class ArcheryTests : ArcheryScene
 		Assert.Equal("30", cards.playerCards[1].transform.Find("score").GetComponent<UILabel>().text);
 		Assert.Equal("B", cards.playerCards[1].transform.Find("indexLabel").GetComponent<UILabel>().text);
 		Assert.Equal("bj", GameHelp.WinnerName);
-		Next("paihangbang_M(Clone)");
+		Next("phb_M(Clone)");
 		Assert.Equal(Localization.Get("bj"), Find<awards_mutilplay>().winLabel.text);
 		Assert.Empty(EngineLoop.errors);
 	}
@@ -190,10 +190,10 @@ public class ArcheryTests : ArcheryScene
 			{
 				GameHelp.singlePlayerName.Add(names[k]);
 				new[] { GameHelp.singlePlayScore1, GameHelp.singlePlayScore2, GameHelp.singlePlayScore3, GameHelp.singlePlayScore4, GameHelp.singlePlayScore5 }[k].AddRange(rounds[k]);
-				GameObject people = board.peopleRanking[k] = P<UISprite>(board.gameObject, "people" + k).gameObject;
+				GameObject people = board.peopleRanking[k] = At<UISprite>(board.gameObject, "people" + k).gameObject;
 				people.AddComponent<TweenPosition>();
 				people.AddComponent<TweenRotation>().onFinished.Add(new EventDelegate(turns[k]));
-				foreach (string n in new[] { "sj/Label", "sj/ScoreTotal", "sj/Score 01", "sj/Score 11", "sj/Score 21", "sj/Score 31", "sj/Score 41", "race", "three" }) P<UILabel>(people, n);
+				foreach (string n in new[] { "sj/Label", "sj/ScoreTotal", "sj/Score 01", "sj/Score 11", "sj/Score 21", "sj/Score 31", "sj/Score 41", "race", "three" }) At<UILabel>(people, n);
 				board.RankingPos[k] = new Vector3(0, -100 * k, 0);
 			}
 		});

@@ -6,6 +6,10 @@ using UnityEngine;
 /// </summary>
 public abstract class BoardsScene : Host
 {
+	protected static readonly string[] names = { "sdk", "ssx", "bj", "mmt", "ddh" };
+
+	protected static T Find<T>() where T : Object { return Object.FindObjectOfType<T>(); }
+
 	/// <summary>A prefab with a label at each path.</summary>
 	protected static GameObject Labels(string name, params string[] paths)
 	{
@@ -17,7 +21,7 @@ public abstract class BoardsScene : Host
 	/// <summary>The awards screens' character models, with their Animators.</summary>
 	static T Models<T>(T screen) where T : Component
 	{
-		foreach (string n in new[] { "sdk", "ssx", "mmt", "ddh", "bj" })
+		foreach (string n in names)
 			typeof(T).GetField("player_" + n).SetValue(screen, EngineLoop.Prefab(Add<Animator>(n).gameObject));
 		return Fill(screen);
 	}
