@@ -8,8 +8,6 @@ public class DivingTests : DivingScene
 {
 	static List<float>[] Singles { get { return new[] { GameHelp.singlePlayScore1, GameHelp.singlePlayScore2, GameHelp.singlePlayScore3, GameHelp.singlePlayScore4, GameHelp.singlePlayScore5 }; } }
 
-	static void Next(Component board) { board.transform.Find("Camera/Panel_BR/NextButton").GetComponent<UIButton>().OnClick(); }
-
 	[Fact]
 	public void DivingAloneRunsThreeRoundsOfFiveDiversThenTheBrainReportAndAwards()
 	{
