@@ -32,20 +32,9 @@ public abstract class ArcheryScene : BoardsScene
 	/// <summary>The archery scene for the saved user, alone or for the players in pick order.</summary>
 	protected void BuildArchery(string user, string mode = GameHelp.SingleMode, params string[] picks)
 	{
-		GameHelp.playMode = mode;
 		GameHelp.eventTypeIndex = 3;
-		GameHelp.eventDifficult = 0;
 		GameHelp.userIndex = 0;
-		GameHelp.WinnerName = null;
-		GameKey.isLogin = false;
-		GameHelp.seed = new[] { 1, 2, 3, 4 };
-		GameHelp.singlePlayerName.Clear();
-		GameHelp.MultiPlayName.Clear();
-		GameHelp.MultiPlayName.AddRange(picks);
-		foreach (var list in new[] { GameHelp.singlePlayScore1, GameHelp.singlePlayScore2, GameHelp.singlePlayScore3, GameHelp.singlePlayScore4,
-			GameHelp.singlePlayScore5, GameHelp.MultiPlayScore1, GameHelp.MultiPlayScore2 }) list.Clear();
-		XmlManager.ObjectToXml("dd", new GameData { UserName = user, Money = 1000, eventName = "", Medal = "" }, typeof(GameData));
-		Headset();
+		Meet(mode, user, 1000, picks);
 		EngineLoop.Build(() =>
 		{
 			AudioManager audio = Add<AudioManager>("AudioManager");

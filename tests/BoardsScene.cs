@@ -1,3 +1,4 @@
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -9,6 +10,20 @@ public abstract class BoardsScene : Host
 	protected static readonly string[] names = { "sdk", "ssx", "bj", "mmt", "ddh" };
 
 	protected static T Find<T>() where T : Object { return Object.FindObjectOfType<T>(); }
+
+	/// <summary>Resets the GameHelp statics the sports read, writes the save as the menu does and puts the headset on.</summary>
+	protected void Meet(string mode, string user, int money, params string[] picks)
+	{
+		foreach (FieldInfo f in typeof(GameHelp).GetFields()) if (f.FieldType.IsGenericType) ((System.Collections.IList)f.GetValue(null)).Clear();
+		GameHelp.MultiPlayName.AddRange(picks);
+		GameHelp.playMode = mode;
+		GameHelp.eventDifficult = 0;
+		GameHelp.WinnerName = null;
+		GameHelp.seed = new[] { 1, 2, 3, 4 };
+		GameKey.isLogin = false;
+		XmlManager.ObjectToXml("dd", new GameData { UserName = user, Money = money, eventName = "", Medal = "" }, typeof(GameData));
+		Headset();
+	}
 
 	/// <summary>A prefab with a label at each path.</summary>
 	protected static GameObject Labels(string name, params string[] paths)

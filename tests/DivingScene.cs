@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
@@ -16,17 +15,8 @@ public abstract class DivingScene : BoardsScene
 
 	protected void BuildDiving(string mode, bool firstDive = false)
 	{
-		GameHelp.playMode = mode;
-		GameHelp.eventDifficult = 0;
-		GameHelp.WinnerName = null;
-		GameHelp.seed = new[] { 1, 2, 3, 4 };
-		foreach (var l in new[] { GameHelp.singlePlayScore1, GameHelp.singlePlayScore2, GameHelp.singlePlayScore3, GameHelp.singlePlayScore4, GameHelp.singlePlayScore5,
-			GameHelp.MultiPlayScore1, GameHelp.MultiPlayScore2, GameHelp.MultiPlayScore3, GameHelp.MultiPlayScore4, GameHelp.MultiPlayScore5, GameHelp.divingDegree }) l.Clear();
-		GameHelp.singlePlayerName.Clear();
-		GameHelp.MultiPlayName = new List<string> { "sdk", "mmt" };
 		PlayerPrefs.SetInt("Diving", firstDive ? 0 : 1);
-		XmlManager.ObjectToXml("dd", new GameData { UserName = "ssx", Money = 100, eventName = "", Medal = "" }, typeof(GameData));
-		Headset();
+		Meet(mode, "ssx", 100, "sdk", "mmt");
 		EngineLoop.Build(() =>
 		{
 			Fill(Add<AudioManager>("AudioManager"));

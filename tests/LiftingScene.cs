@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -16,17 +15,9 @@ public abstract class LiftingHost : BoardsScene
 	/// <summary>Resets the GameHelp statics the jobs read, writes the save as the menu does, builds the scene.</summary>
 	protected void Lifting(string mode, string user, params string[] picks)
 	{
-		foreach (FieldInfo f in typeof(GameHelp).GetFields()) if (f.FieldType.IsGenericType) ((System.Collections.IList)f.GetValue(null)).Clear();
-		GameHelp.MultiPlayName.AddRange(picks);
-		GameHelp.playMode = mode;
-		GameHelp.eventDifficult = 0;
-		GameHelp.WinnerName = null;
-		GameHelp.seed = new[] { 1, 2, 3, 4 };
+		Meet(mode, user, 0, picks);
 		GameHelp.curEventSpriteName = "eventName1";
-		GameKey.isLogin = false;
-		XmlManager.ObjectToXml("dd", new GameData { UserName = user, eventName = "", Medal = "" }, typeof(GameData));
 		PlayerPrefs.SetInt("Lifting", 1);
-		Headset();
 		EngineLoop.Build(() =>
 		{
 			Fill(Add<AudioManager>("AudioManager"));

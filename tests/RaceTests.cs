@@ -17,18 +17,10 @@ public class RaceTests : BoardsScene
 	/// <summary>The race scene as the host builds it, with the headset on and sdk saved as the character.</summary>
 	void Scene(string mode, float runLength, params string[] players)
 	{
-		GameHelp.playMode = mode;
 		GameHelp.eventTypeIndex = 2;
-		GameHelp.eventDifficult = 0;
 		GameHelp.curEventSpriteName = "eventName3";
-		GameHelp.seed = new[] { 1, 2, 3, 4 };
-		GameHelp.MultiPlayName = players.ToList();
-		foreach (var list in new[] { GameHelp.singlePlayScore, GameHelp.MultiPlayScore1, GameHelp.MultiPlayScore2 }) list.Clear();
-		GameHelp.singlePlayerName.Clear();
-		GameKey.isLogin = false;
-		XmlManager.ObjectToXml("dd", new GameData { UserName = "sdk", Money = 100, eventName = "", Medal = "" }, typeof(GameData));
 		PlayerPrefs.SetString("loadlevelName", "race");
-		Headset();
+		Meet(mode, "sdk", 100, players);
 		EngineLoop.Build(() =>
 		{
 			Fill(Add<AudioManager>("AudioManager"));
