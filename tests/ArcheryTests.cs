@@ -31,7 +31,7 @@ public class ArcheryTests : ArcheryScene
 		Assert.All(Single().Skip(1).SelectMany(s => s), s => Assert.InRange(s, 1, 7));
 		Assert.Equal("sdk", GameHelp.WinnerName);
 		Assert.Equal("jinpai", Find<awards>().model.spriteName);
-		GameData saved = XmlManager.XmlToObject("dd", typeof(GameData));
+		GameData saved = Saved();
 		Assert.Equal(1700, saved.Money);
 		Assert.Equal(0.03f, saved.shunjianjizhongAbility);
 		Assert.Empty(EngineLoop.errors);

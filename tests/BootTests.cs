@@ -25,7 +25,7 @@ public class BootTests : Host
 		Assert.Equal("loading", EngineLoop.currentScene);
 		Assert.True(EngineLoop.RunUntil(() => EngineLoop.currentScene == "sports", 0.2f));
 		EngineLoop.Tick();
-		GameData save = XmlManager.XmlToObject("dd", typeof(GameData));
+		GameData save = Saved();
 		Assert.Equal(500, save.Money);
 		Assert.Equal("sdk", save.boughtPlayerName);
 		Assert.True(AudioManager.instance.bgAudioSource.isPlaying);
@@ -60,7 +60,7 @@ public class BootTests : Host
 
 		EngineLoop.LoadScene("sports");
 		EngineLoop.Tick();
-		Assert.Equal(20, XmlManager.XmlToObject("dd", typeof(GameData)).Money);
+		Assert.Equal(20, Saved().Money);
 	}
 
 	[Fact]

@@ -51,12 +51,12 @@ public class DivingTests : DivingScene
 			if (round < 2) Assert.True(ui.selectDegreeUI.activeSelf);
 		}
 		BRManager brain = Find<BRManager>();
-		Assert.True(XmlManager.XmlToObject("dd", typeof(GameData)).jingsirudingAbility > 0f);
+		Assert.True(Saved().jingsirudingAbility > 0f);
 		brain.ShowAwards_S();
 		EngineLoop.Tick();
 		awards medal = Find<awards>();
 		Assert.Equal(new[] { "jinpai", "yinpai", "tongpai", "mupai", "mupai" }[GameHelp.userIndex], medal.model.spriteName);
-		Assert.Equal(100 + new[] { 700, 350, 100, 0, 0 }[GameHelp.userIndex], XmlManager.XmlToObject("dd", typeof(GameData)).Money);
+		Assert.Equal(100 + new[] { 700, 350, 100, 0, 0 }[GameHelp.userIndex], Saved().Money);
 		Assert.Empty(EngineLoop.errors);
 	}
 

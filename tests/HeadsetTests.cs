@@ -183,12 +183,9 @@ public class HeadsetTests : Host
 		ChangeBr overlay = null;
 		EngineLoop.Build(() =>
 		{
-			GameObject pause = Go("pause");
-			pause.AddComponent<pauseManager>().tips = new[] { Go("tip", pause) };
-			EngineLoop.Prefab(pause);
 			overlay = Add<ChangeBr>("ChangeBr");
-			overlay.startButton = Go("startButton", overlay.gameObject);
-			overlay.pausePrefab = pause;
+			overlay.pausePrefab = Pause();
+			Fill(overlay);
 		});
 		return overlay;
 	}

@@ -69,6 +69,8 @@ public abstract class Host : IDisposable
 		}
 	}
 
+	protected static GameData Saved() { return XmlManager.XmlToObject("dd", typeof(GameData)); }
+
 	/// <summary>A new object, under parent when given.</summary>
 	protected static GameObject Go(string name, GameObject parent = null)
 	{

@@ -71,7 +71,7 @@ public class LiftingTests : LiftingHost
 		EngineLoop.Run(1f);
 		awards screen = Object.FindObjectOfType<awards>();
 		Assert.Equal(new[] { "jinpai", "yinpai", "tongpai", "mupai", "mupai" }[GameHelp.userIndex], screen.model.spriteName);
-		GameData saved = XmlManager.XmlToObject("dd", typeof(GameData));
+		GameData saved = Saved();
 		Assert.Equal(screen.model.spriteName, saved.Medal);
 		Assert.Equal(new[] { 700, 350, 100, 0, 0 }[GameHelp.userIndex], saved.Money);
 		Assert.Empty(EngineLoop.errors);

@@ -23,8 +23,6 @@ public abstract class MenuHost : Host
 		XmlManager.ObjectToXml("dd", new GameData { Language = "English", Money = money, UserName = "sdk", boughtPlayerName = bought, eventName = events, Medal = medals }, typeof(GameData));
 	}
 
-	protected static GameData Saved() { return XmlManager.XmlToObject("dd", typeof(GameData)); }
-
 	protected static GameObject Touch(GameObject go) { UICamera.currentTouch.current = go; return go; }
 
 	protected static GameObject Part(GameObject go, string name) { return go.transform.FindChild(name).gameObject; }

@@ -197,7 +197,7 @@ public class OnlineTests : Host, IDisposable
 		Awards();
 		Assert.Equal("登录已过期，请重新登录", TipText());
 		Assert.Equal(0, PlayerPrefs.GetInt("isPushed"));
-		GameData save = XmlManager.XmlToObject("dd", typeof(GameData));
+		GameData save = Saved();
 		Assert.Equal(12.5f, save.runningScore);
 		Assert.Equal(45f, save.archeryScore);
 

@@ -338,7 +338,6 @@ public class RaceTests : BoardsScene
 
 	static string[] Rows(rankings board) { return board.peopleRanking.Select(p => p.GetComponent<RankSeed>().playerName.text).ToArray(); }
 
-	static GameData Saved() { return XmlManager.XmlToObject("dd", typeof(GameData)); }
 	static object Call(object o, string method, params object[] args)
 	{
 		return o.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(o, args);

@@ -19,8 +19,6 @@ public class SaveTests : Host
 		Assert.False(XmlManager.DeleteXml("dd"));
 	}
 
-	static GameData Saved() { return XmlManager.XmlToObject("dd", typeof(GameData)); }
-
 	[Fact]
 	public void AddEventInfoStartsBothListsWhenThereIsNoSave()
 	{
