@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using UnityEngine;
 
@@ -11,22 +10,13 @@ public abstract class ArcheryScene : BoardsScene
 	protected shejianControl game;
 	GameObject[] archers;
 
-	protected static GameObject Prefab(string name, Action<GameObject> fill)
-	{
-		GameObject go = Go(name);
-		fill(go);
-		return EngineLoop.Prefab(go);
-	}
-
 	static GameObject Archer(string name)
 	{
-		return Prefab(name, go =>
-		{
-			go.AddComponent<Animator>();
-			Animation bow = At<Animation>(go, "bow");
-			bow.AddClip(new AnimationClip { length = 1f }, "lagong");
-			go.AddComponent<PlayerGj>().gj = bow.gameObject;
-		});
+		GameObject archer = Prefab(name, typeof(Animator));
+		Animation bow = At<Animation>(archer, "bow");
+		bow.AddClip(new AnimationClip { length = 1f }, "lagong");
+		archer.AddComponent<PlayerGj>().gj = bow.gameObject;
+		return archer;
 	}
 
 	/// <summary>The archery scene for the saved user, alone or for the players in pick order.</summary>
@@ -50,11 +40,13 @@ public abstract class ArcheryScene : BoardsScene
 			game.TimeLabel = At<UILabel>(g, "TimeLabel").gameObject;
 			At<TweenScale>(g, "TimeLabel");
 			foreach (string s in new[] { "start", "over", "middleLabel" }) game.study_heimu = At<Transform>(g, "study/" + s).parent.gameObject;
-			game.arrow = Prefab("arrow", a => { At<Transform>(a, "joint1/GameObject"); At<Transform>(a, "joint1/spark 09"); });
-			game.roundNumPrafab = Prefab("roundNum", r => { r.AddComponent<RoundTip>().roundNum = At<UILabel>(r, "num"); r.AddComponent<TweenScale>(); });
-			game.texiao = Enumerable.Range(1, 10).Select(i => Prefab("ring" + i, r => { })).ToArray();
+			game.arrow = Prefab("arrow");
+			At<Transform>(game.arrow, "joint1/GameObject");
+			At<Transform>(game.arrow, "joint1/spark 09");
+			game.roundNumPrafab = Rounds();
+			game.texiao = Enumerable.Range(1, 10).Select(i => Prefab("ring" + i)).ToArray();
 			game.pausePrefab_S = Pause();
-			game.ssxSkill_tip = Prefab("ssxTip", t => { });
+			game.ssxSkill_tip = Prefab("ssxTip");
 			game.ChangeBR = Handover();
 			game.paihangbang_S = RankingBoard();
 			game.brainShow_single = BrainReport(Awards());

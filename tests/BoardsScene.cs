@@ -25,6 +25,17 @@ public abstract class BoardsScene : Host
 		Headset();
 	}
 
+	/// <summary>A new prefab asset with the given components; children made under it are part of it.</summary>
+	protected static GameObject Prefab(string name, params System.Type[] components)
+	{
+		GameObject go = Go(name);
+		foreach (System.Type t in components) go.AddComponent(t);
+		return EngineLoop.Prefab(go);
+	}
+
+	/// <summary>The round number tip (RoundTip).</summary>
+	protected static GameObject Rounds() { return EngineLoop.Prefab(Fill(Add<RoundTip>("roundNum")).gameObject); }
+
 	/// <summary>A prefab with a label at each path.</summary>
 	protected static GameObject Labels(string name, params string[] paths)
 	{

@@ -20,9 +20,7 @@ public abstract class DivingScene : BoardsScene
 		EngineLoop.Build(() =>
 		{
 			Fill(Add<AudioManager>("AudioManager"));
-			GameObject[] divers = names.Select(n => { GameObject d = Go(n); d.AddComponent<Animator>(); d.AddComponent<DivingAnimation>(); return EngineLoop.Prefab(d); }).ToArray();
-			GameObject round = EngineLoop.Prefab(Go("roundNum"));
-			round.AddComponent<RoundTip>().roundNum = At<UILabel>(round, "num");
+			GameObject[] divers = names.Select(n => Prefab(n, typeof(Animator), typeof(DivingAnimation))).ToArray();
 
 			ui = Add<DivingUI>("DivingUI");
 			ui.sceneCamera = Go("sceneCamera", ui.gameObject);
@@ -38,8 +36,7 @@ public abstract class DivingScene : BoardsScene
 			dm.heartAS = At<AudioSource>(dm.gameObject, "heart");
 			dm.timeDownAS = At<AudioSource>(dm.gameObject, "timeDown");
 			dm.startGameAS = At<AudioSource>(dm.gameObject, "startGame");
-			dm.timeDownLabel_10s = EngineLoop.Prefab(Go("td_10s"));
-			dm.timeDownLabel_10s.AddComponent<UILabel>(); dm.timeDownLabel_10s.AddComponent<TweenScale>();
+			dm.timeDownLabel_10s = Prefab("td_10s", typeof(UILabel), typeof(TweenScale));
 			dm.tdStartParent = Go("tdStart");
 			dm.playerCardParent = Go("cards").transform;
 			dm.mutliPlayerCard_prefab = PlayerCards();
@@ -54,7 +51,7 @@ public abstract class DivingScene : BoardsScene
 			single.paihangbang = RankingBoard(); multi.paihangbang = RankingBoardM(3);
 			single.showBrain_S = BrainReport(Awards()); multi.awards_M = AwardsM();
 			single.roundNumParent = multi.roundNumParent = Go("rounds").transform;
-			single.roundNumPrafab = multi.roundNumPrafab = round;
+			single.roundNumPrafab = multi.roundNumPrafab = Rounds();
 		});
 		EngineLoop.Tick();
 	}

@@ -45,7 +45,7 @@ public abstract class LiftingHost : BoardsScene
 			single.singleStartButton = multi.singleStartButton = Make(lm.startNext, "single");
 			single.mutliStartButton = multi.mutliStartButton = Make(lm.startNext, "multi");
 			single.roundNumParent = multi.roundNumParent = root.transform;
-			single.roundNumPrafab = multi.roundNumPrafab = Fill(Prefab("round", typeof(RoundTip)).GetComponent<RoundTip>()).gameObject;
+			single.roundNumPrafab = multi.roundNumPrafab = Rounds();
 			single.paihangbang = RankingBoard();
 			single.showBrain_S = BrainReport(Awards());
 			multi.paihangbang = RankingBoardM(3);
@@ -65,13 +65,10 @@ public abstract class LiftingHost : BoardsScene
 		return until();
 	}
 
-	/// <summary>A new prefab asset with the given components; children made under it are part of it.</summary>
-	protected static GameObject Prefab(string name, params Type[] components) { return EngineLoop.Prefab(Make(null, name, components)); }
-
 	/// <summary>The object at path under root, with the components added.</summary>
 	protected static GameObject Make(GameObject root, string path, params Type[] components)
 	{
-		GameObject go = root == null ? Go(path) : At<Transform>(root, path).gameObject;
+		GameObject go = At<Transform>(root, path).gameObject;
 		foreach (Type t in components) go.AddComponent(t);
 		return go;
 	}

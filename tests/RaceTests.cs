@@ -58,7 +58,7 @@ public class RaceTests : BoardsScene
 			rmu.phb_M = RankingBoardM(3);
 			rmu.awards_M = AwardsM();
 			rmu.changeBrPrefab = Handover();
-			rmu.roundNumPrafab = EngineLoop.Prefab(Fill(Add<RoundTip>("round")).gameObject);
+			rmu.roundNumPrafab = Rounds();
 			rmu.playerCardParent = Go("cards").transform;
 			rmu.roundNumParent = Go("rounds").transform;
 			rs.RM = rmu.RM = rm;
@@ -67,7 +67,7 @@ public class RaceTests : BoardsScene
 			rm.singlePlay = rs.gameObject;
 			rm.MultiPlay = rmu.gameObject;
 			rm.awards_s = Awards();
-			rm.attChangeTip = EngineLoop.Prefab(Add<ChangeAttTip>("attTip").gameObject);
+			rm.attChangeTip = Prefab("attTip", typeof(ChangeAttTip));
 			Fill(rm).falseStartTip.SetActive(false);
 			rm.falseStartTip.AddComponent<FalseStartTip>();
 			rm.heimu.AddComponent<UIPanel>();
