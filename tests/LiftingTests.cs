@@ -26,7 +26,7 @@ public class LiftingTests : LiftingHost
 		Assert.True(Hold(0, 0, () => lm.SkipUI.activeSelf && lm.ls == Stay.ready));
 		single.SkipRound();
 		EngineLoop.Tick();
-		return Object.FindObjectOfType<rankings>();
+		return Find<rankings>();
 	}
 
 	[Fact]
@@ -65,11 +65,11 @@ public class LiftingTests : LiftingHost
 		Assert.All(new[] { GameHelp.singlePlayScore2, GameHelp.singlePlayScore3, GameHelp.singlePlayScore4, GameHelp.singlePlayScore5 }, s => Assert.Equal(3, s.Count));
 		Next(board);
 		EngineLoop.Tick();
-		BRManager brain = Object.FindObjectOfType<BRManager>();
+		BRManager brain = Find<BRManager>();
 		Assert.Equal(Localization.Get("danaoqiangzhuang1"), brain.myGrid.transform.GetChild(0).FindChild("abilityLabel").GetComponent<UILabel>().text);
 		brain.ShowAwards_S();
 		EngineLoop.Run(1f);
-		awards screen = Object.FindObjectOfType<awards>();
+		awards screen = Find<awards>();
 		Assert.Equal(new[] { "jinpai", "yinpai", "tongpai", "mupai", "mupai" }[GameHelp.userIndex], screen.model.spriteName);
 		GameData saved = Saved();
 		Assert.Equal(screen.model.spriteName, saved.Medal);
@@ -86,26 +86,26 @@ public class LiftingTests : LiftingHost
 			if (lift == 3)
 			{
 				// the headset changes heads: off for a few seconds, then on again brings the start button
-				ChangeBr handover = Object.FindObjectOfType<ChangeBr>();
+				ChangeBr handover = Find<ChangeBr>();
 				Assert.False(Hold(0, 0, () => handover.startButton.activeSelf, 5f, 200));
 				Assert.True(Hold(0, 0, () => handover.startButton.activeSelf, 2f));
 				handover.ClickStartButton();
 			}
 			Assert.Equal(Stay.Snatch0, Lift(lift < 3 ? 1 : 2, 90, 11, 90));
-			Transform card = Object.FindObjectOfType<MutliPlayerCard>().transform;
+			Transform card = Find<MutliPlayerCard>().transform;
 			Assert.Equal(lift == 0 ? "" : (60 * System.Math.Min(lift, 3)).ToString(), card.FindChild("card0/score").GetComponent<UILabel>().text);
 			Assert.Equal("B", card.FindChild("card1/indexLabel").GetComponent<UILabel>().text);
 			Assert.True(Hold(90, 90, () => (lift < 3 ? GameHelp.MultiPlayScore1 : GameHelp.MultiPlayScore2).Count == lift % 3 + 1));
-			Assert.True(Hold(90, 90, () => lm.selectWeightUI.activeSelf || Object.FindObjectOfType<Ranking_M>() != null));
+			Assert.True(Hold(90, 90, () => lm.selectWeightUI.activeSelf || Find<Ranking_M>() != null));
 		}
 		Assert.Equal(new[] { 60f, 60f, 60f }, GameHelp.MultiPlayScore1);
 		Assert.Equal(new[] { 70f, 70f, 70f }, GameHelp.MultiPlayScore2);
-		Ranking_M board = Object.FindObjectOfType<Ranking_M>();
+		Ranking_M board = Find<Ranking_M>();
 		EngineLoop.Tick();
 		Assert.Equal("bj", GameHelp.WinnerName);
 		Next(board);
 		EngineLoop.Tick();
-		Assert.Equal(Localization.Get("bj"), Object.FindObjectOfType<awards_mutilplay>().winLabel.text);
+		Assert.Equal(Localization.Get("bj"), Find<awards_mutilplay>().winLabel.text);
 		Assert.Empty(EngineLoop.errors);
 	}
 
@@ -125,9 +125,9 @@ public class LiftingTests : LiftingHost
 		juzhong.PauseButton.OnClick();
 		EngineLoop.Run(5f);
 		Assert.Equal("20", juzhong.timeLabel.text);
-		Object.FindObjectOfType<pauseManager>().Return();
+		Find<pauseManager>().Return();
 		EngineLoop.Tick();
-		Assert.Null(Object.FindObjectOfType<pauseManager>());
+		Assert.Null(Find<pauseManager>());
 		EngineLoop.Run(21f);
 		Assert.Equal("0", juzhong.timeLabel.text);
 		Assert.Empty(EngineLoop.errors);

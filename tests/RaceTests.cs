@@ -120,7 +120,7 @@ public class RaceTests : BoardsScene
 		rs.IsStart();
 		Race(11f, 75, 60);
 		Assert.All(runners, r => Assert.Equal(raceManager.RaceStay.run, r.playerStay));
-		Assert.NotNull(Object.FindObjectOfType<ChangeAttTip>());
+		Assert.NotNull(Find<ChangeAttTip>());
 		Race(4f, 75, 60);
 		Assert.Equal(1.1f, user.at["run"].speed);
 		Race(15f, 75, 60);
@@ -129,20 +129,20 @@ public class RaceTests : BoardsScene
 		Race(6f, 75, 60);
 		Assert.Equal(5, GameHelp.singlePlayerName.Distinct().Count());
 		Assert.Equal(GameHelp.singlePlayScore.Min(), GameHelp.singlePlayScore[0]);
-		rankings board = Object.FindObjectOfType<rankings>();
+		rankings board = Find<rankings>();
 		Assert.Equal("sdk", GameHelp.WinnerName);
 		RankSeed top = board.peopleRanking[0].GetComponent<RankSeed>();
 		Assert.Equal("SDK", top.playerName.text);
 		Assert.Equal(241f / 255, top.ScoreLabel.color.g);
 		Next(board);
 		EngineLoop.Tick();
-		BRManager report = Object.FindObjectOfType<BRManager>();
+		BRManager report = Find<BRManager>();
 		Assert.True(report.abilityProgress[1].transform.Find("Sprite").gameObject.activeSelf);
 		Assert.Equal("+0.03%", report.abilityProgress[4].transform.Find("Label 1").GetComponent<UILabel>().text);
 		Assert.Equal(0.03f, Saved().zhuanzhuwendingAbility);
 		report.ShowAwards_S();
 		EngineLoop.Tick();
-		awards prize = Object.FindObjectOfType<awards>();
+		awards prize = Find<awards>();
 		Assert.Equal("jinpai", prize.model.spriteName);
 		Assert.Equal(800, Saved().Money);
 		Assert.Equal("jinpai", Saved().Medal);
@@ -170,7 +170,7 @@ public class RaceTests : BoardsScene
 		rs.IsStart();
 		Race(12f, 80, 30);
 		Assert.Equal(4, GameHelp.userIndex);
-		Assert.Equal("mupai", Object.FindObjectOfType<awards>().model.spriteName);
+		Assert.Equal("mupai", Find<awards>().model.spriteName);
 		Assert.Equal(100, Saved().Money);
 		Assert.Equal("mupai", Saved().Medal);
 		Assert.Empty(EngineLoop.errors);
@@ -187,27 +187,27 @@ public class RaceTests : BoardsScene
 			{
 				rmu.IsStart();
 				Race(1f, 0, 60);
-				Assert.Equal((round + 1).ToString(), Object.FindObjectOfType<RoundTip>().roundNum.text);
+				Assert.Equal((round + 1).ToString(), Find<RoundTip>().roundNum.text);
 				Race(21f, player == 0 ? 55 : 90, 60);
 				Assert.Equal(round + 1, (player == 0 ? GameHelp.MultiPlayScore1 : GameHelp.MultiPlayScore2).Count);
-				if (player + round == 0) firstTry = Object.FindObjectOfType<MutliPlayerCard>().playerCards[0].transform.Find("score").GetComponent<UILabel>().text;
+				if (player + round == 0) firstTry = Find<MutliPlayerCard>().playerCards[0].transform.Find("score").GetComponent<UILabel>().text;
 			}
 			if (player == 1) break;
 			Assert.Equal("bj", runners.Single(r => r.gameObject.activeSelf).name);
-			ChangeBr handover = Object.FindObjectOfType<ChangeBr>();
+			ChangeBr handover = Find<ChangeBr>();
 			for (int s = 0; s < 5; s++) { Reading(0, 0, 200); EngineLoop.Run(1f); }
 			Assert.False(handover.startButton.activeSelf);
 			Race(1f, 0, 60);
 			Assert.True(handover.startButton.activeSelf);
 			handover.ClickStartButton();
 		}
-		Ranking_M board = Object.FindObjectOfType<Ranking_M>();
+		Ranking_M board = Find<Ranking_M>();
 		Assert.Equal("bj", GameHelp.WinnerName);
 		Assert.True(GameHelp.MultiPlayScore2.Max() < GameHelp.MultiPlayScore1.Min());
 		Assert.Equal(firstTry, board.smPanel.transform.GetChild(0).Find("Score 1").GetComponent<UILabel>().text);
 		Next(board);
 		EngineLoop.Tick();
-		awards_mutilplay prize = Object.FindObjectOfType<awards_mutilplay>();
+		awards_mutilplay prize = Find<awards_mutilplay>();
 		Assert.Equal("BJ", prize.winLabel.text);
 		prize.PlayAgain();
 		EngineLoop.Tick();
