@@ -62,11 +62,6 @@ public class OnlineTests : Host, IDisposable
 		return button;
 	}
 
-	static UILabel[] Labels(string name, GameObject parent)
-	{
-		return Enumerable.Range(0, 4).Select(i => Add<UILabel>(name + i, parent)).ToArray();
-	}
-
 	/// <summary>The login panel the menu opens, with its tip, menu and world ranking prefabs.</summary>
 	static Login LoginPanel()
 	{
@@ -74,20 +69,14 @@ public class OnlineTests : Host, IDisposable
 		EngineLoop.Build(() =>
 		{
 			lg = Add<Login>("worldRanKingUI");
-			lg.inputName = Add<UIInput>("inputName", lg.gameObject);
-			lg.inputPass = Add<UIInput>("inputPass", lg.gameObject);
 			lg.btLogin = Button("btLogin", lg.gameObject);
-			lg.loginPanel = Go("loginPanel", lg.gameObject);
-			lg.loadingPanel = Go("loadingPanel", lg.gameObject);
-			lg.loadingPanel.SetActive(false);
-			lg.loginAS = Add<AudioSource>("loginAS", lg.gameObject);
 			lg.tipPrafab = Tip();
 			lg.mainMenu = EngineLoop.Prefab(Go("mainMenu"));
 			WorldRankingManager wr = Add<WorldRankingManager>("worldRanking");
-			wr.userLabel = Add<UILabel>("user", wr.gameObject);
-			wr.leaderLabels = Labels("leaders", wr.gameObject);
-			wr.userRecordLabels = Labels("records", wr.gameObject);
-			lg.worldRanking = EngineLoop.Prefab(wr.gameObject);
+			wr.leaderLabels = new UILabel[4];
+			wr.userRecordLabels = new UILabel[4];
+			lg.worldRanking = EngineLoop.Prefab(Fill(wr).gameObject);
+			Fill(lg).loadingPanel.SetActive(false);
 		});
 		EngineLoop.Tick();
 		return lg;
@@ -165,11 +154,8 @@ public class OnlineTests : Host, IDisposable
 		EngineLoop.Build(() =>
 		{
 			awards a = Add<awards>("awards");
-			a.model = Add<UISprite>("model", a.gameObject);
-			foreach (FieldInfo f in typeof(awards).GetFields().Where(f => f.FieldType == typeof(UILabel)))
-				f.SetValue(a, Add<UILabel>(f.Name, a.gameObject));
 			a.player_sdk = EngineLoop.Prefab(Add<Animator>("sdk").gameObject);
-			a.bgAS = a.moneyAS = a.winAS = Add<AudioSource>("sound", a.gameObject);
+			Fill(a);
 			Add<PushDataManager>("PushDataManager").tipPrafab = Tip();
 		});
 		EngineLoop.Run(0.1f);
