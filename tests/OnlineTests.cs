@@ -214,14 +214,9 @@ public class OnlineTests : Host, IDisposable
 			tip.DoubleButtonLabel2 = Add<UILabel>("label2", tip.DoubleButton2);
 			Resources.registry["Prefabs/GameCenter/Tip"] = EngineLoop.Prefab(tip.gameObject);
 			web = Add<WebManager>("WebManager", Go("GameCenter"));
-			web.panelLogin = Go("panelLogin", web.gameObject);
-			web.panelLogin.SetActive(false);
-			web.inputName = Add<UIInput>("inputName", web.gameObject);
-			web.inputPass = Add<UIInput>("inputPass", web.gameObject);
 			web.btLogin = Button("btLogin", web.gameObject);
-			web.qqnickname = Add<UILabel>("qqnickname", web.gameObject);
 			web.QQfig = new Material();
-			web.loading = Go("loading", web.gameObject);
+			Fill(web, "centerObj").panelLogin.SetActive(false);
 		});
 		EngineLoop.Run(0.1f);
 		return web;
