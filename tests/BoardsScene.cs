@@ -2,8 +2,9 @@ using System.Reflection;
 using UnityEngine;
 
 /// <summary>
-/// Builds the prefabs of the screens all four sports share (results board, brain report, awards, and for two or more
-/// players the score cards, board and awards) as the game's prefabs hold them. Call the builders inside EngineLoop.Build.
+/// Builds the prefabs of the screens all four sports share (results board, brain report, awards, round tip, and for two or
+/// more players the score cards, handover, board and awards) as the game's prefabs hold them, and resets the meet before a
+/// sport's scene. Call the builders inside EngineLoop.Build.
 /// </summary>
 public abstract class BoardsScene : Host
 {

@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// Builds the weightlifting scene as the editor holds it: LiftingManager with its UI and prefabs, both
-/// controllers, the five lifters, and plain results board, brain report and awards prefabs.
+/// controllers, the five lifters, and the screens all sports share (BoardsScene).
 /// </summary>
 public abstract class LiftingHost : BoardsScene
 {
