@@ -2,41 +2,40 @@ using System.Reflection;
 using UnityEngine;
 
 /// <summary>
-/// Builds the prefabs of the screens all four sports share (results board, brain report, awards, and for two or more
-/// players the score cards, board and awards) as the game's prefabs hold them. Call the builders inside EngineLoop.Build.
+/// Builds the prefabs of the screens all four sports share (results board, brain report, awards, round tip, and for two or
+/// more players the score cards, handover, board and awards) as the game's prefabs hold them, and resets the meet before a
+/// sport's scene. Call the builders inside EngineLoop.Build.
 /// </summary>
 public abstract class BoardsScene : Host
 {
-	/// <summary>The T on the object at path under root; missing objects and the component are made.</summary>
-	protected static T At<T>(GameObject root, string path) where T : Component
+	protected static readonly string[] names = { "sdk", "ssx", "bj", "mmt", "ddh" };
+
+	protected static T Find<T>() where T : Object { return Object.FindObjectOfType<T>(); }
+
+	/// <summary>Resets the GameHelp statics the sports read, writes the save as the menu does and puts the headset on.</summary>
+	protected void Meet(string mode, string user, int money, params string[] picks)
 	{
-		Transform t = root.transform;
-		foreach (string part in path.Split('/')) t = t.Find(part) ?? Go(part, t.gameObject).transform;
-		return t.GetComponent<T>() ?? t.gameObject.AddComponent<T>();
+		foreach (FieldInfo f in typeof(GameHelp).GetFields()) if (f.FieldType.IsGenericType) ((System.Collections.IList)f.GetValue(null)).Clear();
+		GameHelp.MultiPlayName.AddRange(picks);
+		GameHelp.playMode = mode;
+		GameHelp.eventDifficult = 0;
+		GameHelp.WinnerName = null;
+		GameHelp.seed = new[] { 1, 2, 3, 4 };
+		GameKey.isLogin = false;
+		XmlManager.ObjectToXml("dd", new GameData { UserName = user, Money = money, eventName = "", Medal = "" }, typeof(GameData));
+		Headset();
 	}
 
-	/// <summary>Gives each unset public object, component and widget-array field of c a new child named after it.</summary>
-	protected static T Fill<T>(T c) where T : Component
+	/// <summary>A new prefab asset with the given components; children made under it are part of it.</summary>
+	protected static GameObject Prefab(string name, params System.Type[] components)
 	{
-		foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
-		{
-			System.Type t = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
-			if (f.FieldType.IsArray && typeof(UIWidget).IsAssignableFrom(t) && f.GetValue(c) != null)
-			{
-				System.Array a = (System.Array)f.GetValue(c);
-				for (int i = 0; i < a.Length; i++) if ((a.GetValue(i) as Object) == null) a.SetValue(At(c, f.Name + i, t), i);
-			}
-			else if (!f.FieldType.IsArray && (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t)) && (f.GetValue(c) as Object) == null)
-				f.SetValue(c, At(c, f.Name, t));
-		}
-		return c;
+		GameObject go = Go(name);
+		foreach (System.Type t in components) go.AddComponent(t);
+		return EngineLoop.Prefab(go);
 	}
 
-	static object At(Component c, string name, System.Type t)
-	{
-		GameObject go = Go(name, c.gameObject);
-		return t == typeof(GameObject) ? go : t == typeof(Transform) ? go.transform : (object)go.AddComponent(t);
-	}
+	/// <summary>The round number tip (RoundTip).</summary>
+	protected static GameObject Rounds() { return EngineLoop.Prefab(Fill(Add<RoundTip>("roundNum")).gameObject); }
 
 	/// <summary>A prefab with a label at each path.</summary>
 	protected static GameObject Labels(string name, params string[] paths)
@@ -49,12 +48,15 @@ public abstract class BoardsScene : Host
 	/// <summary>The awards screens' character models, with their Animators.</summary>
 	static T Models<T>(T screen) where T : Component
 	{
-		foreach (string n in new[] { "sdk", "ssx", "mmt", "ddh", "bj" })
+		foreach (string n in names)
 			typeof(T).GetField("player_" + n).SetValue(screen, EngineLoop.Prefab(Add<Animator>(n).gameObject));
 		return Fill(screen);
 	}
 
-	static GameObject Next(Component board)
+	/// <summary>Clicks a board's Next button.</summary>
+	protected static void Next(Component board) { board.transform.Find("Camera/Panel_BR/NextButton").GetComponent<UIButton>().OnClick(); }
+
+	static GameObject WithNext(Component board)
 	{
 		At<UIButton>(board.gameObject, "Camera/Panel_BR/NextButton");
 		return EngineLoop.Prefab(board.gameObject);
@@ -67,7 +69,7 @@ public abstract class BoardsScene : Host
 		row.gameObject.AddComponent<TweenPosition>().enabled = false;
 		rankings board = Add<rankings>("phb_S");
 		board.rankSeed = EngineLoop.Prefab(row.gameObject);
-		return Next(Fill(board));
+		return WithNext(Fill(board));
 	}
 
 	/// <summary>The brain report (BRManager): seven ability rows, unlit, and the awards it opens.</summary>
@@ -115,7 +117,15 @@ public abstract class BoardsScene : Host
 		board.rootPanel = board.gameObject;
 		board.sm_sj = new Vector3[tries];
 		board.sm_other = new Vector3[tries];
-		return Next(Fill(board));
+		return WithNext(Fill(board));
+	}
+
+	/// <summary>The headset handover between two players (ChangeBr), with the pause it opens.</summary>
+	protected static GameObject Handover(GameObject pause = null)
+	{
+		ChangeBr handover = Add<ChangeBr>("changeBr");
+		handover.pausePrefab = pause;
+		return EngineLoop.Prefab(Fill(handover).gameObject);
 	}
 
 	/// <summary>The awards screen for two or more players (awards_mutilplay).</summary>

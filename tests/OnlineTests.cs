@@ -62,11 +62,6 @@ public class OnlineTests : Host, IDisposable
 		return button;
 	}
 
-	static UILabel[] Labels(string name, GameObject parent)
-	{
-		return Enumerable.Range(0, 4).Select(i => Add<UILabel>(name + i, parent)).ToArray();
-	}
-
 	/// <summary>The login panel the menu opens, with its tip, menu and world ranking prefabs.</summary>
 	static Login LoginPanel()
 	{
@@ -74,20 +69,14 @@ public class OnlineTests : Host, IDisposable
 		EngineLoop.Build(() =>
 		{
 			lg = Add<Login>("worldRanKingUI");
-			lg.inputName = Add<UIInput>("inputName", lg.gameObject);
-			lg.inputPass = Add<UIInput>("inputPass", lg.gameObject);
 			lg.btLogin = Button("btLogin", lg.gameObject);
-			lg.loginPanel = Go("loginPanel", lg.gameObject);
-			lg.loadingPanel = Go("loadingPanel", lg.gameObject);
-			lg.loadingPanel.SetActive(false);
-			lg.loginAS = Add<AudioSource>("loginAS", lg.gameObject);
 			lg.tipPrafab = Tip();
 			lg.mainMenu = EngineLoop.Prefab(Go("mainMenu"));
 			WorldRankingManager wr = Add<WorldRankingManager>("worldRanking");
-			wr.userLabel = Add<UILabel>("user", wr.gameObject);
-			wr.leaderLabels = Labels("leaders", wr.gameObject);
-			wr.userRecordLabels = Labels("records", wr.gameObject);
-			lg.worldRanking = EngineLoop.Prefab(wr.gameObject);
+			wr.leaderLabels = new UILabel[4];
+			wr.userRecordLabels = new UILabel[4];
+			lg.worldRanking = EngineLoop.Prefab(Fill(wr).gameObject);
+			Fill(lg).loadingPanel.SetActive(false);
 		});
 		EngineLoop.Tick();
 		return lg;
@@ -165,11 +154,8 @@ public class OnlineTests : Host, IDisposable
 		EngineLoop.Build(() =>
 		{
 			awards a = Add<awards>("awards");
-			a.model = Add<UISprite>("model", a.gameObject);
-			foreach (FieldInfo f in typeof(awards).GetFields().Where(f => f.FieldType == typeof(UILabel)))
-				f.SetValue(a, Add<UILabel>(f.Name, a.gameObject));
 			a.player_sdk = EngineLoop.Prefab(Add<Animator>("sdk").gameObject);
-			a.bgAS = a.moneyAS = a.winAS = Add<AudioSource>("sound", a.gameObject);
+			Fill(a);
 			Add<PushDataManager>("PushDataManager").tipPrafab = Tip();
 		});
 		EngineLoop.Run(0.1f);
@@ -197,7 +183,7 @@ public class OnlineTests : Host, IDisposable
 		Awards();
 		Assert.Equal("登录已过期，请重新登录", TipText());
 		Assert.Equal(0, PlayerPrefs.GetInt("isPushed"));
-		GameData save = XmlManager.XmlToObject("dd", typeof(GameData));
+		GameData save = Saved();
 		Assert.Equal(12.5f, save.runningScore);
 		Assert.Equal(45f, save.archeryScore);
 
@@ -228,14 +214,9 @@ public class OnlineTests : Host, IDisposable
 			tip.DoubleButtonLabel2 = Add<UILabel>("label2", tip.DoubleButton2);
 			Resources.registry["Prefabs/GameCenter/Tip"] = EngineLoop.Prefab(tip.gameObject);
 			web = Add<WebManager>("WebManager", Go("GameCenter"));
-			web.panelLogin = Go("panelLogin", web.gameObject);
-			web.panelLogin.SetActive(false);
-			web.inputName = Add<UIInput>("inputName", web.gameObject);
-			web.inputPass = Add<UIInput>("inputPass", web.gameObject);
 			web.btLogin = Button("btLogin", web.gameObject);
-			web.qqnickname = Add<UILabel>("qqnickname", web.gameObject);
 			web.QQfig = new Material();
-			web.loading = Go("loading", web.gameObject);
+			Fill(web, "centerObj").panelLogin.SetActive(false);
 		});
 		EngineLoop.Run(0.1f);
 		return web;
