@@ -143,7 +143,6 @@ public class ChoosePeopleMessage : MonoBehaviour
                 {
                     ddh.SetActive(true);
                     userName = "ddh";
-                    ddhAudioAS.Play();
                     AudioManager.instance.PlayPlayerAudio(ddhAudioAS);
                 }
                 else
@@ -156,7 +155,6 @@ public class ChoosePeopleMessage : MonoBehaviour
                 {
                     ssx.SetActive(true);
                     userName = "ssx";
-                    ssxAudioAS.Play();
                     AudioManager.instance.PlayPlayerAudio(ssxAudioAS);
                 }
                 else
@@ -169,7 +167,6 @@ public class ChoosePeopleMessage : MonoBehaviour
                 {
                     bj.SetActive(true);
                     userName = "bj";
-                    bjAudioAS.Play();
                     AudioManager.instance.PlayPlayerAudio(bjAudioAS);
                 }
                 else

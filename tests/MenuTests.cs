@@ -81,6 +81,13 @@ public class MenuTests : MenuHost
 		Assert.Equal(1, PlayerPrefs.GetInt("stopSound"));
 		menu.ClickMoreApp();
 		Assert.False(menu.normalBottonAudioSource.isPlaying);
+		ChoosePeopleMessage people = null;
+		EngineLoop.Build(() => people = People());
+		EngineLoop.Tick();
+		UIToggle.current = people.playerSprite[2].GetComponent<UIToggle>();
+		UIToggle.current.value = true;
+		people.OnToggleChange();
+		Assert.False(people.bjAudioAS.isPlaying);
 		menu.ClickValuem();
 		menu.ClickMoreApp();
 		Assert.True(menu.normalBottonAudioSource.isPlaying);
