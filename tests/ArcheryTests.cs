@@ -149,13 +149,8 @@ public class ArcheryTests : ArcheryScene
 			Play(8f, 95, 50);
 		}
 		Assert.Equal("50", cards.playerCards[0].transform.Find("score").GetComponent<UILabel>().text);
-		ChangeBr handover = Find<ChangeBr>();
-		Assert.False(handover.startButton.activeSelf);
-		for (int s = 0; s < 5; s++) { Reading(0, 0, 200); EngineLoop.Run(1f); }
-		Reading(0, 0, 0);
-		EngineLoop.Tick();
-		Assert.True(handover.startButton.activeSelf);
-		handover.ClickStartButton();
+		Assert.False(Find<ChangeBr>().startButton.activeSelf);
+		HandOver();
 		Play(1f, 55, 50);
 		game.SkipCurScene();
 		Assert.NotNull(GameObject.Find("mmt(Clone)"));

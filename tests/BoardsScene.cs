@@ -1,5 +1,6 @@
 using System.Reflection;
 using UnityEngine;
+using Xunit;
 
 /// <summary>
 /// Builds the prefabs of the screens all four sports share (results board, brain report, awards, round tip, and for two or
@@ -126,6 +127,23 @@ public abstract class BoardsScene : Host
 		ChangeBr handover = Add<ChangeBr>("changeBr");
 		handover.pausePrefab = pause;
 		return EngineLoop.Prefab(Fill(handover).gameObject);
+	}
+
+	/// <summary>The headset changes heads: off for five seconds the handover's start button stays hidden; on again it
+	/// shows, and is clicked.</summary>
+	protected void HandOver()
+	{
+		ChangeBr handover = Find<ChangeBr>();
+		for (int frame = 0; frame < 300; frame++)
+		{
+			if (frame % 60 == 0) Reading(0, 0, 200);
+			EngineLoop.Tick();
+			Assert.False(handover.startButton.activeSelf);
+		}
+		Reading(0, 0, 0);
+		EngineLoop.Tick();
+		Assert.True(handover.startButton.activeSelf);
+		handover.ClickStartButton();
 	}
 
 	/// <summary>The awards screen for two or more players (awards_mutilplay).</summary>

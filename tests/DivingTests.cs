@@ -69,12 +69,7 @@ public class DivingTests : DivingScene
 		{
 			if (dive == 3)
 			{
-				ChangeBr swap = Find<ChangeBr>();
-				for (int i = 0; i < 5; i++) { Reading(0, 0, 200); EngineLoop.Run(1f); }
-				Assert.False(swap.startButton.activeSelf);
-				Play(1f, 50, 20);
-				Assert.True(swap.startButton.activeSelf);
-				swap.ClickStartButton();
+				HandOver();
 			}
 			Assert.True(PlayUntil(() => ui.selectDegreeUI.activeSelf, 50, 10f));
 			ChooseDegree(dive < 3 ? 0 : 4);

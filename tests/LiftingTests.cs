@@ -85,11 +85,7 @@ public class LiftingTests : LiftingHost
 		{
 			if (lift == 3)
 			{
-				// the headset changes heads: off for a few seconds, then on again brings the start button
-				ChangeBr handover = Find<ChangeBr>();
-				Assert.False(Hold(0, 0, () => handover.startButton.activeSelf, 5f, 200));
-				Assert.True(Hold(0, 0, () => handover.startButton.activeSelf, 2f));
-				handover.ClickStartButton();
+				HandOver();
 			}
 			Assert.Equal(Stay.Snatch0, Lift(lift < 3 ? 1 : 2, 90, 11, 90));
 			Transform card = Find<MutliPlayerCard>().transform;

@@ -194,12 +194,7 @@ public class RaceTests : BoardsScene
 			}
 			if (player == 1) break;
 			Assert.Equal("bj", runners.Single(r => r.gameObject.activeSelf).name);
-			ChangeBr handover = Find<ChangeBr>();
-			for (int s = 0; s < 5; s++) { Reading(0, 0, 200); EngineLoop.Run(1f); }
-			Assert.False(handover.startButton.activeSelf);
-			Race(1f, 0, 60);
-			Assert.True(handover.startButton.activeSelf);
-			handover.ClickStartButton();
+			HandOver();
 		}
 		Ranking_M board = Find<Ranking_M>();
 		Assert.Equal("bj", GameHelp.WinnerName);
