@@ -55,11 +55,11 @@ public abstract class LiftingHost : BoardsScene
 	}
 
 	/// <summary>Sends one reading a second until the condition holds (at most max seconds).</summary>
-	protected bool Hold(int attention, int meditation, Func<bool> until, float max = 60f, int poor = 0)
+	protected bool Hold(int attention, int meditation, Func<bool> until, float max = 60f)
 	{
 		for (float t = 0f; t < max; t += 1f)
 		{
-			Reading(attention, meditation, poor);
+			Reading(attention, meditation);
 			if (EngineLoop.RunUntil(until, 1f)) return true;
 		}
 		return until();
