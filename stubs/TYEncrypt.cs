@@ -10,11 +10,5 @@ namespace Draretec
 		{
 			return Convert.ToBase64String(Encoding.UTF8.GetBytes(str));
 		}
-
-		/// <summary>The server side's decoding; a '+' that a query string turned into a space is put back.</summary>
-		public static string Decode(string str)
-		{
-			return Encoding.UTF8.GetString(Convert.FromBase64String(str.Replace(' ', '+')));
-		}
 	}
 }

@@ -7,8 +7,8 @@ namespace UnityEngine
 {
 	public class AudioClip : Object { public float length = 1f; }
 	public class AnimationClip : Object { public float length = 1f; }
-	public class Texture : Object { public int width, height; }
-	public class Texture2D : Texture { public Texture2D() { } public Texture2D(int width, int height) { this.width = width; this.height = height; } }
+	public class Texture : Object { }
+	public class Texture2D : Texture { }
 
 	public class Material : Object
 	{
@@ -37,7 +37,6 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public float depth;
 		/// <summary>No projection: screen space is world space here.</summary>
 		public Vector3 WorldToScreenPoint(Vector3 position) { return position; }
 	}
@@ -45,12 +44,11 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public bool loop, mute, playOnAwake;
-		public float pitch = 1f, volume = 1f, time;
+		public bool loop;
+		public float pitch = 1f, time;
 		public bool isPlaying { get; private set; }
 		public void Play() { time = 0f; isPlaying = clip != null; }
 		public void Stop() { isPlaying = false; time = 0f; }
-		public void PlayOneShot(AudioClip oneShot) { }
 		void Update()
 		{
 			if (!isPlaying) return;
@@ -62,12 +60,12 @@ namespace UnityEngine
 		}
 	}
 
-	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum WrapMode { Default = 0, Once = 1, Loop = 2, ClampForever = 8 }
 
 	public class AnimationState
 	{
 		public string name;
-		public float length = 1f, time, speed = 1f, weight = 1f;
+		public float length = 1f, time, speed = 1f;
 		public bool enabled;
 		public WrapMode wrapMode = WrapMode.Once;
 		public float normalizedTime { get { return time / length; } set { time = value * length; } }
@@ -99,10 +97,8 @@ namespace UnityEngine
 			this[animation].enabled = true;
 			return true;
 		}
-		public bool Play() { return true; }
 		public void Stop() { foreach (AnimationState s in states.Values) { s.enabled = false; s.time = 0f; } }
 		public bool IsPlaying(string name) { return states.ContainsKey(name) && states[name].enabled; }
-		public bool isPlaying { get { foreach (AnimationState s in states.Values) if (s.enabled) return true; return false; } }
 		void Update()
 		{
 			foreach (AnimationState s in states.Values)
@@ -135,11 +131,7 @@ namespace UnityEngine
 		public int layerCount = 1;
 		public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && (bool)v; }
 		public void SetBool(string name, bool value) { parameters[name] = value; }
-		public int GetInteger(string name) { object v; return parameters.TryGetValue(name, out v) ? (int)v : 0; }
 		public void SetInteger(string name, int value) { parameters[name] = value; }
-		public float GetFloat(string name) { object v; return parameters.TryGetValue(name, out v) ? (float)v : 0f; }
-		public void SetFloat(string name, float value) { parameters[name] = value; }
-		public float GetLayerWeight(int layerIndex) { float w; return weights.TryGetValue(layerIndex, out w) ? w : layerIndex == 0 ? 1f : 0f; }
 		public void SetLayerWeight(int layerIndex, float weight) { weights[layerIndex] = weight; }
 		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
 		{

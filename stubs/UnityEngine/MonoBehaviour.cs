@@ -35,11 +35,9 @@ namespace UnityEngine
 		}
 		public void StopCoroutine(string methodName) { foreach (Coroutine c in routines) if (c.methodName == methodName) c.done = true; }
 		public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in routines) if (c.root == routine) c.done = true; }
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
 		public void StopAllCoroutines() { foreach (Coroutine c in routines) c.done = true; }
 
 		public void Invoke(string methodName, float time) { EngineLoop.invokes.Add(new EngineLoop.Invocation { owner = this, method = methodName, time = Time.time + time }); }
-		public void CancelInvoke() { EngineLoop.invokes.RemoveAll(i => i.owner == this); }
 	}
 
 	public class YieldInstruction { }
@@ -51,8 +49,6 @@ namespace UnityEngine
 	}
 
 	public class WaitForFixedUpdate : YieldInstruction { }
-
-	public class WaitForEndOfFrame : YieldInstruction { }
 
 	/// <summary>A running coroutine: a stack of enumerators and what the top one waits for.</summary>
 	public sealed class Coroutine : YieldInstruction
@@ -112,7 +108,6 @@ namespace UnityEngine
 	{
 		public bool allowSceneActivation = true;
 		public bool isDone { get; internal set; }
-		public float progress { get { return isDone ? 1f : 0.9f; } }
 		internal string sceneName;
 		internal int frame;
 	}

@@ -52,7 +52,6 @@ namespace UnityEngine
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go.transform; } }
 		public override string name { get { return go.name; } set { go.name = value; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
 		public bool CompareTag(string t) { return go.tag == t; }
 		public T GetComponent<T>() where T : Component { return go.GetComponent<T>(); }
 		public T GetComponentInChildren<T>() where T : Component { return go.GetComponentInChildren<T>(); }
@@ -74,7 +73,6 @@ namespace UnityEngine
 			}
 		}
 		internal bool awoken, started;
-		public bool isActiveAndEnabled { get { return enabledField && go.activeInHierarchy; } }
 	}
 
 	public sealed class GameObject : Object
@@ -85,7 +83,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -100,7 +97,6 @@ namespace UnityEngine
 		public bool activeSelf { get { return activeSelfValue; } }
 		public bool activeInHierarchy { get { return !destroyed && activeSelfValue && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
-		public bool isStatic;
 
 		public void SetActive(bool value)
 		{
@@ -143,7 +139,6 @@ namespace UnityEngine
 			foreach (Component c in components.ToArray())
 				if (c is MonoBehaviour && !c.destroyed) EngineLoop.Call(c, methodName, value);
 		}
-		public bool CompareTag(string t) { return tag == t; }
 		public static GameObject Find(string name)
 		{
 			return EngineLoop.SceneObjects().FirstOrDefault(g => g.activeInHierarchy && (g.name == name || g.transform.Path() == name.TrimStart('/')));
@@ -159,7 +154,6 @@ namespace UnityEngine
 		public Vector3 localScale = Vector3.one;
 
 		public Transform parent { get { return parentField; } set { SetParent(value, true); } }
-		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if (p == this || p == parentField) return;

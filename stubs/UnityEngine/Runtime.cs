@@ -16,7 +16,6 @@ namespace UnityEngine
 		public static float unscaledDeltaTime { get; private set; }
 		public static float time { get { return (float)clock; } }
 		public static float unscaledTime { get { return (float)unscaledClock; } }
-		public static float fixedDeltaTime { get { return EngineLoop.FixedStep; } }
 		public static float realtimeSinceStartup { get { return unscaledTime; } }
 		internal static void Advance(float dt)
 		{
@@ -36,12 +35,11 @@ namespace UnityEngine
 		public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
 		/// <summary>A float in [min, max].</summary>
 		public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
-		public static float value { get { return (float)rng.NextDouble(); } }
 	}
 
-	public enum RuntimePlatform { LinuxPlayer, WindowsPlayer, OSXPlayer, Android, IPhonePlayer }
+	public enum RuntimePlatform { LinuxPlayer, Android }
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-	public enum ScreenOrientation { Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
+	public enum ScreenOrientation { Portrait, LandscapeLeft, LandscapeRight }
 
 	public static class Application
 	{
@@ -58,11 +56,9 @@ namespace UnityEngine
 		public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static readonly List<string> openedURLs = new List<string>();
-		public static string loadedLevelName { get { return EngineLoop.currentScene; } }
 		public static void OpenURL(string url) { openedURLs.Add(url); Debug.Log("OpenURL " + url); }
 		public static void LoadLevel(string name) { EngineLoop.RequestLoad(name).frame = -1; }
 		public static AsyncOperation LoadLevelAsync(string levelName) { return EngineLoop.RequestLoad(levelName); }
-		public static void Quit() { }
 	}
 
 	public struct Resolution
@@ -81,7 +77,7 @@ namespace UnityEngine
 		public static void SetResolution(int w, int h, bool fullscreen) { width = w; height = h; }
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Stationary, Ended }
 
 	public struct Touch
 	{
@@ -123,20 +119,13 @@ namespace UnityEngine
 		}
 		public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
 		public static void DeleteKey(string key) { Prefs.Remove(key); Save(); }
-		public static void DeleteAll() { Prefs.Clear(); Save(); }
 		public static void Save() { Directory.CreateDirectory(Application.persistentDataPath); File.WriteAllText(FilePath, JsonSerializer.Serialize(Prefs)); }
 		public static void SetInt(string key, int value) { Set(key, value); }
-		public static void SetFloat(string key, float value) { Set(key, value); }
 		public static void SetString(string key, string value) { Set(key, value); }
 		public static int GetInt(string key, int defaultValue = 0)
 		{
 			JsonElement e;
 			return Prefs.TryGetValue(key, out e) && e.ValueKind == JsonValueKind.Number && e.TryGetInt32(out int v) ? v : defaultValue;
-		}
-		public static float GetFloat(string key, float defaultValue = 0f)
-		{
-			JsonElement e;
-			return Prefs.TryGetValue(key, out e) && e.ValueKind == JsonValueKind.Number ? e.GetSingle() : defaultValue;
 		}
 		public static string GetString(string key, string defaultValue = "")
 		{
@@ -150,8 +139,6 @@ namespace UnityEngine
 		/// <summary>Set false by a host that wants a quiet console.</summary>
 		public static bool enabled = Environment.GetEnvironmentVariable("UNITY_LOG") != "0";
 		public static void Log(object message) { if (enabled) Console.WriteLine(message); }
-		public static void LogWarning(object message) { Log(message); }
-		public static void LogError(object message) { Log(message); }
 	}
 
 	/// <summary>Resources.Load from a registry the host fills (prefabs, text assets).</summary>
@@ -161,8 +148,8 @@ namespace UnityEngine
 		public static Object Load(string path) { Object o; return registry.TryGetValue(path, out o) ? o : null; }
 	}
 
-	public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
-	public enum FullScreenMovieScalingMode { None, AspectFit, AspectFill, Fill }
+	public enum FullScreenMovieControlMode { CancelOnInput, Hidden }
+	public enum FullScreenMovieScalingMode { AspectFit, AspectFill }
 
 	/// <summary>Plays no movie: it records the last one asked for.</summary>
 	public static class Handheld
