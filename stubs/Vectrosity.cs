@@ -6,23 +6,14 @@ public enum LineType { Continuous, Discrete }
 
 public class VectorLine
 {
-	public string name;
 	/// <summary>The caller's own array: changes the caller makes show in the line.</summary>
 	public Vector2[] points2;
-	public Material material;
-	public float lineWidth;
-	public LineType lineType;
-	public Color color = Color.white;
 	public GameObject vectorObject;
 	public bool active = true;
 
 	public VectorLine(string lineName, Vector2[] linePoints, Material lineMaterial, float width, LineType lineType)
 	{
-		name = lineName;
 		points2 = linePoints;
-		material = lineMaterial;
-		lineWidth = width;
-		this.lineType = lineType;
 		vectorObject = new GameObject("Vector line");
 		vectorObject.AddComponent<MeshRenderer>();
 	}
@@ -30,13 +21,11 @@ public class VectorLine
 
 public static class Vector
 {
-	public static int vectorCamDepth;
-
 	public static void DrawLine(VectorLine vectorLine) { }
 
-	public static void SetColor(VectorLine vectorLine, Color color) { vectorLine.color = color; }
+	public static void SetColor(VectorLine vectorLine, Color color) { }
 
-	public static void SetVectorCamDepth(int depth) { vectorCamDepth = depth; }
+	public static void SetVectorCamDepth(int depth) { }
 
 	/// <summary>
 	/// Fills the line's first segments + 1 points with the cubic Bezier curve of curvePoints, given as

@@ -25,10 +25,10 @@ namespace UnityEngine
 		static readonly List<KeyValuePair<Object, float>> toDestroy = new List<KeyValuePair<Object, float>>();
 		static readonly List<AsyncOperation> loads = new List<AsyncOperation>();
 		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
-		static int building, counter;
+		static int building;
 		static double fixedAccumulator;
 
-		internal static int Register(GameObject go) { objects.Add(go); return counter++; }
+		internal static void Register(GameObject go) { objects.Add(go); }
 		internal static IEnumerable<GameObject> SceneObjects() { return objects.Where(g => !g.asset && !g.destroyed).ToArray(); }
 
 		/// <summary>Builds objects as a scene load does: Awake and OnEnable run once the build is done.</summary>

@@ -28,7 +28,7 @@ namespace UnityEngine
 				Debug.Log("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
 				return null;
 			}
-			Coroutine c = new Coroutine(this, routine, methodName);
+			Coroutine c = new Coroutine(routine, methodName);
 			routines.Add(c);
 			c.Step();
 			return c;
@@ -53,7 +53,6 @@ namespace UnityEngine
 	/// <summary>A running coroutine: a stack of enumerators and what the top one waits for.</summary>
 	public sealed class Coroutine : YieldInstruction
 	{
-		internal readonly MonoBehaviour owner;
 		internal readonly IEnumerator root;
 		internal readonly string methodName;
 		readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
@@ -62,9 +61,8 @@ namespace UnityEngine
 		internal int frame;
 		internal bool done;
 
-		internal Coroutine(MonoBehaviour owner, IEnumerator root, string methodName)
+		internal Coroutine(IEnumerator root, string methodName)
 		{
-			this.owner = owner;
 			this.root = root;
 			this.methodName = methodName;
 			stack.Push(root);

@@ -79,14 +79,13 @@ namespace UnityEngine
 	{
 		internal readonly List<Component> components = new List<Component>();
 		internal bool activeSelfValue = true, keepOnLoad, asset;
-		internal readonly int order;
 		public string tag = "Untagged";
 		public int layer;
 
 		public GameObject(string name)
 		{
 			this.name = name;
-			order = EngineLoop.Register(this);
+			EngineLoop.Register(this);
 			Transform t = new Transform();
 			t.go = this;
 			components.Add(t);
