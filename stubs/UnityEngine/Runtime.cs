@@ -113,8 +113,7 @@ namespace UnityEngine
 		static void Set(string key, object value)
 		{
 			Prefs[key] = JsonSerializer.SerializeToElement(value);
-			Directory.CreateDirectory(Application.persistentDataPath);
-			File.WriteAllText(FilePath, JsonSerializer.Serialize(prefs));
+			Save();
 		}
 		public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
 		public static void DeleteKey(string key) { Prefs.Remove(key); Save(); }
