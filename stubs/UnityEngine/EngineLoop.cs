@@ -14,6 +14,8 @@ namespace UnityEngine
 		public const float FrameTime = 1f / 60f, FixedStep = 0.02f;
 		/// <summary>The host's scene loader: it builds the named scene's objects (run inside Build).</summary>
 		public static Action<string> SceneLoader;
+		/// <summary>The host's answer to whether a scene is in the build (null: every scene is).</summary>
+		public static Func<string, bool> SceneInBuild;
 		public static string currentScene;
 		public static readonly List<Exception> errors = new List<Exception>();
 		internal static int frameCount;
@@ -143,9 +145,11 @@ namespace UnityEngine
 			return op;
 		}
 
-		/// <summary>Ends the current scene (all but DontDestroyOnLoad objects) and hands the name to SceneLoader.</summary>
+		/// <summary>Ends the current scene (all but DontDestroyOnLoad objects) and hands the name to SceneLoader; a scene
+		/// not in the build is refused with a log line and the current scene stays.</summary>
 		public static void LoadScene(string scene)
 		{
+			if (SceneInBuild != null && !SceneInBuild(scene)) { Debug.Log("Scene " + scene + " is not in the build"); return; }
 			foreach (GameObject go in SceneObjects().Where(g => g.transform.parent == null && !g.keepOnLoad).ToArray()) DestroyNow(go);
 			Messenger.Cleanup();
 			currentScene = scene;
@@ -230,6 +234,7 @@ namespace UnityEngine
 			Input.touches.Clear();
 			GUI.clicks.Clear();
 			SceneLoader = null;
+			SceneInBuild = null;
 			currentScene = null;
 			fixedAccumulator = 0;
 			frameCount = 0;

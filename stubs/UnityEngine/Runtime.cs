@@ -174,16 +174,25 @@ namespace UnityEngine
 		public static bool Button(string text) { return GUI.clicks.Remove(text); }
 	}
 
+	/// <summary>No Java here: a call is recorded in calls as the Java name, the method and its arguments.</summary>
 	public class AndroidJavaObject : IDisposable
 	{
-		public void Call(string methodName, params object[] args) { }
-		public FieldType GetStatic<FieldType>(string fieldName) { return (FieldType)Activator.CreateInstance(typeof(FieldType)); }
+		public static readonly List<string> calls = new List<string>();
+		protected string javaName;
+		public void Call(string methodName, params object[] args) { calls.Add(javaName + "." + methodName + "(" + string.Join(", ", args) + ")"); }
+		public FieldType GetStatic<FieldType>(string fieldName)
+		{
+			FieldType value = (FieldType)Activator.CreateInstance(typeof(FieldType));
+			AndroidJavaObject field = value as AndroidJavaObject;
+			if (field != null) field.javaName = javaName + "." + fieldName;
+			return value;
+		}
 		public void Dispose() { }
 	}
 
 	public class AndroidJavaClass : AndroidJavaObject
 	{
-		public AndroidJavaClass(string className) { }
+		public AndroidJavaClass(string className) { javaName = className; }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
