@@ -91,6 +91,7 @@ public class DivingManager : MonoBehaviour{
 			userCamera.GetComponent<Animation>().Play("rotate");
 		}
 		divingUI.roamCamera.SetActive(false);
+		divingUI.selectDegreeUI.SetActive(false);
 		divingUI.pauseBt.SetActive(true);
 		if(GameHelp.playMode=="single"){
 			divingUI.startButton_S.SetActive(false);

@@ -211,6 +211,7 @@ public class DivingPlayer_S : MonoBehaviour {
 			DestroyImmediate(phb);
 		}
 		dm.divingUI.Init();
+		dm.divingUI.startButton_S.SetActive(true);
 		if(curPlayer==null){
 			curPlayer=Instantiate(player[0])as DivingAnimation;
 			curPlayer.transform.parent=this.transform;

@@ -25,6 +25,7 @@ public abstract class DivingScene : BoardsScene
 			ui = Add<DivingUI>("DivingUI");
 			ui.sceneCamera = Go("sceneCamera", ui.gameObject);
 			ui.sceneCamera.AddComponent<Animation>().AddClip(new AnimationClip { length = 5f }, "diving");
+			ui.pausePrefab_S = ui.pausePrefab_M = Pause();
 			Fill(ui);
 			ui.selectedDegree = At<UILabel>(ui.selectDegreeUI, "label");
 			ui.med_gameSprite = At<UISprite>(ui.med_game, "progress");

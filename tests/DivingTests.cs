@@ -19,7 +19,7 @@ public class DivingTests : DivingScene
 			Assert.True(ui.startButton_S.activeSelf);
 			Play(1f, 50, 75);
 			single.IsStart_S();
-			Assert.False(ui.startButton_S.activeSelf);
+			Assert.False(ui.startButton_S.activeSelf || ui.selectDegreeUI.activeSelf);
 			if (round == 0)
 			{
 				// The first-dive guide stops the countdown twice; its button lets time run again.
@@ -48,7 +48,7 @@ public class DivingTests : DivingScene
 			Assert.Equal(totals.OrderByDescending(t => t), totals);
 			Assert.Equal(GameHelp.singlePlayScore1.Sum().ToString("0.0"), totals[GameHelp.userIndex].ToString("0.0"));
 			Next(board);
-			if (round < 2) Assert.True(ui.selectDegreeUI.activeSelf);
+			if (round < 2) Assert.True(ui.selectDegreeUI.activeSelf && ui.startButton_S.activeSelf);
 		}
 		BRManager brain = Find<BRManager>();
 		Assert.True(Saved().jingsirudingAbility > 0f);
@@ -72,10 +72,22 @@ public class DivingTests : DivingScene
 				HandOver();
 			}
 			Assert.True(PlayUntil(() => ui.selectDegreeUI.activeSelf, 50, 10f));
-			ChooseDegree(dive < 3 ? 0 : 4);
+			// After the first dive the start button stands beside the choice: the degree shown is the one dived.
+			for (int i = 0; i < (dive < 3 ? 0 : 4); i++) ui.AddDegree();
+			if (dive == 0) ui.StartButton();
+			Assert.Equal(dive < 3 ? "2.4" : "4.1", ui.selectedDegree.text);
 			Assert.True(ui.startButton_M.activeSelf);
 			Play(1f, 50, dive < 3 ? 70 : 20);
 			multi.IsStart();
+			Assert.False(ui.selectDegreeUI.activeSelf);
+			if (dive == 0)
+			{
+				ui.Pause();
+				Play(5f, 50, 70);
+				Assert.Equal(0f, Time.timeScale);
+				Assert.Equal("10", dm.td_10s.GetComponent<UILabel>().text);
+				Find<pauseManager>().Return();
+			}
 			Assert.True(PlayUntil(() => GameHelp.MultiPlayScore1.Count + GameHelp.MultiPlayScore2.Count > dive, dive < 3 ? 70 : 20, 20f));
 		}
 		// The first picked dives 2.4 calm (small splash, +4), the second 4.1 tense (large splash, -2).
@@ -140,13 +152,15 @@ public class DivingTests : DivingScene
 		Assert.Equal("2.4", ui.selectedDegree.text);
 		for (int i = 0; i < 6; i++) ui.AddDegree();
 		Assert.Equal("4.1", ui.selectedDegree.text);
-		GameHelp.divingDegree.AddRange(new[] { 2.4f, 2.8f });
+		Assert.Equal(new[] { 4.1f }, GameHelp.divingDegree);
+		GameHelp.divingDegree.Add(2.8f);
 		ui.StartButton();
 		Assert.Equal(new[] { 4.1f }, GameHelp.divingDegree);
 		Assert.True(ui.startButton_S.activeSelf);
 		Assert.False(ui.startButton_M.activeSelf || ui.selectDegreeUI.activeSelf);
 		ui.Init();
 		Assert.Equal("2.4", ui.selectedDegree.text);
+		Assert.Equal(new[] { 2.4f }, GameHelp.divingDegree);
 		Assert.True(ui.selectDegreeUI.activeSelf && ui.roamCamera.activeSelf);
 	}
 
