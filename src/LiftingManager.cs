@@ -465,9 +465,9 @@ public class LiftingManager : MonoBehaviour
 			}
 			print ("22222222");
 
-			if (GameHelp.playMode == "single" && (userName == "bj" || userName == "bj(Clone)")) {
+			if (GameHelp.playMode == "single" && playerNum == 0 && (userName == "bj" || userName == "bj(Clone)")) {
 
-				// Runs on every pass through CountDown and works on the values SetDifficult just
+				// Runs on each of the player's own lifts and works on the values SetDifficult just
 				// wrote. It lowers both calm thresholds for the "bj" user in single play, e.g. at
 				// 50 kg 40/4 becomes 30/3. userName is the instantiated lifter's name, "bj(Clone)".
 				medDifficulty1 = medDifficulty1 - 10;

@@ -307,7 +307,7 @@ public class LiftingSingle : MonoBehaviour
 	private void NPCAI()
 	{
 		// No winner yet, as in the first round: always the lower value.
-		if (GameHelp.WinnerName == null)
+		if (string.IsNullOrEmpty(GameHelp.WinnerName))
 		{
 			GameHelp.liftingWeight.Add(GameHelp.npcAbility[GameHelp.eventDifficult * 8 + 2 * this.randomSeed[this.playerNum - 1] - 2]);
 			GameHelp.liftingWeightSpell.Add(0);

@@ -92,6 +92,13 @@ public class awards_mutilplay : MonoBehaviour {
 		GameHelp.MultiPlayScore3.Clear ();
 		GameHelp.MultiPlayScore4.Clear ();
 		GameHelp.MultiPlayScore5.Clear ();
+		GameHelp.singlePlayerName.Clear ();
+		GameHelp.singlePlayScore1.Clear ();
+		GameHelp.singlePlayScore2.Clear ();
+		GameHelp.singlePlayScore3.Clear ();
+		GameHelp.singlePlayScore4.Clear ();
+		GameHelp.singlePlayScore5.Clear ();
+		GameHelp.singlePlayScore.Clear ();
 		GameHelp.WinnerName = string.Empty;
 	}
 	

@@ -103,6 +103,7 @@ public class raceManager : MonoBehaviour {
 		StopCoroutine("TimerDown");		//Init时所有协程结束。
 		StopCoroutine("Runing");
 		clearNum = 0;
+		playTime = 0;
 		heimu.GetComponent<UIPanel>().alpha = 0f;
 	}
 	public void IsStart(int playerIndex ,raceAnimator[] Runners,int[] min,int[] max){
@@ -409,10 +410,10 @@ public class raceManager : MonoBehaviour {
 				else
 					ra.playerStay = RaceStay.run;
 			}
-			// Below 35 only stepSpeed is changed. Above 100 no branch matches and the last speed
-			// is kept.
+			// Above 100 no branch matches and the last speed is kept.
 			if(ra.playerStay == RaceStay.run){
 				if(npcatt < 35){
+					speed = 0.8f;
 					stepSpeed = 0.9f;
 				} 
 				else if(npcatt >= 35 && npcatt < 50){

@@ -44,6 +44,8 @@ public class LiftingTests : LiftingHost
 		// the first computer lifter plays its turn at the lower weight of its seed, the others are skipped
 		Assert.True(Hold(90, 40, () => lm.SkipUI.activeSelf));
 		Assert.Equal(GameHelp.npcAbility[2 * single.randomSeed[0] - 2], GameHelp.liftingWeight[1]);
+		// its calm threshold is its weight's own: bj's lowered one is for bj's lifts
+		Assert.Equal(new[] { 40, 45, 50, 60, 75, 90 }[GameHelp.liftingWeight[1] / 10 - 5], lm.medDifficulty1);
 		Assert.True(Hold(0, 0, () => GameHelp.singlePlayScore2.Count == 1));
 		rankings board = SkipToBoard();
 		Assert.Equal(GameHelp.liftingWeight[4], GameHelp.singlePlayScore5.Single());
@@ -101,7 +103,13 @@ public class LiftingTests : LiftingHost
 		Assert.Equal("bj", GameHelp.WinnerName);
 		Next(board);
 		EngineLoop.Tick();
-		Assert.Equal(Localization.Get("bj"), Find<awards_mutilplay>().winLabel.text);
+		awards_mutilplay prize = Find<awards_mutilplay>();
+		Assert.Equal(Localization.Get("bj"), prize.winLabel.text);
+		prize.PlayAgain();
+		EngineLoop.Tick();
+		Assert.Equal(new[] { "sdk", "bj" }, GameHelp.MultiPlayName);
+		Assert.Empty(GameHelp.MultiPlayScore1);
+		Assert.Empty(GameHelp.WinnerName);
 		Assert.Empty(EngineLoop.errors);
 	}
 
@@ -210,14 +218,14 @@ public class LiftingTests : LiftingHost
 		int pushes = 0;
 		for (int trial = 0; trial < 200; trial++)
 		{
-			GameHelp.WinnerName = trial == 0 ? null : "mmt";
+			GameHelp.WinnerName = trial == 0 ? null : trial == 1 ? "" : "mmt";
 			GameHelp.liftingWeight.Clear();
 			GameHelp.liftingWeight.Add(50);
 			GameHelp.liftingWeightSpell.Clear();
 			for (single.playerNum = 1; single.playerNum < 5; single.playerNum++) npcAI.Invoke(single, null);
 			Assert.Equal(GameHelp.liftingWeightSpell.Prepend(0).Select((push, i) => push == 1 ? high[i] : low[i]), GameHelp.liftingWeight);
 			Assert.Equal(0, GameHelp.liftingWeightSpell[1]);
-			Assert.True(trial > 0 || GameHelp.liftingWeightSpell.Sum() == 0);
+			Assert.True(trial > 1 || GameHelp.liftingWeightSpell.Sum() == 0);
 			pushes += GameHelp.liftingWeightSpell.Sum();
 		}
 		Assert.InRange(pushes, 240, 360);

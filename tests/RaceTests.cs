@@ -188,7 +188,10 @@ public class RaceTests : BoardsScene
 				rmu.IsStart();
 				Race(1f, 0, 60);
 				Assert.Equal((round + 1).ToString(), Find<RoundTip>().roundNum.text);
-				Race(21f, player == 0 ? 55 : 90, 60);
+				Race(10f, player == 0 ? 45 : 90, 60);
+				// A second after the gun: at 45 no band judges the runner tired yet, on each try's own clock.
+				Assert.Equal(raceManager.RaceStay.run, runners.Single(r => r.gameObject.activeSelf).playerStay);
+				Race(11f, player == 0 ? 55 : 90, 60);
 				Assert.Equal(round + 1, (player == 0 ? GameHelp.MultiPlayScore1 : GameHelp.MultiPlayScore2).Count);
 				if (player + round == 0) firstTry = Find<MutliPlayerCard>().playerCards[0].transform.Find("score").GetComponent<UILabel>().text;
 			}
@@ -204,12 +207,11 @@ public class RaceTests : BoardsScene
 		EngineLoop.Tick();
 		awards_mutilplay prize = Find<awards_mutilplay>();
 		Assert.Equal("BJ", prize.winLabel.text);
-		prize.PlayAgain();
+		prize.menu();
 		EngineLoop.Tick();
-		Assert.Equal("race", EngineLoop.currentScene);
-		Assert.Equal(new[] { "sdk", "bj" }, GameHelp.MultiPlayName);
-		Assert.Empty(GameHelp.MultiPlayScore1);
-		Assert.Empty(GameHelp.WinnerName);
+		Assert.Equal("gameLoading", EngineLoop.currentScene);
+		Assert.Empty(GameHelp.MultiPlayName);
+		Assert.Empty(GameHelp.singlePlayerName);
 		Assert.Empty(EngineLoop.errors);
 	}
 
@@ -222,7 +224,7 @@ public class RaceTests : BoardsScene
 		Assert.Equal("sdk", Call(rm, "FalseStart", Enumerable.Repeat(40, 8).Append(39).ToList(), "sdk"));
 		raceAnimator r = rs.players[1];
 		r.playerStay = raceManager.RaceStay.run;
-		foreach (var (method, time, att, speed) in new[] { ("S", 5f, 95, 1.3f), ("S", 15f, 34, .5f), ("S", 15f, 35, .9f), ("S", 25f, 44, .5f),
+		foreach (var (method, time, att, speed) in new[] { ("S", 5f, 95, 1.3f), ("S", 5f, 20, .8f), ("S", 15f, 34, .5f), ("S", 15f, 35, .9f), ("S", 25f, 44, .5f),
 			("S", 25f, 60, 1f), ("S", 35f, 49, .5f), ("S", 35f, 85, 1.2f), ("S", 35f, 75, 1.1f), ("M", 3f, 34, .5f), ("M", 5f, 44, .5f),
 			("M", 8f, 49, .5f), ("M", 8f, 50, 1f), ("M", 1f, 20, .8f) })
 		{
