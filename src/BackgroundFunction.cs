@@ -25,14 +25,16 @@ public static class BackgroundFunction {
 	public static string CreateSignature(string token, string nonce, string timestamp) {
 		string[] parts = { token, nonce, timestamp };
 		Array.Sort(parts, string.CompareOrdinal);
-		return Convert.ToHexStringLower(SHA1.HashData(Encoding.UTF8.GetBytes(string.Concat(parts))));
+		byte[] hash = SHA1.Create().ComputeHash(Encoding.UTF8.GetBytes(string.Concat(parts)));
+		return BitConverter.ToString(hash).Replace("-", "").ToLower();
 	}
 
 	//AES-128-CBC, PKCS7, Base64
 	public static string EncryptAES(string text) {
 		using (Aes aes = Aes.Create()) {
-			aes.Key = Encoding.UTF8.GetBytes(aesKey);
-			return Convert.ToBase64String(aes.EncryptCbc(Encoding.UTF8.GetBytes(text), Encoding.UTF8.GetBytes(aesIV)));
+			byte[] data = Encoding.UTF8.GetBytes(text);
+			ICryptoTransform encryptor = aes.CreateEncryptor(Encoding.UTF8.GetBytes(aesKey), Encoding.UTF8.GetBytes(aesIV));
+			return Convert.ToBase64String(encryptor.TransformFinalBlock(data, 0, data.Length));
 		}
 	}
 }
