@@ -68,7 +68,7 @@ public static class Scenes
 
 	static void Menu()
 	{
-		mainMnueMessage menu = Add<mainMnueMessage>("mainMnueMessage");
+		mainMnueMessage menu = Add<mainMnueMessage>("mainMnue");
 		menu.mainMnueCamera = new GameObject("mainMnueCamera");
 		menu.fuzzyBg = new GameObject("fuzzyBg");
 		menu.language = Add<UIButton>("language");

@@ -225,7 +225,7 @@ public class eventMessage : MonoBehaviour {
             nowweek = int.Parse(System.DateTime.Now.AddDays(System.Convert.ToDouble(0 - System.Convert.ToInt16(System.DateTime.Now.DayOfWeek)) + 7).ToString("yyyyMMdd"));
             // Counts back week by week from this week's Sunday until it hits startData; t ends as
             // the number of weeks since startData plus one.
-            while (int.Parse(System.DateTime.Now.ToString("yyyyMMdd")) > PlayerPrefs.GetInt("NextWeekData"))
+            while (int.Parse(System.DateTime.Now.ToString("yyyyMMdd")) >= PlayerPrefs.GetInt("NextWeekData"))
             {
                 a = int.Parse(System.DateTime.Now.AddDays(System.Convert.ToDouble(0 - System.Convert.ToInt16(System.DateTime.Now.DayOfWeek)) - 7 * t).ToString("yyyyMMdd"));
                 t++;
@@ -512,6 +512,10 @@ public class eventMessage : MonoBehaviour {
        for(int i =0;i<mapPoint.Length;i++)
        {
            mapPoint[i].SetActive(false);
+       }
+       for(int i =0;i < 3;i ++)
+       {
+           eventsList[NowWeekIndex * 3 - (i + 1)].SetActive(false);
        }
        // Toggles between this and next week; next week after week 13 wraps to week 1.
        if(tonextweek)

@@ -54,7 +54,7 @@ public class loading : MonoBehaviour
 		}
 		else if (this.mylanguage == "TC")
 		{
-			this.titlePic.GetComponent<UITexture>().mainTexture = this.title_CN;
+			this.titlePic.GetComponent<UITexture>().mainTexture = this.title_TC;
 		}
 		// Each key is written only when missing, so saved progress survives restarts.
 		if (!PlayerPrefs.HasKey("brainShow"))

@@ -59,19 +59,27 @@ public class mainMnueMessage : MonoBehaviour
             XmlManager.ObjectToXml("dd", data, typeof(GameData));
         }
 
-        // The saved language is read but not applied. The menu always starts in English with the
-        // English title.
+        // The saved language is applied with its title; the language switch shows the sprite
+        // Clicklanguage_fan leaves for it, so its next click switches.
         string getLanguage = XmlManager.XmlToObject("dd", typeof(GameData)).Language;
 
-        Localization.language = "English";
-        titlePic_CN.SetActive(false);
-        titlePic_EN.SetActive(true);
+        Localization.language = getLanguage;
+        titlePic_CN.SetActive(getLanguage != "English");
+        titlePic_EN.SetActive(getLanguage == "English");
+        if (getLanguage == "Chinese")
+        {
+            language.normalSprite = "fanti";
+        }
+        else if (getLanguage == "TC")
+        {
+            language.normalSprite = "jianti";
+        }
 
-        // Background music restarts only if stopped, so returning to the menu does not cut a track
-        // already playing.
+        // Background music restarts only if stopped and the music switch is on, so returning to the
+        // menu does not cut a track already playing.
         if (!AudioManager.instance.bgAudioSource.isPlaying)
         {
-            AudioManager.instance.bgAudioSource.Play();
+            AudioManager.instance.PlayBgAudio();
         }
         // Stops any clip left on the other source by the previous screen.
         if (AudioManager.instance.otherAudioSource.isPlaying)
@@ -237,8 +245,8 @@ public class mainMnueMessage : MonoBehaviour
     {
 
         Debug.Log(UICamera.currentTouch.current);
-        // Dispatches on the name of the touched object. Only "peoplechoose" is handled, and other
-        // names do nothing.
+        // Dispatches on the name of the touched object: "peoplechoose" and "teamUI" open their
+        // screens, and other names do nothing.
         switch (UICamera.currentTouch.current.name)
         {
                 
@@ -247,6 +255,12 @@ public class mainMnueMessage : MonoBehaviour
 
                 mainMnueCamera.SetActive(false);
                 Instantiate(peoplechoose);
+                break;
+
+            case "teamUI":
+
+                mainMnueCamera.SetActive(false);
+                Instantiate(teamUI);
                 break;
 
         }

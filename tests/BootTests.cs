@@ -32,6 +32,10 @@ public class BootTests : Host
 		Assert.True(GameObject.Find("titlePic_EN").activeSelf);
 		Assert.Null(GameObject.Find("titlePic_CN"));
 		Assert.Equal("English", Localization.language);
+		UICamera.currentTouch.current = new GameObject("teamUI");
+		GameObject.Find("mainMnue").GetComponent<mainMnueMessage>().ClickMainmnueButton();
+		EngineLoop.Tick();
+		Assert.NotNull(Object.FindObjectOfType<team>());
 		Assert.Empty(EngineLoop.errors);
 	}
 
@@ -56,7 +60,7 @@ public class BootTests : Host
 		EngineLoop.Tick();
 		Assert.Equal("12.5", PlayerPrefs.GetString("dive"));
 		Assert.Equal(1, PlayerPrefs.GetInt("award"));
-		Assert.Equal("title_CN", GameObject.Find("titlePic").GetComponent<UITexture>().mainTexture.name);
+		Assert.Equal("title_TC", GameObject.Find("titlePic").GetComponent<UITexture>().mainTexture.name);
 
 		EngineLoop.LoadScene("sports");
 		EngineLoop.Tick();

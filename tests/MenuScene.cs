@@ -46,7 +46,7 @@ public abstract class MenuHost : Host
 		e.startData = int.Parse(sunday.ToString("yyyyMMdd"));
 		e.eventPanel = EngineLoop.Prefab(Fill(Add<EventInfo>("eventCard")).gameObject);
 		for (int i = 0; i < 20; i++) e.mapPoint[i] = Go("mapPoint" + i, e.gameObject);
-		for (int i = 0; i < 39; i++) e.eventsList[i] = Go("scene" + (i + 1), e.gameObject);
+		for (int i = 0; i < 39; i++) (e.eventsList[i] = Go("scene" + (i + 1), e.gameObject)).SetActive(false);
 		ChoosePeopleMessage people = People();
 		people.singleSelectEvent = e.gameObject;
 		e.selectPlayer = EngineLoop.Prefab(people.gameObject);
@@ -143,6 +143,7 @@ public abstract class MenuHost : Host
 		eventMessage calendar = Calendar(2);
 		m.eventUI = EngineLoop.Prefab(calendar.gameObject);
 		m.peoplechoose = calendar.selectPlayer;
+		m.teamUI = EngineLoop.Prefab(Add<team>("teamUI").gameObject);
 		m.MultiplayModeUI = EngineLoop.Prefab(Multiplay().gameObject);
 		m.medalUI = EngineLoop.Prefab(Medals("scene1").gameObject);
 		m.brainShowPrefab = EngineLoop.Prefab(BrainShow().gameObject);

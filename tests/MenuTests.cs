@@ -44,6 +44,12 @@ public class MenuTests : MenuHost
 		EngineLoop.Tick();
 		Object.FindObjectOfType<brainShowManager>().ReturnToMain();
 		Assert.True(camera.activeSelf);
+		Touch(Go("teamUI"));
+		menu.ClickMainmnueButton();
+		EngineLoop.Tick();
+		Assert.False(camera.activeSelf);
+		Object.FindObjectOfType<team>().ClickReturnButton();
+		Assert.True(camera.activeSelf);
 		Touch(Go("peoplechoose"));
 		menu.ClickMainmnueButton();
 		EngineLoop.Tick();
@@ -58,10 +64,6 @@ public class MenuTests : MenuHost
 		Assert.Equal(0f, menu.morePlan.transform.localPosition.y, 3);
 		menu.ClickMoreApp();
 		Assert.Single(Application.openedURLs);
-		team t = Add<team>("teamUI");
-		EngineLoop.Tick();
-		t.ClickReturnButton();
-		Assert.True(camera.activeSelf);
 
 		menu.ClickWorldRanking();
 		EngineLoop.Tick();
@@ -96,23 +98,29 @@ public class MenuTests : MenuHost
 		Assert.Equal("guanbiyinyue", menu.music.normalSprite);
 		Assert.Equal(1, PlayerPrefs.GetInt("stopMusic"));
 		Assert.False(audio.bgAudioSource.isPlaying);
-		audio.PlayBgAudio();
+		EngineLoop.Build(() => Fill(Add<mainMnueMessage>("mainMnue")));
+		EngineLoop.Tick();
 		Assert.False(audio.bgAudioSource.isPlaying);
 		menu.ClickMusic();
 		Assert.True(audio.bgAudioSource.isPlaying);
 	}
 
 	[Fact]
-	public void LanguageSwitchesBetweenChineseAndTraditionalAndIsSaved()
+	public void LanguageSwitchesBetweenChineseAndTraditionalIsSavedAndTheMenuOpensInIt()
 	{
 		mainMnueMessage menu = StartMenu();
 		menu.Clicklanguage_fan();
 		Assert.Equal("fanti", menu.language.normalSprite);
 		Assert.Equal("Chinese", Saved().Language);
+		menu = StartMenu();
+		Assert.Equal("fanti", menu.language.normalSprite);
+		Assert.True(menu.titlePic_CN.activeSelf && !menu.titlePic_EN.activeSelf);
 		Assert.Equal("本周赛事", Localization.Get("thisWeek"));
 		menu.Clicklanguage_fan();
 		Assert.Equal("jianti", menu.language.normalSprite);
 		Assert.Equal("TC", Saved().Language);
+		menu = StartMenu();
+		Assert.Equal("jianti", menu.language.normalSprite);
 		Assert.Equal("本週賽事", Localization.Get("thisWeek"));
 	}
 
@@ -139,6 +147,9 @@ public class MenuTests : MenuHost
 	[Fact]
 	public void CalendarShowsTheWeeksEventsAndBuysTheFocusedOne()
 	{
+		// On a Sunday the stored next-week date is today and the week index still last week's.
+		PlayerPrefs.SetInt("NextWeekData", int.Parse(System.DateTime.Now.ToString("yyyyMMdd")));
+		PlayerPrefs.SetInt("weekIndex", 2);
 		eventMessage e = OpenCalendar(600, 2);
 		Assert.Equal(new[] { "scene7", "scene8", "scene9" }, Cards(e));
 		Assert.Equal(Localization.Get("eventName7"), e.eventNameLabel.text);
@@ -170,6 +181,7 @@ public class MenuTests : MenuHost
 		e.ClickNextWeek();
 		Assert.Equal(new[] { "scene1", "scene2", "scene3" }, Cards(e));
 		e.ClickNextWeek();
+		Assert.Equal(new[] { "scene37", "scene38", "scene39" }, e.eventsList.Where(g => g.activeSelf).Select(g => g.name));
 
 		Focus(e, -500f);
 		e.ClickOkButton();
