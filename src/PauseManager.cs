@@ -44,19 +44,17 @@ public class pauseManager : MonoBehaviour {
         // The brain-signal display belongs to a manager that survives scene loads. It is hidden
         // here because the scene it shows in is being unloaded.
         ThinkGearManager.instance.signal1.gameObject.transform.parent.gameObject.SetActive(false);
-        // Clears only the lists for the current mode, so the next event starts with empty score
-        // lists.
-        if (GameHelp.playMode == "single")
-        {
-            GameHelp.singlePlayerName.Clear();
-            GameHelp.singlePlayScore1.Clear();
-            GameHelp.singlePlayScore2.Clear();
-            GameHelp.singlePlayScore3.Clear();
-            GameHelp.singlePlayScore4.Clear();
-            GameHelp.singlePlayScore5.Clear();
-            GameHelp.singlePlayScore.Clear();
-        }
-        else
+        // The single-player lists are cleared in both modes, since a race for two also fills
+        // singlePlayerName; the two-player lists only in two-player mode. So the next event starts
+        // with empty lists.
+        GameHelp.singlePlayerName.Clear();
+        GameHelp.singlePlayScore1.Clear();
+        GameHelp.singlePlayScore2.Clear();
+        GameHelp.singlePlayScore3.Clear();
+        GameHelp.singlePlayScore4.Clear();
+        GameHelp.singlePlayScore5.Clear();
+        GameHelp.singlePlayScore.Clear();
+        if (GameHelp.playMode != "single")
         {
             GameHelp.MultiPlayName.Clear();
             GameHelp.MultiPlayScore1.Clear();

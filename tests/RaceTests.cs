@@ -68,6 +68,7 @@ public class RaceTests : BoardsScene
 			rm.MultiPlay = rmu.gameObject;
 			rm.awards_s = Awards();
 			rm.attChangeTip = Prefab("attTip", typeof(ChangeAttTip));
+			rm.pausePrefab_M = Pause();
 			Fill(rm).falseStartTip.SetActive(false);
 			rm.falseStartTip.AddComponent<FalseStartTip>();
 			rm.heimu.AddComponent<UIPanel>();
@@ -179,6 +180,15 @@ public class RaceTests : BoardsScene
 	[Fact]
 	public void RaceForTwoTakesThreeTriesEachAndNamesTheFasterWinner()
 	{
+		Scene(GameHelp.MultiMode, 8f, "sdk", "bj");
+		// Left after sdk's first try through the pause overlay's main menu, the race leaves no names for a solo race.
+		rmu.IsStart();
+		Race(22f, 45, 60);
+		rm.ClickPauseButton();
+		Find<pauseManager>().ToMainmune();
+		Assert.Empty(GameHelp.singlePlayerName);
+		EngineLoop.Reset();
+		ThinkGearManager.instance = null;
 		Scene(GameHelp.MultiMode, 8f, "sdk", "bj");
 		string firstTry = null;
 		for (int player = 0; player < 2; player++)
