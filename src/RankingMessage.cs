@@ -88,6 +88,9 @@ public class RankingMessage : MonoBehaviour
         scoreData4 = int.Parse(Regex.Match(score4.text, regex).Groups[1].Value);
         scoreData5 = int.Parse(Regex.Match(score5.text, regex).Groups[1].Value);
         GameObject dicValue;
+        // Rows are sorted in a copy, so peopleRanking keeps the order of score1 to score5 for the
+        // next run.
+        GameObject[] rows = (GameObject[])peopleRanking.Clone();
         int[] copyArray ={scoreData1, scoreData2, scoreData3, scoreData4, scoreData5};
         int[] oldScores = { scoreData1, scoreData2, scoreData3, scoreData4, scoreData5 };
         for (int i = 0; i < copyArray.Length - 1; i++)
@@ -100,16 +103,16 @@ public class RankingMessage : MonoBehaviour
                      newValue = copyArray[j + 1];
                      copyArray[j + 1] = copyArray[j];
                      copyArray[j] = newValue;
-                     dicValue = peopleRanking[j + 1];
-                     peopleRanking[j + 1] = peopleRanking[j];
-                     peopleRanking[j] = dicValue;
+                     dicValue = rows[j + 1];
+                     rows[j + 1] = rows[j];
+                     rows[j] = dicValue;
                  }
              }
          }
 
         for (int i = 0; i < copyArray.Length; i++)
          {
-            peopleRanking[i].GetComponent<TweenPosition>().to = RankingPos[i];
+            rows[i].GetComponent<TweenPosition>().to = RankingPos[i];
          }
 
          scoreIndex = new int[copyArray.Length];
@@ -126,7 +129,7 @@ public class RankingMessage : MonoBehaviour
          
          for(int i=0;i<scoreArray.Length;i++)
          {
-             peopleRanking[i].GetComponent<TweenPosition>().PlayForward();
+             rows[i].GetComponent<TweenPosition>().PlayForward();
          }
     }
 
@@ -174,17 +177,16 @@ public class RankingMessage : MonoBehaviour
     }
 
     /// <summary>
-    /// scoreIndex is created only by Paixu; disabling before label5Rotate has run hits a null
-    /// array.
+    /// Turns every row back, whether or not ranking has run.
     /// </summary>
     void OnDisable() 
     {
-        for (int i = 0; i < scoreIndex.Length; i++)
+        for (int i = 0; i < peopleRanking.Length; i++)
         {
             peopleRanking[i].GetComponent<TweenRotation>().PlayReverse();
             // Stores the current position as the next tween's start so the next play begins where
             // the row now sits.
-            peopleRanking[scoreIndex[i]].GetComponent<TweenPosition>().from = peopleRanking[scoreIndex[i]].transform.localPosition;
+            peopleRanking[i].GetComponent<TweenPosition>().from = peopleRanking[i].transform.localPosition;
         }
     }
 }

@@ -154,10 +154,15 @@ public class LiftingTests : LiftingHost
 			}
 		});
 		GameObject[] before = board.peopleRanking.ToArray();
-		for (int i = 1; i <= 5; i++) EngineLoop.Call(board, "label" + i + "Rotate");
-		Assert.Equal(new[] { "110kg", "210kg", "0kg", "190kg", "150kg" }, new[] { board.score1, board.score2, board.score3, board.score4, board.score5 }.Select(l => l.text));
-		EngineLoop.Run(1.5f);
-		Assert.Equal(new[] { 3, 0, 4, 1, 2 }.Select(i => board.RankingPos[i]), before.Select(r => r.transform.localPosition));
+		for (int run = 0; run < 2; run++)
+		{
+			board.gameObject.SetActive(false);
+			board.gameObject.SetActive(true);
+			for (int i = 1; i <= 5; i++) EngineLoop.Call(board, "label" + i + "Rotate");
+			Assert.Equal(new[] { "110kg", "210kg", "0kg", "190kg", "150kg" }, new[] { board.score1, board.score2, board.score3, board.score4, board.score5 }.Select(l => l.text));
+			EngineLoop.Run(1.5f);
+			Assert.Equal(new[] { 3, 0, 4, 1, 2 }.Select(i => board.RankingPos[i]), before.Select(r => r.transform.localPosition));
+		}
 		Assert.Empty(EngineLoop.errors);
 	}
 
