@@ -6,7 +6,7 @@ using System.Text;
 /// <summary>
 /// Helpers for the calls to the game's server: the nonce, timestamp and signature that sign a request
 /// (the server hashes the same three strings and compares), and the AES encryption of the login
-/// credentials (the server holds the same key and IV).
+/// credentials (the server holds the same key and IV) and of the password kept for logging in again.
 /// </summary>
 public static class BackgroundFunction {
 	const string aesKey = "Nl7sPorTs#Key016";
@@ -35,6 +35,15 @@ public static class BackgroundFunction {
 			byte[] data = Encoding.UTF8.GetBytes(text);
 			ICryptoTransform encryptor = aes.CreateEncryptor(Encoding.UTF8.GetBytes(aesKey), Encoding.UTF8.GetBytes(aesIV));
 			return Convert.ToBase64String(encryptor.TransformFinalBlock(data, 0, data.Length));
+		}
+	}
+
+	//the text EncryptAES was given; an empty string stays empty
+	public static string DecryptAES(string text) {
+		using (Aes aes = Aes.Create()) {
+			byte[] data = Convert.FromBase64String(text);
+			ICryptoTransform decryptor = aes.CreateDecryptor(Encoding.UTF8.GetBytes(aesKey), Encoding.UTF8.GetBytes(aesIV));
+			return Encoding.UTF8.GetString(decryptor.TransformFinalBlock(data, 0, data.Length));
 		}
 	}
 }

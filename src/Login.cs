@@ -110,7 +110,7 @@ public class Login : MonoBehaviour {
 	void Awake() {
 		bundle = "com.elrorix.mindsports";
 		uid = PlayerPrefs.GetString("uid");
-		upass = PlayerPrefs.GetString("upass");
+		upass = BackgroundFunction.DecryptAES(PlayerPrefs.GetString("upass"));
 		uname = PlayerPrefs.GetString("uname");
 		group_id = PlayerPrefs.GetString("ugroup");
 		nick_name = PlayerPrefs.GetString("unick");
@@ -126,7 +126,7 @@ public class Login : MonoBehaviour {
 	}
 
 	IEnumerator VerifyToken() {
-		UserLogin(uname, PlayerPrefs.GetString("upass2").ToString());
+		UserLogin(uname, BackgroundFunction.DecryptAES(PlayerPrefs.GetString("upass2")));
 		yield return null;
 	}
 
@@ -138,7 +138,7 @@ public class Login : MonoBehaviour {
 	void Init() {
 		if (!GameKey.isLogin) {
 			print("tokenguoqi");
-			UserLogin(PlayerPrefs.GetString("uname"), PlayerPrefs.GetString("upass2"));
+			UserLogin(PlayerPrefs.GetString("uname"), BackgroundFunction.DecryptAES(PlayerPrefs.GetString("upass2")));
 		}
 		print("bukekekeek");
 	}
@@ -179,8 +179,8 @@ public class Login : MonoBehaviour {
 	public void OnLogin() {
 		AudioManager.instance.PlayPlayerAudio(loginAS);
 		PlayerPrefs.SetInt("loginType", 0);
-		PlayerPrefs.SetString("upass2", inputPass.value);
 		if (Regex.IsMatch(inputName.value, @"^\s*([A-Za-z0-9_-]+(\.\w+)*@([\w-]+\.)+\w{2,10})\s*$") && !string.IsNullOrEmpty(inputPass.value)) {
+			PlayerPrefs.SetString("upass2", BackgroundFunction.EncryptAES(inputPass.value));
 			if (GetNet() == 0) {
 				ShowTip(Localization.Get("getNet"), loginPanel, 1f, new Vector3(-200f, 0f, 0f));
 			} else {
@@ -197,7 +197,7 @@ public class Login : MonoBehaviour {
 		inputPass.value = upass;
 		string s = BackgroundFunction.EncryptAES(BackgroundFunction.EncryptAES(name));
 		string p = BackgroundFunction.EncryptAES(BackgroundFunction.EncryptAES(upass));
-		string url = "http://www.elrorix.example/api/version1/login";
+		string url = "https://www.elrorix.example/api/version1/login";
 		JSONObject jsObj = new JSONObject();
 		jsObj.Add("userName", s);
 		jsObj.Add("userPwd", p);
@@ -294,7 +294,7 @@ public class Login : MonoBehaviour {
 		PlayerPrefs.SetString("Token", Token);
 		PlayerPrefs.SetString("uid", id);
 		PlayerPrefs.SetString("uname", sname);
-		PlayerPrefs.SetString("upass", pass);
+		PlayerPrefs.SetString("upass", BackgroundFunction.EncryptAES(pass));
 		PlayerPrefs.SetString("ugroup", group);
 		PlayerPrefs.SetString("unick", nick);
 		if (avatar != null) {
@@ -343,7 +343,7 @@ public class Login : MonoBehaviour {
 	public void UserPush() {
 		print("buyaoluantaiwdemxi");
 
-		string url = "http://www.elrorix.example/api/version1/addnlsportsdata";
+		string url = "https://www.elrorix.example/api/version1/addnlsportsdata";
 		print("userpush url:" + url + "   ,gamekey.id:" + PlayerPrefs.GetString("uid") + ",ispush:" + PlayerPrefs.GetInt("isPushed"));
 
 		JSONObject jsObj = new JSONObject();
@@ -402,13 +402,13 @@ public class Login : MonoBehaviour {
 	}
 
 	private IEnumerator GetRank() {
-		print("rrrrrrrrrrrrrrrrrrr:   " + "http://www.elrorix.example/api/version1/getnLsportsleaderboard");
+		print("rrrrrrrrrrrrrrrrrrr:   " + "https://www.elrorix.example/api/version1/getnLsportsleaderboard");
 		string tokenStr = PlayerPrefs.GetString("Token");
 		
 		string randomStr = BackgroundFunction.CreateRandomString();
 		long timestamp = BackgroundFunction.CreateTimestamp();
 		string signatureStr = BackgroundFunction.CreateSignature(tokenStr, randomStr, timestamp.ToString());
-		WWW web = new WWW("http://www.elrorix.example/api/version1/getnLsportsleaderboard" +  
+		WWW web = new WWW("https://www.elrorix.example/api/version1/getnLsportsleaderboard" +  
 		                  "?token=" + tokenStr + 
 		                  "&nonce=" + randomStr + 
 		                  "&timestamp=" + timestamp + 
@@ -638,8 +638,8 @@ public class Login : MonoBehaviour {
 	}
 
 	IEnumerator WorldRanking() {
-		print("rrrrrrrrrrrrrrrrrrr:   " + "http://www.elrorix.example/api/version1/getnLsportsworldleaderboard");
-		WWW web = new WWW("http://www.elrorix.example/api/version1/getnLsportsworldleaderboard" + "?Token="
+		print("rrrrrrrrrrrrrrrrrrr:   " + "https://www.elrorix.example/api/version1/getnLsportsworldleaderboard");
+		WWW web = new WWW("https://www.elrorix.example/api/version1/getnLsportsworldleaderboard" + "?Token="
 		                  + PlayerPrefs.GetString("Token"));
 		yield return web;
 		print("rrrrrrrrrrrrrrrrrrr:   " + web.text);

@@ -63,7 +63,7 @@ public class WebManager : MonoBehaviour
 		}
 		bundle = "com.elrorix.mindsports";
 		uid = PlayerPrefs.GetString ("uid");
-		upass = PlayerPrefs.GetString ("upass");
+		upass = BackgroundFunction.DecryptAES (PlayerPrefs.GetString ("upass"));
 		uname = PlayerPrefs.GetString ("uname");
 		group_id = PlayerPrefs.GetString ("ugroup");
 		nick_name = PlayerPrefs.GetString ("unick");
@@ -82,7 +82,7 @@ public class WebManager : MonoBehaviour
 	{
 		if (!isLogin) {
 			print ("tokenguoqi");
-			UserLogin (uname, PlayerPrefs.GetString ("upass2"));
+			UserLogin (uname, BackgroundFunction.DecryptAES (PlayerPrefs.GetString ("upass2")));
 		}
 		print ("bukekekeek");
 		UserPush ();
@@ -90,8 +90,8 @@ public class WebManager : MonoBehaviour
 
 	IEnumerator VerifyToken ()
 	{
-		WWW web = new WWW ("http://203.0.113.10/api/user/token?Token=" + PlayerPrefs.GetString ("Token"));
-		print ("http://203.0.113.10/api/user/token");
+		WWW web = new WWW ("https://203.0.113.10/api/user/token?Token=" + PlayerPrefs.GetString ("Token"));
+		print ("https://203.0.113.10/api/user/token");
 		yield return web;
 		JSONObject jd = JSONObject.Parse (GetJson (web.text));
 		print (GetJson (web.text));
@@ -115,8 +115,8 @@ public class WebManager : MonoBehaviour
 
 	IEnumerator GetRank ()
 	{
-		print ("rrrrrrrrrrrrrrrrrrr:   http://www.mindsports.example/api/version1/getnLsportsleaderboard");
-		WWW web = new WWW ("http://www.mindsports.example/api/version1/getnLsportsleaderboard?Token=" + PlayerPrefs.GetString ("Token"));
+		print ("rrrrrrrrrrrrrrrrrrr:   https://www.mindsports.example/api/version1/getnLsportsleaderboard");
+		WWW web = new WWW ("https://www.mindsports.example/api/version1/getnLsportsleaderboard?Token=" + PlayerPrefs.GetString ("Token"));
 		yield return web;
 		print ("rrrrrrrrrrrrrrrrrrr:   " + web.text);
 		JSONObject jd = JSONObject.Parse (GetJson (web.text));
@@ -183,9 +183,9 @@ public class WebManager : MonoBehaviour
 	public void OnLogin ()
 	{
 		PlayerPrefs.SetInt ("loginType", 0);
-		PlayerPrefs.SetString ("upass2", inputPass.value);
 		if (Regex.IsMatch (inputName.value, @"^\s*([A-Za-z0-9_-]+(\.\w+)*@([\w-]+\.)+\w{2,10})\s*$")
 		    && !string.IsNullOrEmpty (inputPass.value)) {
+			PlayerPrefs.SetString ("upass2", BackgroundFunction.EncryptAES (inputPass.value));
 			btLogin.enabled = false;
 			btLogin.transform.FindChild ("Label").GetComponent<UILabel> ().text = Localization.Get ("webTipLogin");
 			UserLogin (inputName.value, inputPass.value);
@@ -216,9 +216,9 @@ public class WebManager : MonoBehaviour
 
 	IEnumerator Register (WWWForm form)
 	{
-		WWW web = new WWW ("http://www.mindsports.example/api/version1/mailboxregister", form);
+		WWW web = new WWW ("https://www.mindsports.example/api/version1/mailboxregister", form);
 		yield return web;
-		print ("http://www.mindsports.example/api/version1/mailboxregister  longhewushi0:" + web.text);
+		print ("https://www.mindsports.example/api/version1/mailboxregister  longhewushi0:" + web.text);
 		if (!string.IsNullOrEmpty (web.error)) {
 			Debug.Log ("push achievement web has error" + web.error);
 			yield break;
@@ -389,7 +389,7 @@ public class WebManager : MonoBehaviour
 
 		PlayerPrefs.SetString ("uid", id);
 		PlayerPrefs.SetString ("uname", sname);
-		PlayerPrefs.SetString ("upass", pass);
+		PlayerPrefs.SetString ("upass", BackgroundFunction.EncryptAES (pass));
 		PlayerPrefs.SetString ("ugroup", group);
 		PlayerPrefs.SetString ("unick", nick);
 		if (avatar != null) {
@@ -418,7 +418,7 @@ public class WebManager : MonoBehaviour
 	private void UserLogin (string name, string upass)
 	{
 		print ("PLAYERNAME:" + name);
-		string url = "http://www.mindsports.example/api/version1/login";
+		string url = "https://www.mindsports.example/api/version1/login";
 		JSONObject param = new JSONObject ();
 		param.Add ("UserName", name);
 		param.Add ("UserPwd", upass);
@@ -494,7 +494,7 @@ public class WebManager : MonoBehaviour
 	public void UserPush ()
 	{
 		print ("buyaoluantaiwdemxi");
-		string url = "http://www.mindsports.example/api/version1/addnlsportsdata";
+		string url = "https://www.mindsports.example/api/version1/addnlsportsdata";
 
 		print ("userpush url:" + url + "   ,gamekey.id:" + PlayerPrefs.GetString ("uid") + ",ispush:" + PlayerPrefs.GetInt ("isPushed"));
 		string action = "push";

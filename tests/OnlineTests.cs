@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -89,6 +90,8 @@ public class OnlineTests : Host, IDisposable
 		lg.OnLogin();
 	}
 
+	static string Prefs() { return File.ReadAllText(Path.Combine(Application.persistentDataPath, "PlayerPrefs.json")); }
+
 	static WorldRankingManager Ranking()
 	{
 		Assert.True(EngineLoop.RunUntil(() => Object.FindObjectOfType<WorldRankingManager>() != null, 1f));
@@ -116,6 +119,7 @@ public class OnlineTests : Host, IDisposable
 		Assert.True(GameKey.isLogin);
 		Assert.NotEqual("", token);
 		Assert.Equal("ann", PlayerPrefs.GetString("unick"));
+		Assert.DoesNotContain("pw1", Prefs()); // kept encrypted for the next start
 		Assert.Equal("ann  1", wr.userLabel.text);
 		Assert.Equal("0  0  0", wr.userRecordLabels[0].text);
 		Assert.True(lg == null);
@@ -243,7 +247,7 @@ public class OnlineTests : Host, IDisposable
 	public void GameCentreChecksTheTokenLogsInUploadsListsRegistersAndLogsOut()
 	{
 		PlayerPrefs.SetString("uname", "bo@mail.example");
-		PlayerPrefs.SetString("upass2", "pw");
+		PlayerPrefs.SetString("upass2", BackgroundFunction.EncryptAES("pw"));
 		PlayerPrefs.SetString("Token", "forgotten");
 		PlayerPrefs.SetString("running", "11");
 		WebManager web = GameCentre();
@@ -261,6 +265,7 @@ public class OnlineTests : Host, IDisposable
 		Assert.Equal("11", run[0].Score);
 
 		Enter(web, "bo@mail.example", "wrong");
+		Assert.DoesNotContain("wrong", Prefs());
 		Assert.True(web.panelLogin.activeSelf);
 		Assert.Equal("快加入我们吧", web.qqnickname.text);
 		Assert.Equal("", PlayerPrefs.GetString("Token"));
