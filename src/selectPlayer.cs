@@ -197,9 +197,10 @@ public class selectPlayer : MonoBehaviour
 		//卡牌回到原来的位置，方便下一次使用-
 		for(int i=0;i<playerCardTrue.Count;i++)
 		{
-			// Cards slide back to their start so they are ready the next time the screen opens.
-			// OnEnable hides them again.
+			// Cards slide back to their start so they are ready the next time the screen opens, and
+			// the last card drops its start-button delegate. OnEnable hides them again.
 			playerCardTrue[i].GetComponent<TweenPosition>().ResetToBeginning();
+			playerCardTrue[i].GetComponent<TweenPosition>().onFinished.Clear();
 		}
 	}
 

@@ -269,8 +269,10 @@ public class MenuTests : MenuHost
 		s.ReturnToSelectNum();
 		m.SelectEventFinish();
 		Assert.Equal("baimiaomiao", s.playerSprite[1].spriteName);
-		Pick(s, 1);
-		Assert.Equal(new[] { "mmt" }, GameHelp.MultiPlayName);
+		Pick(s, 2);
+		EngineLoop.Run(1.2f);
+		Assert.False(s.startGameButton.activeSelf);
+		Assert.Equal(new[] { "bj" }, GameHelp.MultiPlayName);
 		Assert.Equal("gameLoading", Loads(s.StartButton));
 		Assert.Empty(EngineLoop.errors);
 	}
