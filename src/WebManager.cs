@@ -83,6 +83,7 @@ public class WebManager : MonoBehaviour
 		if (!isLogin) {
 			print ("tokenguoqi");
 			UserLogin (uname, BackgroundFunction.DecryptAES (PlayerPrefs.GetString ("upass2")));
+			return;
 		}
 		print ("bukekekeek");
 		UserPush ();
@@ -95,7 +96,7 @@ public class WebManager : MonoBehaviour
 		yield return web;
 		JSONObject jd = JSONObject.Parse (GetJson (web.text));
 		print (GetJson (web.text));
-		int res = int.Parse (jd ["Res"].ToString ());
+		int res = jd == null ? 0 : int.Parse (jd ["Res"].ToString ());
 		if (res == 1) {
 			isLogin = true;
 		} else {
@@ -579,6 +580,10 @@ public class WebManager : MonoBehaviour
 					string nick_name = jd ["NickName"].Str;
 					string avatar = jd ["Avatar"].Str;
 					UserRecord (uid, uname, upass, group_id, nick_name, avatar, sex, uid, token);
+					if (!isLogin) {
+						isLogin = true;
+						UserPush ();
+					}
 				}
 			} catch (System.Exception ex) {
 				Debug.Log ("error" + ex.Message);

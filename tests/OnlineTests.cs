@@ -253,7 +253,8 @@ public class OnlineTests : Host, IDisposable
 		WebManager web = GameCentre();
 		Assert.Equal("bo@mail.example", web.qqnickname.text);
 		Assert.NotEqual("forgotten", PlayerPrefs.GetString("Token"));
-		Assert.Equal(0, PlayerPrefs.GetInt("isPushed")); // sent with the forgotten token
+		Assert.Equal(1, PlayerPrefs.GetInt("isPushed")); // sent once logged in again, not with the forgotten token
+		PlayerPrefs.SetInt("isPushed", 0);
 		web.OnBack();
 
 		web = GameCentre();
@@ -284,6 +285,9 @@ public class OnlineTests : Host, IDisposable
 		Click(1);
 		Assert.Equal("", PlayerPrefs.GetString("Token"));
 		Assert.False(web.loading.activeSelf);
+		web.OnBack();
+		server.Stop(); // the token check fails: the login is tried, and refused, all the same
+		Assert.True(GameCentre().panelLogin.activeSelf);
 		Assert.Empty(EngineLoop.errors);
 	}
 
