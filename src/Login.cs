@@ -99,10 +99,10 @@ public class Login : MonoBehaviour {
 	/// </summary>
 	public void ClickPassward() {
 		if (ShowPassward) {
-			inputPass.inputType = UIInput.InputType.AutoCorrect;
+			inputPass.inputType = UIInput.InputType.Password;
 			ShowPassward = false;
 		} else {
-			inputPass.inputType = UIInput.InputType.Password;
+			inputPass.inputType = UIInput.InputType.AutoCorrect;
 			ShowPassward = true;
 		}
 	}
@@ -267,6 +267,8 @@ public class Login : MonoBehaviour {
 			} catch (Exception e) {
 				Debug.Log("error" + e.Message);
 				loadingPanel.gameObject.SetActive(false);
+				btLogin.enabled = true;
+				btLogin.transform.FindChild("Label").GetComponent<UILabel>().text = Localization.Get("loginBt");
 			}
 		} else {
 			Debug.Log("web has error" + web.error);
@@ -626,6 +628,7 @@ public class Login : MonoBehaviour {
 
 			} catch (Exception e) {
 				Debug.Log("error" + e.Message);
+				loadingPanel.gameObject.SetActive(false);
 			}
 		} else {
 			Debug.Log("web has error" + web.error);
