@@ -38,12 +38,18 @@ public static class BackgroundFunction {
 		}
 	}
 
-	//the text EncryptAES was given; an empty string stays empty
+	//the text EncryptAES was given; an empty string stays empty, and one an older build kept in plain text comes back as it is
 	public static string DecryptAES(string text) {
 		using (Aes aes = Aes.Create()) {
-			byte[] data = Convert.FromBase64String(text);
-			ICryptoTransform decryptor = aes.CreateDecryptor(Encoding.UTF8.GetBytes(aesKey), Encoding.UTF8.GetBytes(aesIV));
-			return Encoding.UTF8.GetString(decryptor.TransformFinalBlock(data, 0, data.Length));
+			try {
+				byte[] data = Convert.FromBase64String(text);
+				ICryptoTransform decryptor = aes.CreateDecryptor(Encoding.UTF8.GetBytes(aesKey), Encoding.UTF8.GetBytes(aesIV));
+				return Encoding.UTF8.GetString(decryptor.TransformFinalBlock(data, 0, data.Length));
+			} catch (FormatException) {
+				return text;
+			} catch (CryptographicException) {
+				return text;
+			}
 		}
 	}
 }

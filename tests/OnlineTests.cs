@@ -247,7 +247,7 @@ public class OnlineTests : Host, IDisposable
 	public void GameCentreChecksTheTokenLogsInUploadsListsRegistersAndLogsOut()
 	{
 		PlayerPrefs.SetString("uname", "bo@mail.example");
-		PlayerPrefs.SetString("upass2", BackgroundFunction.EncryptAES("pw"));
+		PlayerPrefs.SetString("upass2", "pw"); // as an older build kept it, in plain text
 		PlayerPrefs.SetString("Token", "forgotten");
 		PlayerPrefs.SetString("running", "11");
 		WebManager web = GameCentre();
