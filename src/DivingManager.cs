@@ -182,7 +182,7 @@ public class DivingManager : MonoBehaviour{
 
 	/// <summary>
 	/// Loop runs for timeCountDown 10 down to 0, so 11 readings are taken and overStandard can
-	/// reach 10.
+	/// reach 11.
 	/// </summary>
 	IEnumerator CountDown(int playerNum){
 		if(td_10s==null){
@@ -196,9 +196,8 @@ public class DivingManager : MonoBehaviour{
 		medValue.Clear();
 		// Arrow height is 272 - 5.44 * threshold; e.g. hua2 = 5 gives a threshold of 50 and y = 0.
 		divingUI.med_game_arrow.transform.localPosition=new Vector3(divingUI.med_game_arrow.transform.localPosition.x, 272-5.44f*(this.hua2*10),0);
-		// Starts at -1 so the first second above the threshold passes 0 to FillAmountDown and
-		// leaves the bar full.
-		overStandard=-1;
+		// Counts the calm seconds; the first one passes 0 to FillAmountDown and leaves the bar full.
+		overStandard=0;
 		while (timeCountDown>=0){
 			if(GameHelp.playMode=="single")
 			{
@@ -231,7 +230,7 @@ public class DivingManager : MonoBehaviour{
 			if(med>this.hua2*10)
 			{
 				overStandard++;
-				StartCoroutine("FillAmountDown",overStandard);
+				StartCoroutine("FillAmountDown",overStandard-1);
 				heartAS.pitch=0.8f;
 			}
 			else{
@@ -355,7 +354,9 @@ public class DivingManager : MonoBehaviour{
 			}
 		}
 		curPlayer.gameObject.GetComponent<Animator>().SetBool("diving",true);
-		userCamera.GetComponent<Animation>().Play("diving");
+		if(userCamera!=null){
+			userCamera.GetComponent<Animation>().Play("diving");
+		}
 
 		float divingTime=divingUI.sceneCamera.GetComponent<Animation>().GetClip("diving").length;
 		print("overStandard : "+overStandard);

@@ -110,7 +110,7 @@ public class DivingTests : DivingScene
 		BuildDiving("single");
 		DivingAnimation diver = UnityEngine.Object.Instantiate(single.player[0]) as DivingAnimation;
 		UnityEngine.Object.DestroyImmediate(single);
-		dm.userCamera = UnityEngine.Object.Instantiate(ui.sceneCamera) as GameObject;
+		// No user camera: the dive runs without it.
 		int[,] limits = { { 3, 5 }, { 4, 6 }, { 5, 7 }, { 6, 7 }, { 7, 8 } };
 		for (int d = 0; d < 5; d++)
 		{
@@ -121,9 +121,8 @@ public class DivingTests : DivingScene
 			{
 				ui.Init();
 				ChooseDegree(d);
-				// The first calm second only starts the count, so count+1 readings pass the threshold;
-				// a reading equal to it is not calm.
-				int[] meds = Enumerable.Range(0, 11).Select(i => i <= counts[c] ? threshold + 1 : threshold).ToArray();
+				// count readings pass the threshold; a reading equal to it is not calm.
+				int[] meds = Enumerable.Range(0, 11).Select(i => i < counts[c] ? threshold + 1 : threshold).ToArray();
 				Play(1f, 50, meds[0]);
 				dm.IsStart(0, diver, 0, 0);
 				for (int k = 1; k < 11; k++)
