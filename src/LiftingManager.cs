@@ -369,7 +369,7 @@ public class LiftingManager : MonoBehaviour
 			Time.timeScale = 0;
 		}
 
-        StartCoroutine(CountDown(playerNum));
+        StartCoroutine("CountDown", playerNum);
     }
 
 
@@ -442,9 +442,8 @@ public class LiftingManager : MonoBehaviour
 
     public void StopCountDown(int Num)
     {
-        // This builds a new enumerator instead of referring to the running one, so it does not
-        // stop the CountDown started in IsStart.
-        StopCoroutine(CountDown(Num));
+        // IsStart starts CountDown by name, so this stops the running one.
+        StopCoroutine("CountDown");
     }
 
 
@@ -474,10 +473,10 @@ public class LiftingManager : MonoBehaviour
 				medDifficulty2 = medDifficulty2 - 1;
 			}
 
-			// Arrow y follows 5.44 * value - 272, so a 0..100 value spans -272..272; e.g.
-			// medDifficulty2 = 4 gives 1 - 21.76 - 272 = -292.76. This is the negated mapping used
-			// for the attention arrow, and any change to the scale must be made in both places.
-			attTipArrow.transform.localPosition = new Vector3 (attTipArrow.transform.localPosition.x ,1 - 5.44f * medDifficulty2 -272, 0);
+			// Arrow y is 272 - 5.44 * (medDifficulty2 * 10): the bar's fill once medDifficulty2 calm
+			// seconds have run it down; e.g. medDifficulty2 = 4 gives 54.4. This is the negated
+			// mapping used for the attention arrow; a change to the scale goes in both places.
+			attTipArrow.transform.localPosition = new Vector3 (attTipArrow.transform.localPosition.x ,272 - 5.44f * (medDifficulty2 * 10), 0);
 
 			
 
@@ -968,9 +967,9 @@ public class LiftingManager : MonoBehaviour
 			mutliPlayerCard.GetComponent<MutliPlayerCard>().PlayerCardScore(playerNum);
 
 			MultiplayCount++;
-			// Three turns make a multiplayer round. After the third, NextPlayer is skipped and
-			// "Substitute" is broadcast directly, and the change prefab is created only when the
-			// first round completes.
+			// Three turns make a multiplayer round. After the third the count is back to 0, so
+			// NextPlayer still runs (without the fade) and hides the bar and pause button before
+			// "Substitute"; the change prefab is created only when the first round completes.
 			if (MultiplayCount == 3)
 			{
 				round++;

@@ -141,7 +141,7 @@ public class LiftingMultiplay : MonoBehaviour
 				return;
 			}
 		}
-		print(this.player[this.playerNum].gameObject.name);
+		print(this.player[this.MultiIndex[this.playerNum]].gameObject.name);
 		if (!this.curPlayer)
 		{
 			this.curPlayer = (UnityEngine.Object.Instantiate(this.player[this.MultiIndex[this.playerNum]]) as LiftingAnimation);

@@ -15,6 +15,8 @@ public class LiftingTests : LiftingHost
 		EngineLoop.Tick();
 		if (GameHelp.playMode == "single") single.IsStart_S(); else multi.IsStart();
 		EngineLoop.Run(0.5f);
+		// the arrow marks the bar's fill after medDifficulty2 calm seconds
+		Assert.Equal(272 - 54.4f * lm.medDifficulty2, lm.attTipArrow.transform.localPosition.y, 1);
 		Hold(attention, meditation, () => false, calm - 1);
 		Assert.True(Hold(attention, 0, () => lm.ls == Stay.Snatch0 || lm.ls == Stay.Jerk0, 12f));
 		return lm.ls;
@@ -50,6 +52,9 @@ public class LiftingTests : LiftingHost
 		rankings board = SkipToBoard();
 		Assert.Equal(GameHelp.liftingWeight[4], GameHelp.singlePlayScore5.Single());
 		Assert.Equal("60.0", board.rs[0].lift[3].text);
+		// the skip stopped the computer lifter's countdown: it picks no lift afterwards
+		EngineLoop.Run(1.5f);
+		Assert.Equal(Stay.over, lm.ls);
 		Next(board);
 
 		// round 2: no calm picks the jerk, no attention runs out the thirty seconds
