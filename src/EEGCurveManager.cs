@@ -93,12 +93,12 @@ public class EEGCurveManager : MonoBehaviour {
 			if(jm4.activeSelf)
 			{
 				// Tints toward red when attention is at least meditation, otherwise toward blue.
-				// brainCount steps 0.3, 0.6, 0.9, 1.2 and then restarts at 0.3. Lerp clamps values
-				// above 1.
+				// Until the tint's red is the target's, brainCount steps 0.3, 0.6, 0.9, 1.2 and then
+				// restarts at 0.3. Lerp clamps values above 1.
 				if(ThinkGearManager.instance.GetAttention()>=ThinkGearManager.instance.GetMeditation())
 				{
 					
-					if(brainM.GetColor("_TintColor").a != 0.8627451f)
+					if(brainM.GetColor("_TintColor").r != 0.8627451f)
 					{
 						if(brainCount>=1)
 						{
@@ -109,7 +109,7 @@ public class EEGCurveManager : MonoBehaviour {
 					brainM.SetColor("_TintColor",Color.Lerp(brainM.GetColor("_TintColor"),new Color(220.0f/255,50.0f/255,50.0f/255),brainCount));
 				}else
 				{
-					if(brainM.GetColor("_TintColor").a != 0.19607843f)
+					if(brainM.GetColor("_TintColor").r != 0.19607843f)
 					{
 						if(brainCount>=1)
 						{
@@ -169,8 +169,8 @@ public class EEGCurveManager : MonoBehaviour {
 			}else
 			{
 
-				// On disconnect the curve and bars are hidden. isShow is cleared so the next
-				// connection calls ShowEEGCure again.
+				// On disconnect the curve and bars are hidden and the curve's coroutines stopped.
+				// isShow is cleared so the next connection calls ShowEEGCure again.
 				successSprite.SetActive(true);
 				failSprite.SetActive(true);
 				if(jm2.activeSelf)
@@ -191,6 +191,8 @@ public class EEGCurveManager : MonoBehaviour {
 					AllSprite.SetActive(false);
 					jm4.SetActive(false);
 				}
+				StopCoroutine("UpdateRawVector");
+				StopCoroutine("UpdataHeadsetData");
 				isShow =false;
 			}
 			yield return null;

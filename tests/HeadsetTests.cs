@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -156,6 +157,12 @@ public class HeadsetTests : Host
 		Assert.True(eeg.jm4.activeSelf && eeg.AllSprite.activeSelf);
 		Assert.True(TintRed(eeg) > 0.1f);
 		Assert.Equal(-0.3f, eeg.jm_5_1.GetComponent<Renderer>().material.GetTextureOffset("_MainTex").y, 3);
+		Reading(60, 40, 200);
+		EngineLoop.Run(2f);
+		Play(3f, 60, 40);
+		headset.Raw(900);
+		EngineLoop.Run(0.5f);
+		Assert.InRange(eeg.linepoints.Count(p => p.y > eeg.linepoints[0].y), 6, 10);
 		eeg.Disable();
 		EngineLoop.Run(0.5f);
 		Assert.False(eeg.detection.activeSelf || eeg.jm2.activeSelf || eeg.jm3.activeSelf || eeg.jm4.activeSelf);
