@@ -3,10 +3,10 @@ using UnityEngine;
 public class UmengManager : MonoBehaviour {
 
     /// <summary>
-    /// Start has already resumed the session. Starting true makes the first callback pause it, and
-    /// each later call alternates.
+    /// The last pause status the engine reported; Start has already resumed the session. Each
+    /// callback pauses or resumes it by the status it brings.
     /// </summary>
-    private bool isPause = true;
+    private bool isPause = false;
 
 	// Use this for initialization
 	void Start () {
@@ -17,9 +17,9 @@ public class UmengManager : MonoBehaviour {
         Umeng.Analytics.onResume(Umeng.Analytics.AppKey, Umeng.Analytics.ChannelId);//统计时长
    	}
 	
-    private void OnApplicationPause()
+    private void OnApplicationPause(bool pauseStatus)
     {
-        if(isPause)
+        if(pauseStatus)
         {
             Umeng.Analytics.onPause();//统计时长
             
@@ -28,7 +28,7 @@ public class UmengManager : MonoBehaviour {
         {
             Umeng.Analytics.onResume(Umeng.Analytics.AppKey, Umeng.Analytics.ChannelId);//统计时长
         }
-        isPause = !isPause;
+        isPause = pauseStatus;
         
     }
     void OnApplicationQuit()

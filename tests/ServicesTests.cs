@@ -20,6 +20,7 @@ public class ServicesTests : Host
 			manager = Add<UmengManager>("UmengManager");
 		});
 		EngineLoop.Tick();
+		EngineLoop.Call(manager, "OnApplicationPause", false);
 		GUI.Click("StartLevel");
 		EngineLoop.Tick();
 		GUI.Click("FinishLevel");
@@ -28,7 +29,7 @@ public class ServicesTests : Host
 		EngineLoop.Call(manager, "OnApplicationPause", false);
 		EngineLoop.LoadScene("sports");
 		EngineLoop.Call(manager, "OnApplicationQuit");
-		Assert.Equal(new[] { "StartWithAppKeyAndChannelId app key App Store", "SetLogEnabled True", "onResume app key App Store",
+		Assert.Equal(new[] { "StartWithAppKeyAndChannelId app key App Store", "SetLogEnabled True", "onResume app key App Store", "onResume app key App Store",
 			"StartLevel your level name", "FinishLevel your level name", "onPause", "onResume app key App Store", "onKillProcess" },
 			Umeng.Analytics.Calls);
 	}
