@@ -65,4 +65,9 @@ public class JuzhongManager : MonoBehaviour
 	{
 		Destroy(gameObject);
 	}
+
+	void OnDestroy()
+	{
+		Messenger.RemoveListener("destroy",DestroySelf);
+	}
 }

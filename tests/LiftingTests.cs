@@ -139,6 +139,10 @@ public class LiftingTests : LiftingHost
 		Assert.Null(Find<pauseManager>());
 		EngineLoop.Run(21f);
 		Assert.Equal("0", juzhong.timeLabel.text);
+		Messenger.Broadcast("destroy");
+		EngineLoop.Tick();
+		Assert.True(juzhong == null);
+		Assert.False(((System.Collections.IDictionary)typeof(Messenger).GetField("eventTable", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Contains("destroy"));
 		Assert.Empty(EngineLoop.errors);
 	}
 
