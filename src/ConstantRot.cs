@@ -29,27 +29,27 @@ public class ConstantRot : MonoBehaviour {
 	
 	void Update ()
 	{
-		// A locked axis copies its current angle back each frame, so it stays put. Each free axis
-		// drops by rotateSpeed degrees per second.
+		// A locked axis copies its current local angle back each frame, so it stays put. Each free
+		// axis drops by rotateSpeed degrees per second.
 		if (_CanRotate && rType == rotType.localEulerAngles)
 		{
 			if (lockX) 
 			{
-				rotX = transform.eulerAngles.x;
+				rotX = transform.localEulerAngles.x;
 			}else
 			{
 				rotX-= rotateSpeed * Time.deltaTime;
 			}
 			if (lockY) 
 			{
-				rotY = transform.eulerAngles.y;
+				rotY = transform.localEulerAngles.y;
 			}else
 			{
 				rotY-= rotateSpeed * Time.deltaTime;
 			}
 			if (lockZ) 
 			{
-				rotZ = transform.eulerAngles.z;
+				rotZ = transform.localEulerAngles.z;
 			}else
 			{
 				rotZ-= rotateSpeed * Time.deltaTime;

@@ -379,7 +379,7 @@ public class MenuTests : MenuHost
 	[Fact]
 	public void ConstantRotTurnsAroundItsAxisAndRenderQueueIsSetOnce()
 	{
-		ConstantRot spin = null;
+		ConstantRot spin = null, locked = null;
 		SZUIRenderQueue queue = null;
 		EngineLoop.Build(() =>
 		{
@@ -387,6 +387,9 @@ public class MenuTests : MenuHost
 			spin.rType = ConstantRot.rotType.rotate;
 			spin.rForce = ConstantRot.rotateForce.up;
 			spin.rotateSpeed = 90f;
+			locked = Add<ConstantRot>("locked", Go("tilted"));
+			locked.transform.parent.eulerAngles = new Vector3(0f, 7f, 0f);
+			locked.lockX = locked.lockY = locked.lockZ = true;
 			queue = Add<SZUIRenderQueue>("effect");
 			queue.gameObject.AddComponent<Renderer>();
 			queue.renderQueue = 3100;
@@ -394,6 +397,7 @@ public class MenuTests : MenuHost
 		});
 		EngineLoop.Run(1f);
 		Assert.Equal(90f, spin.transform.eulerAngles.y, 0);
+		Assert.Equal(0f, locked.transform.localEulerAngles.y, 0);
 		Assert.Equal(3100, queue.GetComponent<Renderer>().sharedMaterial.renderQueue);
 		Assert.False(queue.enabled);
 	}
