@@ -70,10 +70,11 @@ public class XmlManager
                 // The result is always read as GameData, whatever type is passed in.
                 XmlSerializer mySerializer = new XmlSerializer(typeof(GameData));
                 // FileShare.Read lets other readers open the file while this stream holds it.
-                FileStream myFileStream = new FileStream(filePath + dataFolder + name + ".xml", FileMode.Open, FileAccess.Read, FileShare.Read);
-                GameData xml = (GameData)mySerializer.Deserialize(myFileStream);
-                myFileStream.Close();
-                return xml;
+                using (FileStream myFileStream = new FileStream(filePath + dataFolder + name + ".xml", FileMode.Open, FileAccess.Read, FileShare.Read))
+                {
+                    GameData xml = (GameData)mySerializer.Deserialize(myFileStream);
+                    return xml;
+                }
             }
             else
             {
