@@ -65,18 +65,18 @@ public class rankings_shejian : MonoBehaviour
     public void Score_SJ(UILabel[] label)
     {
 
-        // Event type 2 has one total per player. The block after it runs for every event type and
-        // uses the per-round list count.
+        // Event type 2 has one total per player, in label[0] (singlePlayScore holds one entry per
+        // player). The block after it runs for every event type and uses the per-round list count.
         if (GameHelp.eventTypeIndex == 2)
         {
-            for (int i = 0; i < GameHelp.singlePlayScore.Count; i++)
+            for (int i = 0; i < 1; i++)
             {
                 // "X" or empty marks a missing round and is scored as 0 before parsing.
                 if (label[i].text == "X" || label[i].text == string.Empty || label[i]==null)
                     label[i].text = "0";
             }
 
-            scoreData = new int[GameHelp.singlePlayScore.Count];
+            scoreData = new int[1];
             mm = 0;
             for (int j = 0; j < scoreData.Length; j++)
             {

@@ -169,10 +169,12 @@ public class ArcheryTests : ArcheryScene
 		Assert.Empty(EngineLoop.errors);
 	}
 
-	[Fact]
-	public void ThePodiumTotalsEachPlayersRoundsRanksThemAndNamesTheWinner()
+	[Theory, InlineData(3), InlineData(2)]
+	public void ThePodiumTotalsEachPlayersRoundsRanksThemAndNamesTheWinner(int type)
 	{
 		BuildArchery("sdk");
+		// Type 2 shows one total a player, its label wired at index 0 only.
+		GameHelp.eventTypeIndex = type;
 		float[][] rounds = { new float[] { 8, 7, 9, 6, 8 }, new float[] { 10, 9, 10, 9, 10 }, new float[] { 5, 5, 5, 5, 5 }, new float[] { 9, 9, 9, 9, 9 }, new float[] { 1, 2, 3, 4, 5 } };
 		rankings_shejian board = null;
 		EngineLoop.Build(() =>
@@ -184,11 +186,12 @@ public class ArcheryTests : ArcheryScene
 			for (int k = 0; k < 5; k++)
 			{
 				GameHelp.singlePlayerName.Add(names[k]);
-				new[] { GameHelp.singlePlayScore1, GameHelp.singlePlayScore2, GameHelp.singlePlayScore3, GameHelp.singlePlayScore4, GameHelp.singlePlayScore5 }[k].AddRange(rounds[k]);
+				if (type == 3) new[] { GameHelp.singlePlayScore1, GameHelp.singlePlayScore2, GameHelp.singlePlayScore3, GameHelp.singlePlayScore4, GameHelp.singlePlayScore5 }[k].AddRange(rounds[k]);
+				else GameHelp.singlePlayScore.Add(rounds[k].Sum());
 				GameObject people = board.peopleRanking[k] = At<UISprite>(board.gameObject, "people" + k).gameObject;
 				people.AddComponent<TweenPosition>();
 				people.AddComponent<TweenRotation>().onFinished.Add(new EventDelegate(turns[k]));
-				foreach (string n in new[] { "sj/Label", "sj/ScoreTotal", "sj/Score 01", "sj/Score 11", "sj/Score 21", "sj/Score 31", "sj/Score 41", "race", "three" }) At<UILabel>(people, n);
+				foreach (string n in new[] { "sj/Label", "sj/ScoreTotal", "sj/Score 01", "sj/Score 11", "sj/Score 21", "sj/Score 31", "sj/Score 41", "race/Label", "race/ScoreTotal", "three" }) At<UILabel>(people, n);
 				board.RankingPos[k] = new Vector3(0, -100 * k, 0);
 			}
 		});
