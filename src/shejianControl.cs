@@ -980,7 +980,8 @@ public class  shejianControl: MonoBehaviour {
         }
         SignelLogHuanshu();
         isSkipping = false;
-        if (NpcId == 0)
+        // The round ended: NpcId is back at 0, or held at the archer count for ssx's extra shot.
+        if (NpcId == 0 || NpcId == NpcIndex.Count)
         {
             SkipRound.SetActive(false);
         }

@@ -90,6 +90,13 @@ public class ArcheryTests : ArcheryScene
 		foreach (int att in new[] { 95, 55, 85, 35, 75 })
 		{
 			Shoot(att);
+			// The fifth round's last computer archer is skipped.
+			if (att == 75)
+			{
+				Assert.True(EngineLoop.RunUntil(() => GameHelp.singlePlayScore5.Count == 5, 40f));
+				game.SkipCurNPC();
+				EngineLoop.Tick();
+			}
 			Assert.True(EngineLoop.RunUntil(() => Find<rankings>() != null, 40f));
 			Next();
 		}
