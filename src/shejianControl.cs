@@ -468,8 +468,8 @@ public class  shejianControl: MonoBehaviour {
 
     int cursecond;
     /// <summary>
-    /// While aiming, the score is re-rolled every physics step. After release, the arrow eases
-    /// toward newVector over about 0.6 s.
+    /// While the human aims, the score is re-rolled every physics step. After release, the arrow
+    /// eases toward newVector over about 0.6 s.
     /// </summary>
     private void FixedUpdate()
     {
@@ -491,7 +491,8 @@ public class  shejianControl: MonoBehaviour {
         // -20 to 19.
         zhunxing1.transform.localPosition = new Vector3(0, Random.Range(-20, 20), 0);
         ScrollBar.transform.Rotate(0, 0, Time.deltaTime * 10);
-        SetScore();
+        // A computer archer's score is rolled and recorded once, in NpcShoot.
+        if (curId == 0) { SetScore(); }
     }
 
     /// <summary>
@@ -1004,8 +1005,8 @@ public class  shejianControl: MonoBehaviour {
 
     bool isSkipping = false;
     /// <summary>
-    /// Runs the rest of the round instantly. Each pass rolls a score through Aiming1 and logs the
-    /// remaining computer archers, with no animation because isSkipping is set. The loop runs one
+    /// Runs the rest of the round instantly. Each pass rolls and logs one of the remaining computer
+    /// archers through NpcShoot, with no animation because isSkipping is set. The loop runs one
     /// past the archer count so the round-end branch is reached.
     /// </summary>
     public void SkipCurRound()

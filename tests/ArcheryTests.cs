@@ -53,6 +53,16 @@ public class ArcheryTests : ArcheryScene
 		EngineLoop.Run(0.1f);
 		Assert.InRange(int.Parse(game.huanshuLabel.text), 1, 3);
 		Assert.InRange(game.ScrollBar.GetComponent<UIScrollBar>().value, 0.732f, 0.988f);
+		// A computer archer drawing 30 or under shows the ring it recorded through its draw and flight.
+		int[] lower = GameHelp.lower;
+		GameHelp.lower = new[] { 0, 31, 0, 31, 0, 31, 0, 31 };
+		try
+		{
+			Shoot(30);
+			Assert.True(EngineLoop.RunUntil(() => GameHelp.singlePlayScore2.Count == 1, 10f));
+			for (float t = 0f; t < 6f; t += EngineLoop.FrameTime, EngineLoop.Tick()) Assert.Equal(GameHelp.singlePlayScore2[0].ToString(), game.huanshuLabel.text);
+		}
+		finally { GameHelp.lower = lower; }
 	}
 
 	[Fact]
