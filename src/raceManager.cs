@@ -218,13 +218,13 @@ public class raceManager : MonoBehaviour {
 		runplayers[userIndex].expression.GetComponent<ExpressinManager>().ep[3].SetActive(false);
 	}
 	string FalseStart(List<int> med10,string FSname){
-		int num = 0;
+		int total = 0;
 		for(int i = 0 ; i < med10.Count; i++){
-			num +=med10[i];
+			total +=med10[i];
 		}
 		// Integer average of the samples; a sum of 355 over 9 gives 39, which is a false start. An
 		// empty list would divide by zero.
-		if(num / med10.Count < 40){
+		if(total / med10.Count < 40){
 			return FSname;
 		}
 		else{
