@@ -385,26 +385,26 @@ public class raceManager : MonoBehaviour {
 			heimu.SetActive(false);
 		}
 	}
-	void TiredTrasition_S(raceAnimator ra, int npcatt){
+	void TiredTrasition_S(raceAnimator ra, int runnerAtt){
 		if(ra.playerStay != RaceStay.flash){
 			// Before 10 s nobody tires. Later the attention needed to avoid tiring rises: 35, then
 			// 45, then 50 from 30 s.
 			if(playTime > 10 && playTime < 20){
-				if(npcatt < 35){
+				if(runnerAtt < 35){
 					ra.playerStay = RaceStay.runTired;
 				}
 				else
 					ra.playerStay = RaceStay.run;
 			}
 			else if(playTime >= 20 && playTime < 30){
-				if(npcatt < 45){
+				if(runnerAtt < 45){
 					ra.playerStay = RaceStay.runTired;
 				}
 				else
 					ra.playerStay = RaceStay.run;
 			}
 			else if(playTime >= 30){
-				if(npcatt < 50){
+				if(runnerAtt < 50){
 					ra.playerStay = RaceStay.runTired;
 				}
 				else
@@ -412,27 +412,27 @@ public class raceManager : MonoBehaviour {
 			}
 			// Above 100 no branch matches and the last speed is kept.
 			if(ra.playerStay == RaceStay.run){
-				if(npcatt < 35){
+				if(runnerAtt < 35){
 					speed = 0.8f;
 					stepSpeed = 0.9f;
 				} 
-				else if(npcatt >= 35 && npcatt < 50){
+				else if(runnerAtt >= 35 && runnerAtt < 50){
 					speed = 0.9f;
 					stepSpeed = 0.9f;
 				}
-				else if(npcatt >= 50 && npcatt < 70){
+				else if(runnerAtt >= 50 && runnerAtt < 70){
 					speed = 1f;
 					stepSpeed = 1f;
 				}
-				else if(npcatt >= 70 && npcatt < 80){
+				else if(runnerAtt >= 70 && runnerAtt < 80){
 					speed = 1.1f;
 					stepSpeed = 1.1f;
 				}
-				else if(npcatt >= 80 && npcatt < 90){
+				else if(runnerAtt >= 80 && runnerAtt < 90){
 					speed = 1.2f;
 					stepSpeed = 1.2f;
 				}
-				else if (npcatt >= 90 && npcatt <= 100){
+				else if (runnerAtt >= 90 && runnerAtt <= 100){
 					speed = 1.3f;
 					stepSpeed = 1.3f;
 				}
@@ -441,18 +441,18 @@ public class raceManager : MonoBehaviour {
 		}
 		// Only sdk gets the flash handling, and only when sdk is the player.
 		if(userName == "sdk" && ra.playerStay == RaceStay.flash && ra.name == "sdk" ){
-			if(npcatt < 35){
+			if(runnerAtt < 35){
 				ra.IsTired();
 				runplayers[userIndex].expression.GetComponent<ExpressinManager>().ep[2].SetActive(false);
 				runplayers[userIndex].expression.GetComponent<ExpressinManager>().ep[1].SetActive(true);
 			}
-			else if(npcatt >= 35 && npcatt < 50){
+			else if(runnerAtt >= 35 && runnerAtt < 50){
 				ra.NoTired();
 				ra.RunSpeed(0.9f,0.9f);
 				runplayers[userIndex].expression.GetComponent<ExpressinManager>().ep[2].SetActive(true);
 				runplayers[userIndex].expression.GetComponent<ExpressinManager>().ep[1].SetActive(false);
 			}
-			else if(npcatt >= 50){
+			else if(runnerAtt >= 50){
 				ra.NoTired();
 				runplayers[userIndex].expression.GetComponent<ExpressinManager>().ep[2].SetActive(true);
 				runplayers[userIndex].expression.GetComponent<ExpressinManager>().ep[1].SetActive(false);
@@ -469,7 +469,7 @@ public class raceManager : MonoBehaviour {
 					runplayers[userIndex].expression.GetComponent<ExpressinManager>().ep[1].SetActive(false);
 					// For the player, ep[1] is the tired face and ep[2] shows while running at
 					// attention 40 or more.
-					if(npcatt < 40){
+					if(runnerAtt < 40){
 						runplayers[userIndex].expression.GetComponent<ExpressinManager>().ep[2].SetActive(false);
 					}
 					else{
