@@ -69,10 +69,10 @@ public class RankingMessage : MonoBehaviour
             label3 = "0";
         }
         // regex is set in OnEnable, so Score must not run before the object is enabled.
-        int num1 = int.Parse(Regex.Match(label1, regex).Groups[1].Value);
-        int num2 = int.Parse(Regex.Match(label2, regex).Groups[1].Value); 
-        int num3 = int.Parse(Regex.Match(label3, regex).Groups[1].Value);
-        scorelabel.text = (num1 + num2 + num3).ToString() + "kg";
+        int weight1 = int.Parse(Regex.Match(label1, regex).Groups[1].Value);
+        int weight2 = int.Parse(Regex.Match(label2, regex).Groups[1].Value); 
+        int weight3 = int.Parse(Regex.Match(label3, regex).Groups[1].Value);
+        scorelabel.text = (weight1 + weight2 + weight3).ToString() + "kg";
     }
 
     /// <summary>
