@@ -81,47 +81,47 @@ public class RankingMessage : MonoBehaviour
     /// </summary>
     public void Paixu()
     {
-        int newValue=0;
+        int tempScore=0;
         scoreData1 = int.Parse(Regex.Match(score1.text, regex).Groups[1].Value); 
         scoreData2 = int.Parse(Regex.Match(score2.text, regex).Groups[1].Value);
         scoreData3 = int.Parse(Regex.Match(score3.text, regex).Groups[1].Value);
         scoreData4 = int.Parse(Regex.Match(score4.text, regex).Groups[1].Value);
         scoreData5 = int.Parse(Regex.Match(score5.text, regex).Groups[1].Value);
-        GameObject dicValue;
+        GameObject tempRow;
         // Rows are sorted in a copy, so peopleRanking keeps the order of score1 to score5 for the
         // next run.
         GameObject[] rows = (GameObject[])peopleRanking.Clone();
-        int[] copyArray ={scoreData1, scoreData2, scoreData3, scoreData4, scoreData5};
+        int[] sortedScores ={scoreData1, scoreData2, scoreData3, scoreData4, scoreData5};
         int[] oldScores = { scoreData1, scoreData2, scoreData3, scoreData4, scoreData5 };
-        for (int i = 0; i < copyArray.Length - 1; i++)
+        for (int i = 0; i < sortedScores.Length - 1; i++)
          {
-             for (int j = 0; j < copyArray.Length - 1 - i; j++)
+             for (int j = 0; j < sortedScores.Length - 1 - i; j++)
              {
                  // Strict comparison: equal totals keep their original order.
-                 if (copyArray[j] < copyArray[j + 1])
+                 if (sortedScores[j] < sortedScores[j + 1])
                  {
-                     newValue = copyArray[j + 1];
-                     copyArray[j + 1] = copyArray[j];
-                     copyArray[j] = newValue;
-                     dicValue = rows[j + 1];
+                     tempScore = sortedScores[j + 1];
+                     sortedScores[j + 1] = sortedScores[j];
+                     sortedScores[j] = tempScore;
+                     tempRow = rows[j + 1];
                      rows[j + 1] = rows[j];
-                     rows[j] = dicValue;
+                     rows[j] = tempRow;
                  }
              }
          }
 
-        for (int i = 0; i < copyArray.Length; i++)
+        for (int i = 0; i < sortedScores.Length; i++)
          {
             rows[i].GetComponent<TweenPosition>().to = RankingPos[i];
          }
 
-         scoreIndex = new int[copyArray.Length];
-         for (int i = 0; i < copyArray.Length; i++)
+         scoreIndex = new int[sortedScores.Length];
+         for (int i = 0; i < sortedScores.Length; i++)
             {
-                print( "   @#$%^&*    " +copyArray[i]+"     old : ;"+oldScores[i]);
+                print( "   @#$%^&*    " +sortedScores[i]+"     old : ;"+oldScores[i]);
                 // Ties map to the first matching original index, so scoreIndex can hold
                 // duplicates.
-                int dataIndex = System.Array.IndexOf(oldScores, copyArray[i]);
+                int dataIndex = System.Array.IndexOf(oldScores, sortedScores[i]);
                 scoreIndex[i] = dataIndex;
                 Debug.Log("    a:  "+dataIndex);
                 Debug.Log(scoreIndex[i]);
