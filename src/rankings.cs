@@ -95,29 +95,29 @@ public class rankings : MonoBehaviour
     /// </summary>
     public void Paixu(float[] scoreTotal)
     {
-        float newValue = 0;
-        GameObject dicValue;
-        float[] copyArray = new float[scoreTotal.Length];
-        float[] scoreData1 = new float[scoreTotal.Length];
-        for (int i = 0; i < copyArray.Length; i++)
+        float tempScore = 0;
+        GameObject tempRow;
+        float[] sortedScores = new float[scoreTotal.Length];
+        float[] oldScores = new float[scoreTotal.Length];
+        for (int i = 0; i < sortedScores.Length; i++)
         {
-            copyArray[i] = scoreTotal[i];
-            scoreData1[i] = scoreTotal[i];
+            sortedScores[i] = scoreTotal[i];
+            oldScores[i] = scoreTotal[i];
         }
         if (GameHelp.eventTypeIndex == 2)
         {
-            for (int i = 0; i < copyArray.Length - 1; i++)
+            for (int i = 0; i < sortedScores.Length - 1; i++)
             {
-                for (int j = 0; j < copyArray.Length - 1 - i; j++)
+                for (int j = 0; j < sortedScores.Length - 1 - i; j++)
                 {
-                    if (copyArray[j] > copyArray[j + 1])
+                    if (sortedScores[j] > sortedScores[j + 1])
                     {
-                        newValue = copyArray[j + 1];
-                        copyArray[j + 1] = copyArray[j];
-                        copyArray[j] = newValue;
-                        dicValue = peopleRanking[j + 1];
+                        tempScore = sortedScores[j + 1];
+                        sortedScores[j + 1] = sortedScores[j];
+                        sortedScores[j] = tempScore;
+                        tempRow = peopleRanking[j + 1];
                         peopleRanking[j + 1] = peopleRanking[j];
-                        peopleRanking[j] = dicValue;
+                        peopleRanking[j] = tempRow;
                     }
                 }
             }
@@ -127,44 +127,44 @@ public class rankings : MonoBehaviour
         }
         else
         {
-            for (int i = 0; i < copyArray.Length - 1; i++)
+            for (int i = 0; i < sortedScores.Length - 1; i++)
             {
-                for (int j = 0; j < copyArray.Length - 1 - i; j++)
+                for (int j = 0; j < sortedScores.Length - 1 - i; j++)
                 {
-                    if (copyArray[j] < copyArray[j + 1])
+                    if (sortedScores[j] < sortedScores[j + 1])
                     {
-                        newValue = copyArray[j + 1];
-                        copyArray[j + 1] = copyArray[j];
-                        copyArray[j] = newValue;
-                        dicValue = peopleRanking[j + 1];
+                        tempScore = sortedScores[j + 1];
+                        sortedScores[j + 1] = sortedScores[j];
+                        sortedScores[j] = tempScore;
+                        tempRow = peopleRanking[j + 1];
                         peopleRanking[j + 1] = peopleRanking[j];
-                        peopleRanking[j] = dicValue;
+                        peopleRanking[j] = tempRow;
                     }
                 }
             }
         }
         //此处初始化目标值
-        for (int i = 0; i < copyArray.Length; i++)
+        for (int i = 0; i < sortedScores.Length; i++)
         {
             // Targets must be set before AnimationRank plays the tweens, or rows would slide to
             // stale positions.
             peopleRanking[i].GetComponent<TweenPosition>().to = RankingPos[i];
         }
 
-        scoreIndex = new int[copyArray.Length];
-        for (int i = 0; i < copyArray.Length; i++)
+        scoreIndex = new int[sortedScores.Length];
+        for (int i = 0; i < sortedScores.Length; i++)
         {
             // IndexOf returns the first match, so tied scores all map to the same original index.
-            int dataIndex = System.Array.IndexOf(scoreData1, copyArray[i]);
+            int dataIndex = System.Array.IndexOf(oldScores, sortedScores[i]);
             scoreIndex[i] = dataIndex;
         }
 
         StartCoroutine(AnimationRank());
         string numLetter = peopleRanking[0].name.Substring(6);
-        for (int i = 0; i < copyArray.Length; i++)
+        for (int i = 0; i < sortedScores.Length; i++)
         {
             // With ties, the last competitor holding the top value becomes WinnerName.
-            if (scoreData1[i] == copyArray[0])
+            if (oldScores[i] == sortedScores[0])
             {
                 GameHelp.WinnerName = GameHelp.singlePlayerName[i];
             }
@@ -174,25 +174,25 @@ public class rankings : MonoBehaviour
         // with that value.
         if (GameHelp.playMode == "single")
         {
-            for (int i = 0; i < copyArray.Length; i++)
+            for (int i = 0; i < sortedScores.Length; i++)
             {
-                if (scoreData1[0] == copyArray[i])
+                if (oldScores[0] == sortedScores[i])
                 {
                     GameHelp.userIndex = i;
                     switch (GameHelp.eventTypeIndex)
                     {
 
                         case 0:
-                            GameHelp.liftingScore = copyArray[i];
+                            GameHelp.liftingScore = sortedScores[i];
                             break;
                         case 1:
-                            GameHelp.divingScore = copyArray[i];
+                            GameHelp.divingScore = sortedScores[i];
                             break;
                         case 2:
-                            GameHelp.runingScore = copyArray[i];
+                            GameHelp.runingScore = sortedScores[i];
                             break;
                         case 3:
-                            GameHelp.archeryScore = copyArray[i];
+                            GameHelp.archeryScore = sortedScores[i];
                             break;
                     }
                 }
