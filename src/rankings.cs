@@ -155,8 +155,7 @@ public class rankings : MonoBehaviour
         for (int i = 0; i < sortedScores.Length; i++)
         {
             // IndexOf returns the first match, so tied scores all map to the same original index.
-            int dataIndex = System.Array.IndexOf(oldScores, sortedScores[i]);
-            scoreIndex[i] = dataIndex;
+            scoreIndex[i] = System.Array.IndexOf(oldScores, sortedScores[i]);
         }
 
         StartCoroutine(AnimationRank());
