@@ -170,11 +170,11 @@ public class DivingPlayer_S : MonoBehaviour {
 			if(GameHelp.divingDegree.Count<=playerNum){
 				NPCAI();
 			}
-			float water=2;
+			float waterScore=2;
 			if(GameHelp.divingDegreePing[playerNum-1]==1){
-				water=Random.Range(0,10)>6?4:-2;
+				waterScore=Random.Range(0,10)>6?4:-2;
 			}
-			dm.SetScore(playerNum,GameHelp.divingDegree[playerNum]+water);
+			dm.SetScore(playerNum,GameHelp.divingDegree[playerNum]+waterScore);
 			playerCount--;
 		}
 		if(curPlayer){
