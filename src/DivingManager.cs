@@ -288,8 +288,8 @@ public class DivingManager : MonoBehaviour{
 	/// <summary>
 	/// Unknown degrees leave the limits from the previous dive.
 	/// </summary>
-	void SetDifficult(string df){
-		switch(df)//选择跳水难度
+	void SetDifficult(string degree){
+		switch(degree)//选择跳水难度
 		{	case "2.4"://1 2.4 3-5缝隙
 			SetHua(3,5);
 			break;
