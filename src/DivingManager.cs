@@ -434,10 +434,10 @@ public class DivingManager : MonoBehaviour{
 	/// <summary>
 	/// Player indexes 0 to 4 map to five score lists; any other index is dropped.
 	/// </summary>
-	public void SetScore(int num,float score){
-		print("playernum "+num+"    float score : "+score);
+	public void SetScore(int playerNum,float score){
+		print("playernum "+playerNum+"    float score : "+score);
 		if(GameHelp.playMode=="single"){
-		switch(num){
+		switch(playerNum){
 		case 0 : GameHelp.singlePlayScore1.Add(score);break;
 		case 1 : GameHelp.singlePlayScore2.Add(score);break;
 		case 2 : GameHelp.singlePlayScore3.Add(score);break;
@@ -446,7 +446,7 @@ public class DivingManager : MonoBehaviour{
 		}
 	   }
 		else{
-			switch(num){
+			switch(playerNum){
 			case 0 : GameHelp.MultiPlayScore1.Add(score);break;
 			case 1 : GameHelp.MultiPlayScore2.Add(score);break;
 			case 2 : GameHelp.MultiPlayScore3.Add(score);break;
