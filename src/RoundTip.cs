@@ -5,8 +5,8 @@ public class RoundTip : MonoBehaviour {
     /// Shows the current round number.
     /// </summary>
     public UILabel roundNum;
-    public void Round(int num)
+    public void Round(int round)
     {
-        roundNum.text = num.ToString();
+        roundNum.text = round.ToString();
     }
 }
