@@ -27,7 +27,7 @@ public class EEGCurveManager : MonoBehaviour {
 	public double type=0;
 	bool isShow;
 	public Camera ca;
-	float seedOfScreen;
+	float screenScale;
 
 	public GameObject  zeroLineX1;
 	public GameObject  zeroLineX2;
@@ -56,7 +56,7 @@ public class EEGCurveManager : MonoBehaviour {
 	public Material brainM;
 	public GameObject failSprite;
 	public GameObject successSprite;
-	private float num1,num2,num3,num4,num5,num6,num7,num8;
+	private float deltaShare,thetaShare,lowAlphaShare,highAlphaShare,lowBetaShare,highBetaShare,lowGammaShare,highGammaShare;
 	private float beforeValue;
 	private float offsetBeforValue;
 	private float curValue;
@@ -206,67 +206,67 @@ public class EEGCurveManager : MonoBehaviour {
 	/// </summary>
 	void SpriteJump()
 	{
-		num1 = SetHeadData () [7];
-		num2 = SetHeadData () [6];
-		num3 = SetHeadData () [1];
-		num4 = SetHeadData () [0];
-		num5 = SetHeadData () [3];
-		num6 = SetHeadData () [2];
-		num7 = SetHeadData () [5];
-		num8 = SetHeadData () [4];
-		if(sprite1.fillAmount>num1)
+		deltaShare = SetHeadData () [7];
+		thetaShare = SetHeadData () [6];
+		lowAlphaShare = SetHeadData () [1];
+		highAlphaShare = SetHeadData () [0];
+		lowBetaShare = SetHeadData () [3];
+		highBetaShare = SetHeadData () [2];
+		lowGammaShare = SetHeadData () [5];
+		highGammaShare = SetHeadData () [4];
+		if(sprite1.fillAmount>deltaShare)
 		{
 			sprite1.fillAmount-=0.005f;
-		}else if(sprite1.fillAmount<num1)
+		}else if(sprite1.fillAmount<deltaShare)
 		{
 			sprite1.fillAmount+=0.005f;
 		}
-		if(sprite2.fillAmount>num2)
+		if(sprite2.fillAmount>thetaShare)
 		{
 			sprite2.fillAmount-=0.005f;
-		}else if(sprite2.fillAmount<num2)
+		}else if(sprite2.fillAmount<thetaShare)
 		{
 			sprite2.fillAmount+=0.005f;
 		}
-		if(sprite3.fillAmount>num3)
+		if(sprite3.fillAmount>lowAlphaShare)
 		{
 			sprite3.fillAmount-=0.005f;
-		}else if(sprite3.fillAmount<num3)
+		}else if(sprite3.fillAmount<lowAlphaShare)
 		{
 			sprite3.fillAmount+=0.005f;
 		}
-		if(sprite4.fillAmount>num4)
+		if(sprite4.fillAmount>highAlphaShare)
 		{
 			sprite4.fillAmount-=0.005f;
-		}else if(sprite4.fillAmount<num4)
+		}else if(sprite4.fillAmount<highAlphaShare)
 		{
 			sprite4.fillAmount+=0.005f;
 		}
-		if(sprite5.fillAmount>num5)
+		if(sprite5.fillAmount>lowBetaShare)
 		{
 			sprite5.fillAmount-=0.005f;
-		}else if(sprite5.fillAmount<num5)
+		}else if(sprite5.fillAmount<lowBetaShare)
 		{
 			sprite5.fillAmount+=0.005f;
 		}
-		if(sprite6.fillAmount>num6)
+		if(sprite6.fillAmount>highBetaShare)
 		{
 			sprite6.fillAmount-=0.005f;
-		}else if(sprite6.fillAmount<num6)
+		}else if(sprite6.fillAmount<highBetaShare)
 		{
 			sprite6.fillAmount+=0.005f;
 		}
-		if(sprite7.fillAmount>num7)
+		if(sprite7.fillAmount>lowGammaShare)
 		{
 			sprite7.fillAmount-=0.005f;
-		}else if(sprite7.fillAmount<num7)
+		}else if(sprite7.fillAmount<lowGammaShare)
 		{
 			sprite7.fillAmount+=0.005f;
 		}
-		if(sprite8.fillAmount>num8)
+		if(sprite8.fillAmount>highGammaShare)
 		{
 			sprite8.fillAmount-=0.005f;
-		}else if(sprite8.fillAmount<num8)
+		}else if(sprite8.fillAmount<highGammaShare)
 		{
 			sprite8.fillAmount+=0.005f;
 		}
@@ -358,7 +358,7 @@ public class EEGCurveManager : MonoBehaviour {
         
 			// Scales samples against a 768-pixel-tall screen. For example, a height of 1536 gives
 			// 2.
-			seedOfScreen = (1.0f/768) * Screen.height;
+			screenScale = (1.0f/768) * Screen.height;
 			linepoints = new Vector2[segments + 1];
 			line = new VectorLine("line", linepoints, lineMaterial, lineWeiht, LineType.Continuous);
 			Vector.SetColor (line, new Color (0, 185.0f / 255, 242.0f/255));
@@ -429,7 +429,7 @@ public class EEGCurveManager : MonoBehaviour {
                     {
                         // The raw sample is drawn at 1% scale above lineY. For example, a raw
                         // value of 200 on a 768-pixel screen sits 2 px above the baseline.
-                        linepoints[i] = new Vector2(linepoints[i].x, (float)(type * 0.01f) * seedOfScreen + lineY);
+                        linepoints[i] = new Vector2(linepoints[i].x, (float)(type * 0.01f) * screenScale + lineY);
                     }
 
             }
