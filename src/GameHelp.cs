@@ -70,21 +70,21 @@ public class GameHelp
 	public static System.Array MixArray(System.Array arr, System.Type type)
 	{
 
-		System.Array array = System.Array.CreateInstance(type,arr.Length);
+		System.Array shuffled = System.Array.CreateInstance(type,arr.Length);
 
 		System.Random rnd = new System.Random();
 
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < shuffled.Length; i++)
 		{
 			// The upper bound is exclusive, so the range narrows from Length down to 1.
 			int index = rnd.Next(0, arr.Length - i);//得到一个会越来越少的index。
 
-			array.SetValue(arr.GetValue(index), i);
+			shuffled.SetValue(arr.GetValue(index), i);
 
 			arr.SetValue(arr.GetValue(arr.Length - 1 - i), index);
-			arr.SetValue(array.GetValue(i), arr.Length - 1 - i);
+			arr.SetValue(shuffled.GetValue(i), arr.Length - 1 - i);
 		}
-		return array;
+		return shuffled;
 	}
 
 	public static int npcLevel = 0;
@@ -121,15 +121,15 @@ public class GameHelp
 		{
 
 			//读出xml
-			data = (GameData)XmlManager.XmlToObject("dd",typeof(GameData));
+			data = XmlManager.XmlToObject("dd",typeof(GameData));
 		
 			// On an empty string Split returns one empty entry, so medalList is never empty.
 			string[] nameArray = data.eventName.Split(new char[]{','});
-			string[] staticArray = data.Medal.Split(new char[]{','});
+			string[] medalArray = data.Medal.Split(new char[]{','});
 
-			for(int i=0;i<staticArray.Length;i++)
+			for(int i=0;i<medalArray.Length;i++)
 			{
-				medalList.Add(staticArray[i]);
+				medalList.Add(medalArray[i]);
 			}
 
 			//将奖牌名字作更改
