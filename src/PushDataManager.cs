@@ -154,7 +154,7 @@ public class PushDataManager : MonoBehaviour
 			
 			print("记录最高");
 			//读出xml
-			gd = (GameData)XmlManager.XmlToObject("dd",typeof(GameData));
+			gd = XmlManager.XmlToObject("dd",typeof(GameData));
 
 			if(gd.archeryScore <= float.Parse (PlayerPrefs.GetString("archery")))
 			{
