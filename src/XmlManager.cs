@@ -38,10 +38,10 @@ public class XmlManager
             {
                 folder.Create();
             }
-            XmlSerializer xmldes = new XmlSerializer(type);
+            XmlSerializer serializer = new XmlSerializer(type);
             // StreamWriter replaces any existing file with the same name.
             TextWriter file = new StreamWriter(filePath + dataFolder + name + ".xml");
-            xmldes.Serialize(file, userObject);
+            serializer.Serialize(file, userObject);
             file.Close();
             return true;
         }
@@ -72,8 +72,7 @@ public class XmlManager
                 // FileShare.Read lets other readers open the file while this stream holds it.
                 using (FileStream myFileStream = new FileStream(filePath + dataFolder + name + ".xml", FileMode.Open, FileAccess.Read, FileShare.Read))
                 {
-                    GameData xml = (GameData)mySerializer.Deserialize(myFileStream);
-                    return xml;
+                    return (GameData)mySerializer.Deserialize(myFileStream);
                 }
             }
             else
