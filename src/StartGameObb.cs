@@ -34,7 +34,7 @@ public class StartGameObb : MonoBehaviour {
 		// gives 1.777…, which rounds to 1.8 and matches 16/9, so the 16:9 movie plays. 1024x768
 		// gives 1.3 and falls through to the 4:3 movie.
 		screenResolution = float.Parse((((float)Screen.width/(float)Screen.height).ToString("0.0")));  
-		iphoneResolution = float.Parse(((float)(16.0f/9.0f)).ToString("0.0"));
+		iphoneResolution = float.Parse((16.0f/9.0f).ToString("0.0"));
 
 
 		print("__________________________"+Screen.currentResolution);
