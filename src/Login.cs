@@ -195,12 +195,12 @@ public class Login : MonoBehaviour {
 		print("PLAYERNAME:" + name);
 		inputName.value = name;
 		inputPass.value = upass;
-		string s = BackgroundFunction.EncryptAES(BackgroundFunction.EncryptAES(name));
-		string p = BackgroundFunction.EncryptAES(BackgroundFunction.EncryptAES(upass));
+		string encryptedName = BackgroundFunction.EncryptAES(BackgroundFunction.EncryptAES(name));
+		string encryptedPass = BackgroundFunction.EncryptAES(BackgroundFunction.EncryptAES(upass));
 		string url = "https://www.elrorix.example/api/version1/login";
 		JSONObject jsObj = new JSONObject();
-		jsObj.Add("userName", s);
-		jsObj.Add("userPwd", p);
+		jsObj.Add("userName", encryptedName);
+		jsObj.Add("userPwd", encryptedPass);
 		jsObj.Add("app", "脑力运动会");
 		WWWForm form = new WWWForm();
 		foreach (KeyValuePair<string, JSONValue> kvp in jsObj) {
