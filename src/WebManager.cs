@@ -348,10 +348,10 @@ public class WebManager : MonoBehaviour
 	private string GetTime ()
 	{
 		WWW www = new WWW ("http://www.mindsports.example/api/unity/time.aspx");
-		int time = 0;
+		int polls = 0;
 		while (!www.isDone) {
-			time++;
-			if (time > 10000) {
+			polls++;
+			if (polls > 10000) {
 				break;
 			}
 		}
@@ -469,17 +469,17 @@ public class WebManager : MonoBehaviour
 	private void UserRegister ()
 	{
 		string action = "register";
-		Hashtable tws = new Hashtable ();
-		tws.Add ("uname", inputName.value);
-		tws.Add ("upass", inputPass.value);
-		tws.Add ("time", GetTime ());
-		string data = Draretec.TYEncrypt.Encode (LitJson.JsonMapper.ToJson (tws));
-		tws.Clear ();
-		tws.Add ("data", data);
-		tws.Add ("bundle", bundle);
-		tws.Add ("action", action);
+		Hashtable fields = new Hashtable ();
+		fields.Add ("uname", inputName.value);
+		fields.Add ("upass", inputPass.value);
+		fields.Add ("time", GetTime ());
+		string data = Draretec.TYEncrypt.Encode (LitJson.JsonMapper.ToJson (fields));
+		fields.Clear ();
+		fields.Add ("data", data);
+		fields.Add ("bundle", bundle);
+		fields.Add ("action", action);
 		WWWForm form = new WWWForm ();
-		foreach (DictionaryEntry entry in tws) {
+		foreach (DictionaryEntry entry in fields) {
 			form.AddField (entry.Key.ToString (), entry.Value.ToString ());
 		}
 	}
