@@ -98,7 +98,7 @@ public class MutliPlayerCard : MonoBehaviour {
 	//玩家积分
 	public  void PlayerCardScore(int playerIndex)
 	{
-		float num = 0; //判断
+		float total = 0; //判断
 		// The previous total only counts for consecutive calls with the same player. Switching
 		// player starts the difference from 0.
 		if(playerIndex!=oldPlayerIndex)
@@ -108,27 +108,27 @@ public class MutliPlayerCard : MonoBehaviour {
 		switch(playerIndex){
 		case 0:
 			for(int i=0;i<GameHelp.MultiPlayScore1.Count;i++){
-				num += GameHelp.MultiPlayScore1[i];
+				total += GameHelp.MultiPlayScore1[i];
 			}
 			break;
 		case 1:
 			for(int i=0;i<GameHelp.MultiPlayScore2.Count;i++){
-				num += GameHelp.MultiPlayScore2[i];
+				total += GameHelp.MultiPlayScore2[i];
 			}
 			break;
 		case 2:
 			for(int i=0;i<GameHelp.MultiPlayScore3.Count;i++){
-				num += GameHelp.MultiPlayScore3[i];
+				total += GameHelp.MultiPlayScore3[i];
 			}
 			break;
 		case 3:
 			for(int i=0;i<GameHelp.MultiPlayScore4.Count;i++){
-				num += GameHelp.MultiPlayScore4[i];
+				total += GameHelp.MultiPlayScore4[i];
 			}
 			break;
 		case 4:
 			for(int i=0;i<GameHelp.MultiPlayScore5.Count;i++){
-				num += GameHelp.MultiPlayScore5[i];
+				total += GameHelp.MultiPlayScore5[i];
 			}
 			break;
 		}                 
@@ -138,11 +138,11 @@ public class MutliPlayerCard : MonoBehaviour {
 			// The race shows this call's increase as a time. Example: the first call with scores
 			// [12.5] shows 12.5 s. A next call for the same player with [12.5, 25] gives a total
 			// of 37.5 and shows 37.5 - 12.5 = 25.
-			playerCards[playerIndex].transform.FindChild("score").GetComponent<UILabel>().text = RunTimer(num-oldScore);
+			playerCards[playerIndex].transform.FindChild("score").GetComponent<UILabel>().text = RunTimer(total-oldScore);
 		}else{
-			playerCards[playerIndex].transform.FindChild("score").GetComponent<UILabel>().text = num.ToString();
+			playerCards[playerIndex].transform.FindChild("score").GetComponent<UILabel>().text = total.ToString();
 		}
-		oldScore = num;
+		oldScore = total;
 		oldPlayerIndex = playerIndex;
 	}
 
