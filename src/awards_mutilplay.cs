@@ -10,9 +10,9 @@ using System.Collections.Generic;
 public class awards_mutilplay : MonoBehaviour {
 
 	public UILabel winLabel;
-	private List<float> abc = new List<float>();
+	private List<float> totals = new List<float>();
 	private List<float> abcd = new List<float>();
-	private float num;
+	private float total;
 	private int[] tt;
 	public GameObject brainShowPrefab;
 	public GameObject player_sdk;
@@ -63,15 +63,15 @@ public class awards_mutilplay : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Appends one player's summed score to abc, so abc follows MultiPlayScore1..N order.
+	/// Appends one player's summed score to totals, so totals follows MultiPlayScore1..N order.
 	/// </summary>
 	private void TotalScore(List<float> score)
 	{
-		num = 0;
+		total = 0;
 		for (int i = 0; i < score.Count; i++) {
-			num+=score[i];
+			total+=score[i];
 		}
-		abc.Add (num);
+		totals.Add (total);
 	}
 
 	private void FirstPlayer()
