@@ -34,7 +34,7 @@ public class awards : MonoBehaviour {
 	public AudioSource bgAS;
 	public AudioSource moneyAS;
 	public AudioSource winAS;
-	private GameObject bs;
+	private GameObject brainShowOverlay;
 	
 	void Start () {
 		ThinkGearManager.instance.signal1.gameObject.transform.parent.gameObject.SetActive(false);
@@ -460,16 +460,16 @@ public class awards : MonoBehaviour {
 	public void BrainShow()
 	{
 		// The return button's existing handlers are cleared so it only destroys this overlay copy.
-		bs = (GameObject)Instantiate(brainShowPrefab);
-		bs.transform.FindChild("Camera/Panel_left/returnButton").GetComponent<UIButton>().onClick.Clear();
-		bs.transform.FindChild("Camera/Panel_left/returnButton").GetComponent<UIButton>().onClick.Add(new EventDelegate(DestroyBrainShow));
+		brainShowOverlay = (GameObject)Instantiate(brainShowPrefab);
+		brainShowOverlay.transform.FindChild("Camera/Panel_left/returnButton").GetComponent<UIButton>().onClick.Clear();
+		brainShowOverlay.transform.FindChild("Camera/Panel_left/returnButton").GetComponent<UIButton>().onClick.Add(new EventDelegate(DestroyBrainShow));
 	}
 	
 	public void DestroyBrainShow()
 	{
-		if(bs != null)
+		if(brainShowOverlay != null)
 		{
-			Destroy(bs);
+			Destroy(brainShowOverlay);
 		}
 	}
 }

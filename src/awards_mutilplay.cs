@@ -23,7 +23,7 @@ public class awards_mutilplay : MonoBehaviour {
 	private GameObject user;
 	public AudioSource bgAS;
 	public AudioSource winAS;
-	private GameObject bs;
+	private GameObject brainShowOverlay;
 	
 	void Start () {
 
@@ -119,16 +119,16 @@ public class awards_mutilplay : MonoBehaviour {
 	
 	public void BrainShow()
 	{
-		bs = (GameObject)Instantiate(brainShowPrefab);
-		bs.transform.FindChild("Camera/Panel_left/returnButton").GetComponent<UIButton>().onClick.Clear();
-		bs.transform.FindChild("Camera/Panel_left/returnButton").GetComponent<UIButton>().onClick.Add(new EventDelegate(DestroyBrainShow));
+		brainShowOverlay = (GameObject)Instantiate(brainShowPrefab);
+		brainShowOverlay.transform.FindChild("Camera/Panel_left/returnButton").GetComponent<UIButton>().onClick.Clear();
+		brainShowOverlay.transform.FindChild("Camera/Panel_left/returnButton").GetComponent<UIButton>().onClick.Add(new EventDelegate(DestroyBrainShow));
 	}
 	
 	public void DestroyBrainShow()
 	{
-		if(bs != null)
+		if(brainShowOverlay != null)
 		{
-			Destroy(bs);
+			Destroy(brainShowOverlay);
 		}
 	}
 
