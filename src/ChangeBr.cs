@@ -9,7 +9,7 @@ public class ChangeBr : MonoBehaviour {
 	public GameObject startButton;
 	public GameObject pausePrefab;
 	private GameObject GamePause;
-	private int s;
+	private int seconds;
 	
 	void Start () {
 		startButton.SetActive (false);
@@ -26,7 +26,7 @@ public class ChangeBr : MonoBehaviour {
 	IEnumerator IsChange()
 	{
 		while (true) {
-			// A new LogSeconds starts every frame while the signal is poor; they all share s, so
+			// A new LogSeconds starts every frame while the signal is poor; they all share seconds, so
 			// isPickOff is set within about four seconds.
 			if(ThinkGearManager.instance.PoorSignal>0)
 			{
@@ -42,9 +42,9 @@ public class ChangeBr : MonoBehaviour {
 	
 	IEnumerator LogSeconds()
 	{
-		while (s<=3) {
+		while (seconds<=3) {
 			yield return new WaitForSeconds(1.0f);
-			s++;
+			seconds++;
 		}
 		isPickOff = true;
 	}
