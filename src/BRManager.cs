@@ -31,7 +31,7 @@ public class BRManager : MonoBehaviour {
 	void Start () {
 		curEventSprite.spriteName=GameHelp.   curEventSpriteName;
 		userAbility=new GameData();
-		userAbility=(GameData)XmlManager.XmlToObject("dd",typeof(GameData));
+		userAbility=XmlManager.XmlToObject("dd",typeof(GameData));
 	}
 	/// <summary>
 	/// The abNum arguments are not used; every gain comes from AbilityGrowth, so all abilities in
@@ -93,7 +93,7 @@ public class BRManager : MonoBehaviour {
 	/// </summary>
 	void Progress(string ab,float abilityNum){
 		userAbility=new GameData();
-		userAbility=(GameData)XmlManager.XmlToObject("dd",typeof(GameData));
+		userAbility=XmlManager.XmlToObject("dd",typeof(GameData));
 		float f=abilityNum;
 		float t=0;
 		int n=0;
