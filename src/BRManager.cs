@@ -160,48 +160,48 @@ public class BRManager : MonoBehaviour {
 	/// user 0 gives 0.10, difficulty 0 with user 2 gives 0.005. Values outside those ranges give 0.
 	/// </summary>
 	float AbilityGrowth(){
-		float num=0;
+		float growth=0;
 		switch(GameHelp.eventDifficult)//选择事件任务难度
 		{ 
 		case 0:switch(GameHelp.userIndex)//选择高中低用户
 			{case 0:
-				num=0.03f;break;
+				growth=0.03f;break;
 			case 1:
-				num=0.01f;break;
+				growth=0.01f;break;
 			case 2:
-				num=0.005f;break;
+				growth=0.005f;break;
 			default:
-				num =0;
+				growth =0;
 				break;
 			}
 			break;
 		case 1:switch(GameHelp.userIndex)//选择高中低用户
 			{
-			case 0:num=0.05f;break;
+			case 0:growth=0.05f;break;
 			case 1:
-				num=0.03f;break;
+				growth=0.03f;break;
 			case 2:
-				num=0.01f;break;
+				growth=0.01f;break;
 			default:
-				num =0;
+				growth =0;
 				break;
 			}
 			break;
 		case 2:switch(GameHelp.userIndex)//选择高中低用户
 			{
 			case 0:
-				num=0.10f;break;
+				growth=0.10f;break;
 			case 1:
-				num=0.05f;break;
+				growth=0.05f;break;
 			case 2:
-				num=0.03f;break;
+				growth=0.03f;break;
 			default:
-				num =0;
+				growth =0;
 				break;
 			}
 			break;
 		}
-		return num;
+		return growth;
 	}
 
 	/// <summary>
