@@ -96,36 +96,36 @@ public class BRManager : MonoBehaviour {
 		userAbility=XmlManager.XmlToObject("dd",typeof(GameData));
 		float f=abilityNum;
 		float t=0;
-		int n=0;
-		// An unknown name leaves n at 0, so the first progress row is lit and no saved value
+		int abilityIndex=0;
+		// An unknown name leaves abilityIndex at 0, so the first progress row is lit and no saved value
 		// changes.
 		switch(ab)//确定能力序号
 		{
 		case "shunjianjizhong":
 			t=userAbility.shunjianjizhongAbility;
-			n=0;break;
+			abilityIndex=0;break;
 		case "chongdongkongzhi":t=userAbility.chongdongkongzhiAbility;
-			n=1;break;
+			abilityIndex=1;break;
 		case "danaoqiangzhuang":
 			t=userAbility.danaoqiangzhuangAbility;
-			n=2;break;
+			abilityIndex=2;break;
 		case "kangganraodu":
 			t=userAbility.kangganraoduAbility;
-			n=3;break;
+			abilityIndex=3;break;
 		case "zhuanzhuwending":
 			t=userAbility.zhuanzhuwendingAbility;
-			n=4;break;
+			abilityIndex=4;break;
 		case "paichujinzhang":
 			t=userAbility.paichujinzhangAbility;
-			n=5;break;
+			abilityIndex=5;break;
 		case "jingsiruding":
 			t=userAbility.jingsirudingAbility;
-			n=6;break;
+			abilityIndex=6;break;
 		}
-		abilityProgress[n].transform.FindChild("Sprite").gameObject.SetActive(true);
-		abilityProgress[n].transform.FindChild("Label").GetComponent<UILabel>().color=new Color(1,1,1,1);
+		abilityProgress[abilityIndex].transform.FindChild("Sprite").gameObject.SetActive(true);
+		abilityProgress[abilityIndex].transform.FindChild("Label").GetComponent<UILabel>().color=new Color(1,1,1,1);
 		// Shows the raw fraction as a percentage label, e.g. 0.03 prints as "+0.03%".
-		abilityProgress[n].transform.FindChild("Label 1").GetComponent<UILabel>().text="+"+abilityNum+"%";
+		abilityProgress[abilityIndex].transform.FindChild("Label 1").GetComponent<UILabel>().text="+"+abilityNum+"%";
 		switch(ab)//录入每日数据
 		{	
 		case "shunjianjizhong":
