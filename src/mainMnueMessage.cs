@@ -95,8 +95,8 @@ public class mainMnueMessage : MonoBehaviour
     {
         AudioManager.instance.PlayPlayerAudio(normalBottonAudioSource);
         mainMnueCamera.SetActive(false);
-        GameObject obj = Instantiate(eventUI) as GameObject;
-        obj.GetComponent<eventMessage>().mainMnuecamera = mainMnueCamera;
+        GameObject eventScreen = Instantiate(eventUI) as GameObject;
+        eventScreen.GetComponent<eventMessage>().mainMnuecamera = mainMnueCamera;
 
         // Pause and ranking screens check playMode to decide which score lists to clear or read.
         GameHelp.playMode = "single";
@@ -109,8 +109,8 @@ public class mainMnueMessage : MonoBehaviour
     {
         AudioManager.instance.PlayPlayerAudio(normalBottonAudioSource);
         mainMnueCamera.SetActive(false);
-        GameObject obj = Instantiate(MultiplayModeUI) as GameObject;
-        obj.GetComponent<MultiplayMode>().mainMnuecamera = mainMnueCamera;
+        GameObject multiplayScreen = Instantiate(MultiplayModeUI) as GameObject;
+        multiplayScreen.GetComponent<MultiplayMode>().mainMnuecamera = mainMnueCamera;
 
         // Any value other than "single" is handled as multiplayer by the pause screen.
         GameHelp.playMode = "Multiplay";
@@ -137,8 +137,8 @@ public class mainMnueMessage : MonoBehaviour
     {
         AudioManager.instance.PlayPlayerAudio(normalBottonAudioSource);
         mainMnueCamera.SetActive(false);
-        GameObject obj = Instantiate(medalUI) as GameObject;
-        obj.GetComponent<MedalMessage>().mainMnuecamera = mainMnueCamera;
+        GameObject medalScreen = Instantiate(medalUI) as GameObject;
+        medalScreen.GetComponent<MedalMessage>().mainMnuecamera = mainMnueCamera;
     }
 
     /// <summary>
@@ -275,8 +275,8 @@ public class mainMnueMessage : MonoBehaviour
     public void ClickBrainShow()
     {
         mainMnueCamera.SetActive(false);
-        GameObject obj = Instantiate(brainShowPrefab) as GameObject;
-        obj.GetComponent<brainShowManager>().mainMnuecamera = mainMnueCamera;
+        GameObject brainShow = Instantiate(brainShowPrefab) as GameObject;
+        brainShow.GetComponent<brainShowManager>().mainMnuecamera = mainMnueCamera;
     }
 
 
