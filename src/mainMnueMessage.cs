@@ -123,7 +123,7 @@ public class mainMnueMessage : MonoBehaviour
     {
         AudioManager.instance.PlayPlayerAudio(normalBottonAudioSource);
         mainMnueCamera.SetActive(false);
-        GameObject obj = Instantiate(worldRanKingUI) as GameObject;
+        Instantiate(worldRanKingUI);
         // This screen passes no camera to the ranking panel and destroys itself instead.
         Destroy(gameObject);
     }
