@@ -214,8 +214,8 @@ public class eventMessage : MonoBehaviour {
         {
             PlayerPrefs.SetInt("weekIndex", 1);
         }
-        int t = 0;
-        int a = 0;
+        int weekCount = 0;
+        int weekStart = 0;
 
 
         // Runs once the stored next-week date is reached; nowweek is the Sunday after today (today
@@ -223,30 +223,30 @@ public class eventMessage : MonoBehaviour {
         if (int.Parse(System.DateTime.Now.ToString("yyyyMMdd")) >= PlayerPrefs.GetInt("NextWeekData"))
         {
             nowweek = int.Parse(System.DateTime.Now.AddDays(System.Convert.ToDouble(0 - System.Convert.ToInt16(System.DateTime.Now.DayOfWeek)) + 7).ToString("yyyyMMdd"));
-            // Counts back week by week from this week's Sunday until it hits startData; t ends as
+            // Counts back week by week from this week's Sunday until it hits startData; weekCount ends as
             // the number of weeks since startData plus one.
             while (int.Parse(System.DateTime.Now.ToString("yyyyMMdd")) >= PlayerPrefs.GetInt("NextWeekData"))
             {
-                a = int.Parse(System.DateTime.Now.AddDays(System.Convert.ToDouble(0 - System.Convert.ToInt16(System.DateTime.Now.DayOfWeek)) - 7 * t).ToString("yyyyMMdd"));
-                t++;
-                if (startData ==a )
+                weekStart = int.Parse(System.DateTime.Now.AddDays(System.Convert.ToDouble(0 - System.Convert.ToInt16(System.DateTime.Now.DayOfWeek)) - 7 * weekCount).ToString("yyyyMMdd"));
+                weekCount++;
+                if (startData ==weekStart )
                 {
                     break;
                 }
                  
             }
-            if (t > 0)
+            if (weekCount > 0)
             {
-                // Wraps t into 1..13, e.g. t = 14 gives 1 and t = 13 gives 13, never 0.
-                if (t%13 !=0)
+                // Wraps weekCount into 1..13, e.g. weekCount = 14 gives 1 and weekCount = 13 gives 13, never 0.
+                if (weekCount%13 !=0)
                 {
-                    PlayerPrefs.SetInt("weekIndex", t%13);
+                    PlayerPrefs.SetInt("weekIndex", weekCount%13);
                 }
                 else
                 {
                     PlayerPrefs.SetInt("weekIndex", 13);
                 }
-                print("   m    " + t);
+                print("   m    " + weekCount);
             }
             PlayerPrefs.SetInt("NextWeekData", nowweek);
 
