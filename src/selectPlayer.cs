@@ -13,7 +13,7 @@ public class selectPlayer : MonoBehaviour
 	private int choosePlayerNum = 0; //多少个玩家模型被选中
 	private int playerNum = 2;//人数
 	private Vector3 ToPosition = new Vector3(0,0,0);
-	private string selectedPlayer;
+	private string playerSpriteName;
 	public GameObject OKButton;
 	public GameObject startGameButton;
 	private List<GameObject> playerCardTrue;
@@ -41,22 +41,22 @@ public class selectPlayer : MonoBehaviour
 			switch(i)
 			{
 				case 0:
-					selectedPlayer = "baishandiankong";
+					playerSpriteName = "baishandiankong";
 	  				break;
 				case 1:
-					selectedPlayer= "baimiaomiao";
+					playerSpriteName= "baimiaomiao";
 					break;
 				case 2:
-					selectedPlayer= "baibajun";
+					playerSpriteName= "baibajun";
 					break;
 				case 3:
-					selectedPlayer = "baishensuan";
+					playerSpriteName = "baishensuan";
 					break;
 				case 4:
-					selectedPlayer = "baidoudou";
+					playerSpriteName = "baidoudou";
 					break;
 			}
-			playerSprite[i].spriteName = selectedPlayer;
+			playerSprite[i].spriteName = playerSpriteName;
 		}
 		players[0].SetActive(true);//默认显示第一个玩家
         startGameButton.SetActive(false);
@@ -110,23 +110,23 @@ public class selectPlayer : MonoBehaviour
 		switch(playerIndex)
 		{
 			case 0:
-				selectedPlayer = "heishandiankong";
+				playerSpriteName = "heishandiankong";
 	  			break;
 			case 1:
-				selectedPlayer= "heimiaomiao";
+				playerSpriteName= "heimiaomiao";
 				break;
 			case 2:
-				selectedPlayer= "heibajun";
+				playerSpriteName= "heibajun";
 				break;
 			case 3:
-				selectedPlayer = "heishensuan";
+				playerSpriteName = "heishensuan";
 				break;
 			case 4:
-				selectedPlayer = "heidoudou";
+				playerSpriteName = "heidoudou";
 				break;
 		}
 		//替换黑色图
-		playerSprite[playerIndex].spriteName = selectedPlayer;
+		playerSprite[playerIndex].spriteName = playerSpriteName;
 		// The dark sprite marks a picked character. With its collider off it can't be clicked
 		// again.
 		playerSprite[playerIndex].GetComponent<BoxCollider>().enabled = false;
