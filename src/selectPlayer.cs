@@ -153,7 +153,6 @@ public class selectPlayer : MonoBehaviour
 	public void ClickPlayerPic()
 	{
 		// An unknown sprite name leaves playerIndex at its previous value.
-		UISprite curUI = UICamera.currentTouch.current.GetComponent<UISprite>();
 		string CurName = UICamera.currentTouch.current.GetComponent<UISprite>().spriteName;
 		switch(CurName)
 		{
