@@ -35,7 +35,7 @@ public class MedalMessage : MonoBehaviour {
 	public void GetNum()
 	{
 		GameData _gd = new GameData ();
-		_gd = XmlManager.XmlToObject ("dd", typeof(GameData)) as GameData;
+		_gd = XmlManager.XmlToObject ("dd", typeof(GameData));
 		// eventName and Medal are parallel comma lists, so medalType must have at least as many
 		// entries as lockedEvent.
 		lockedEvent = _gd.eventName.Split (',');
