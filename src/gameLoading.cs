@@ -32,8 +32,8 @@ public class gameLoading : MonoBehaviour {
         }
         // The integer Random.Range excludes its maximum, so every tip index can be drawn; tips
         // must not be empty.
-        int ran = Random.Range(0,tips.Length);
-        tips[ran].SetActive(true);
+        int tipIndex = Random.Range(0,tips.Length);
+        tips[tipIndex].SetActive(true);
         StartCoroutine(loading());
 	}
     IEnumerator loading()
