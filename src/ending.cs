@@ -70,8 +70,8 @@ public class ending : MonoBehaviour
 						     // An NPC still running is given the elapsed time plus that time
 						     // scaled by what is left of its "run" state. Example: 20 s elapsed at
 						     // normalizedTime 0.25 gives 20 + 20 × 0.75 = 35 s.
-						     float normalizedTime = 1 - rm.runplayers[i].at["run"].normalizedTime;
-						     var playtime = rm.playTime+rm.playTime*normalizedTime;  
+						     float remaining = 1 - rm.runplayers[i].at["run"].normalizedTime;
+						     var playtime = rm.playTime+rm.playTime*remaining;  
 						     npcName.Add(name);
 						     npcScore.Add(playtime);
 							//计算出到达终点的时间
