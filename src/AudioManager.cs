@@ -12,7 +12,7 @@ public class AudioManager :MonoBehaviour
 	public  AudioSource otherAudioSource;
 	public AudioSource winAS;
 
-	private AudioClip[] aClip;
+	private AudioClip[] bgClips;
 	public bool stopMusic;
 	public bool stopSound;
 
@@ -27,7 +27,7 @@ public class AudioManager :MonoBehaviour
 	{
 		// Built in Start, after the inspector has assigned the clips; an unassigned clip leaves a
 		// null entry.
-		aClip = new AudioClip[4]{bgAudio1,bgAudio2,bgAudio3,bgAudio4};
+		bgClips = new AudioClip[4]{bgAudio1,bgAudio2,bgAudio3,bgAudio4};
 		// Keeps music playing across scene changes.
 		DontDestroyOnLoad(gameObject);
 		bgAudioSource.Play();
