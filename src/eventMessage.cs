@@ -25,7 +25,7 @@ public class eventMessage : MonoBehaviour {
     private string eventSprite1;
     private string eventSprite2;
     private string eventSprite3;
-    private int nowweek;
+    private int nextWeekStart;
     public GameObject nextweekButton;
     public UILabel weekLeabel;
     public GameObject singleSelectPlayer;
@@ -218,11 +218,11 @@ public class eventMessage : MonoBehaviour {
         int weekStart = 0;
 
 
-        // Runs once the stored next-week date is reached; nowweek is the Sunday after today (today
+        // Runs once the stored next-week date is reached; nextWeekStart is the Sunday after today (today
         // minus DayOfWeek, plus 7).
         if (int.Parse(System.DateTime.Now.ToString("yyyyMMdd")) >= PlayerPrefs.GetInt("NextWeekData"))
         {
-            nowweek = int.Parse(System.DateTime.Now.AddDays(System.Convert.ToDouble(0 - System.Convert.ToInt16(System.DateTime.Now.DayOfWeek)) + 7).ToString("yyyyMMdd"));
+            nextWeekStart = int.Parse(System.DateTime.Now.AddDays(System.Convert.ToDouble(0 - System.Convert.ToInt16(System.DateTime.Now.DayOfWeek)) + 7).ToString("yyyyMMdd"));
             // Counts back week by week from this week's Sunday until it hits startData; weekCount ends as
             // the number of weeks since startData plus one.
             while (int.Parse(System.DateTime.Now.ToString("yyyyMMdd")) >= PlayerPrefs.GetInt("NextWeekData"))
@@ -248,7 +248,7 @@ public class eventMessage : MonoBehaviour {
                 }
                 print("   m    " + weekCount);
             }
-            PlayerPrefs.SetInt("NextWeekData", nowweek);
+            PlayerPrefs.SetInt("NextWeekData", nextWeekStart);
 
         }
 
