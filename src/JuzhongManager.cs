@@ -19,7 +19,7 @@ public class JuzhongManager : MonoBehaviour
 
 	private float usermed;
 
-	private int num = 30;
+	private int secondsLeft = 30;
 
 	// Use this for initialization
 	void Start () {
@@ -41,13 +41,13 @@ public class JuzhongManager : MonoBehaviour
 
 	IEnumerator gameManager()
 	{
-		// Ticks once per second for 30 steps, so num reaches 0 together with the loop;
+		// Ticks once per second for 30 steps, so secondsLeft reaches 0 together with the loop;
 		// WaitForSeconds is scaled, so a timeScale of 0 holds the count.
 		for (int i = 0; i < 30; i++) 
 		{
 			yield return new WaitForSeconds(1);
-			num -= 1;
-			timeLabel.text = num.ToString();
+			secondsLeft -= 1;
+			timeLabel.text = secondsLeft.ToString();
 		}
 	}
 
