@@ -322,9 +322,9 @@ public class LiftingSingle : MonoBehaviour
 		else
 		{
 			// Range(0, 10) returns 0..9, so values 5..9 give the higher value about half the time.
-			int num = UnityEngine.Random.Range(0, 10);
-			print("Oooooooooooooooooooooooooooo : " + num);
-			if (num > 4)
+			int roll = UnityEngine.Random.Range(0, 10);
+			print("Oooooooooooooooooooooooooooo : " + roll);
+			if (roll > 4)
 			{
 				print("pingbping3 " + GameHelp.npcAbility[GameHelp.eventDifficult * 8 + 2 * this.randomSeed[this.playerNum - 1] - 1]);
 				GameHelp.liftingWeight.Add(GameHelp.npcAbility[GameHelp.eventDifficult * 8 + 2 * this.randomSeed[this.playerNum - 1] - 1]);
@@ -366,7 +366,7 @@ public class LiftingSingle : MonoBehaviour
 			UnityEngine.Object.DestroyImmediate(this.liftingManager.act);
 		}
 		this.liftingManager.StopCountDown(this.playerNum);
-		int num = this.playerCount;
+		int remaining = this.playerCount;
 		this.liftingManager.ls = LiftingManager.LiftingStay.over;
 		this.liftingManager.isOver = true;
 		this.liftingManager.isSkip = true;
@@ -378,7 +378,7 @@ public class LiftingSingle : MonoBehaviour
 		// lifters 2, 3 and 4.
 		GameHelp.liftingWeight.RemoveAt(this.player.Length - this.playerCount);
 		GameHelp.liftingWeightSpell.RemoveAt(this.player.Length - this.playerCount - 1);
-		for (int i = 0; i < num; i++)
+		for (int i = 0; i < remaining; i++)
 		{
 			this.playerNum = this.player.Length - this.playerCount;
 			print(string.Concat(new object[]
@@ -424,9 +424,9 @@ public class LiftingSingle : MonoBehaviour
 			}
 			else
 			{
-				int num2 = UnityEngine.Random.Range(0, 10);
-				print("  拼赢的概率 ：   " + num2);
-				if (num2 > 6)
+				int roll = UnityEngine.Random.Range(0, 10);
+				print("  拼赢的概率 ：   " + roll);
+				if (roll > 6)
 				{
 					this.liftingManager.SetScore(this.playerNum, GameHelp.liftingWeight[this.playerNum], this.player[this.playerNum].name);
 				}
@@ -509,8 +509,8 @@ public class LiftingSingle : MonoBehaviour
 		{
 			AudioManager.instance.otherAudioSource.Stop();
 		}
-		GameObject gameObject = UnityEngine.Object.Instantiate(this.showBrain_S) as GameObject;
-		gameObject.GetComponent<BRManager>().BrainAbility("danaoqiangzhuang", 0.3f, "zhuanzhuwending", 0.2f);
+		GameObject report = UnityEngine.Object.Instantiate(this.showBrain_S) as GameObject;
+		report.GetComponent<BRManager>().BrainAbility("danaoqiangzhuang", 0.3f, "zhuanzhuwending", 0.2f);
 		if (this.phb != null)
 		{
 			UnityEngine.Object.Destroy(this.phb);
