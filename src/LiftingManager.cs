@@ -1081,15 +1081,15 @@ public class LiftingManager : MonoBehaviour
 
 
 
-    public void SetScore(int num, int score, string name)
+    public void SetScore(int playerNum, int score, string name)
     {
 
-        print("playernum " + num );
+        print("playernum " + playerNum );
         if (GameHelp.playMode == "single")
         {
             // Scores are filed by player slot 0 to 4. Any other slot number is dropped without
             // recording.
-            switch (num)
+            switch (playerNum)
             {
                 case 0:
                     GameHelp.singlePlayScore1.Add((float)score);
@@ -1114,7 +1114,7 @@ public class LiftingManager : MonoBehaviour
         }
         else
         {
-            switch (num)
+            switch (playerNum)
             {
                 case 0:
                     GameHelp.MultiPlayScore1.Add((float)score);
@@ -1142,27 +1142,27 @@ public class LiftingManager : MonoBehaviour
 
     public void SelectBarBell(int weight,  string playerName)
     {
-        int num1 = 0;
-		int num2;
+        int weightIndex = 0;
+		int playerIndex;
         switch (weight)
         {
             case 50:
-                num1 = 0;
+                weightIndex = 0;
                 break;
             case 60:
-                num1 = 1;
+                weightIndex = 1;
                 break;
             case 70:
-                num1 = 2;
+                weightIndex = 2;
                 break;
             case 80:
-                num1 = 3;
+                weightIndex = 3;
                 break;
             case 90:
-                num1 = 4;
+                weightIndex = 4;
                 break;
             case 100:
-                num1 = 5;
+                weightIndex = 5;
                 break;
  
         }
@@ -1173,37 +1173,37 @@ public class LiftingManager : MonoBehaviour
 
 			print (playerName+"       fjaljfjalfjlsajf");
 
-			num2 = 0;
+			playerIndex = 0;
 			// Names are matched with and without the "(Clone)" suffix that Unity adds to
 			// instantiated objects. Any unlisted name falls back to index 0.
 			switch(playerName)
 			{
 			    case "bj":
 				case "bj(Clone)":
-				num2 = 0;
+				playerIndex = 0;
 				break;
 			    case "ddh":
 				case "ddh(Clone)":
-				num2 = 1;
+				playerIndex = 1;
 				break;
 			    case "mmt":
 				case "mmt(Clone)":
-				num2 = 2;
+				playerIndex = 2;
 				break;
 			    case "sdk":
 				case "sdk(Clone)":
-				num2 = 3;
+				playerIndex = 3;
 				break;
 			   case "ssx":
 				case "ssx(Clone)":
-				num2 = 4;
+				playerIndex = 4;
 				break;
 			}
 		
-			curBarBell = Instantiate(playerBarbell[num2]) as LiftingAnimation;
+			curBarBell = Instantiate(playerBarbell[playerIndex]) as LiftingAnimation;
 
 
-            bbObject = Instantiate(barbell[num1]) as GameObject;
+            bbObject = Instantiate(barbell[weightIndex]) as GameObject;
 			if (curBarBell.barbellParent != null)
 			{
 				bbObject.transform.parent = curBarBell.barbellParent.transform;
