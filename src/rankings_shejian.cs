@@ -19,7 +19,7 @@ public class rankings_shejian : MonoBehaviour
     int[] scoreIndex;
     int[] scoreArray = new int[5];
     int[] scoreTotal = new int[5];
-    int[] scoreData; int mm; //转换单个label，总分数
+    int[] scoreData; int total; //转换单个label，总分数
     int m, s, ms;
     string time;
     void OnEnable()
@@ -77,7 +77,7 @@ public class rankings_shejian : MonoBehaviour
             }
 
             scoreData = new int[1];
-            mm = 0;
+            total = 0;
             for (int j = 0; j < scoreData.Length; j++)
             {
                 if (label[j].text != string.Empty)
@@ -86,8 +86,8 @@ public class rankings_shejian : MonoBehaviour
                     scoreData[j] = 0;
                 // Running total on this player's ScoreLabel: rounds 3, 5 and 2 give 3, 8 and 10, so
                 // it ends on the full total.
-                mm = mm + scoreData[j];
-                ScoreLabel[System.Array.IndexOf(new[] { label1, label2, label3, label4, label5 }, label)].text = mm.ToString();
+                total = total + scoreData[j];
+                ScoreLabel[System.Array.IndexOf(new[] { label1, label2, label3, label4, label5 }, label)].text = total.ToString();
             }
 
      
@@ -101,21 +101,21 @@ public class rankings_shejian : MonoBehaviour
         }
 
         scoreData = new int[GameHelp.singlePlayScore1.Count];
-        mm = 0;
+        total = 0;
         for (int j = 0; j < scoreData.Length; j++)
         {
             if (label[j].text != string.Empty)
                 scoreData[j] = int.Parse(Regex.Match(label[j].text, regex).Groups[1].Value);
             else
                 scoreData[j] = 0;
-            mm = mm + scoreData[j];
-            ScoreLabel[System.Array.IndexOf(new[] { label1, label2, label3, label4, label5 }, label)].text = mm.ToString();
+            total = total + scoreData[j];
+            ScoreLabel[System.Array.IndexOf(new[] { label1, label2, label3, label4, label5 }, label)].text = total.ToString();
         }
 
     }
     public void Paixu()
     {
-        int scoreTemp = 0; GameObject Here;
+        int scoreTemp = 0; GameObject rankingTemp;
         for (int j = 0; j < scoreTotal.Length; j++)
         {
             // Reads each player's total back from its label, so labels must hold digits by now.
@@ -147,9 +147,9 @@ public class rankings_shejian : MonoBehaviour
                     shuzu[j] = scoreTemp;
 
 
-                    Here = peopleRanking[j + 1];
+                    rankingTemp = peopleRanking[j + 1];
                     peopleRanking[j + 1] = peopleRanking[j];
-                    peopleRanking[j] = Here;
+                    peopleRanking[j] = rankingTemp;
                 }
             }
         }
