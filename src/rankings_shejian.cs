@@ -236,23 +236,23 @@ public class rankings_shejian : MonoBehaviour
                     {
                         // String concatenation runs left to right, so i=0 gives "Score 01", not
                         // "Score 1". Child names must match this form.
-                        string strTem1 = "Score " + i + 1;
+                        string childName = "Score " + i + 1;
                         switch (j)
                         {
                             case 0:
-                                label1[i] = three[j].transform.FindChild(strTem1).GetComponent<UILabel>();
+                                label1[i] = three[j].transform.FindChild(childName).GetComponent<UILabel>();
                                 break;
                             case 1:
-                                label2[i] = three[j].transform.FindChild(strTem1).GetComponent<UILabel>();
+                                label2[i] = three[j].transform.FindChild(childName).GetComponent<UILabel>();
                                 break;
                             case 2:
-                                label3[i] = three[j].transform.FindChild(strTem1).GetComponent<UILabel>();
+                                label3[i] = three[j].transform.FindChild(childName).GetComponent<UILabel>();
                                 break;
                             case 3:
-                                label4[i] = three[j].transform.FindChild(strTem1).GetComponent<UILabel>();
+                                label4[i] = three[j].transform.FindChild(childName).GetComponent<UILabel>();
                                 break;
                             case 4:
-                                label5[i] = three[j].transform.FindChild(strTem1).GetComponent<UILabel>();
+                                label5[i] = three[j].transform.FindChild(childName).GetComponent<UILabel>();
                                 break;
 
                         }
@@ -299,7 +299,7 @@ public class rankings_shejian : MonoBehaviour
             }
             if (GameHelp.eventTypeIndex == 3)
             {
-                string strTemp;
+                string childName;
 
                 for (int j = 0; j < peopleRanking.Length; j++)
                 {
@@ -311,23 +311,23 @@ public class rankings_shejian : MonoBehaviour
 
                     for (int i = 0; i < 5; i++)
                     {
-                        strTemp = "Score " + i + 1;
+                        childName = "Score " + i + 1;
                         switch (j)
                         {
                             case 0:
-                                label1[i] = sj[j].transform.FindChild(strTemp).GetComponent<UILabel>();
+                                label1[i] = sj[j].transform.FindChild(childName).GetComponent<UILabel>();
                                 break;
                             case 1:
-                                label2[i] = sj[j].transform.FindChild(strTemp).GetComponent<UILabel>();
+                                label2[i] = sj[j].transform.FindChild(childName).GetComponent<UILabel>();
                                 break;
                             case 2:
-                                label3[i] = sj[j].transform.FindChild(strTemp).GetComponent<UILabel>();
+                                label3[i] = sj[j].transform.FindChild(childName).GetComponent<UILabel>();
                                 break;
                             case 3:
-                                label4[i] = sj[j].transform.FindChild(strTemp).GetComponent<UILabel>();
+                                label4[i] = sj[j].transform.FindChild(childName).GetComponent<UILabel>();
                                 break;
                             case 4:
-                                label5[i] = sj[j].transform.FindChild(strTemp).GetComponent<UILabel>();
+                                label5[i] = sj[j].transform.FindChild(childName).GetComponent<UILabel>();
                                 break;
 
                         }
