@@ -544,8 +544,8 @@ public class  shejianControl: MonoBehaviour {
         {
 
             // The integer Random.Range excludes its upper bound, so this picks 1, 2 or 3.
-            int a = Random.Range(1, 4);
-            switch (a)
+            int ring = Random.Range(1, 4);
+            switch (ring)
             {
                 case 1:
                     ScrollBar.GetComponent<UIScrollBar>().value = Random.Range(0.926f, 0.988f);
