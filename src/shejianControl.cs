@@ -469,7 +469,7 @@ public class  shejianControl: MonoBehaviour {
     int cursecond;
     /// <summary>
     /// While the human aims, the score is re-rolled every physics step. After release, the arrow
-    /// eases toward newVector over about 0.6 s.
+    /// eases toward arrowTarget over about 0.6 s.
     /// </summary>
     private void FixedUpdate()
     {
@@ -479,12 +479,12 @@ public class  shejianControl: MonoBehaviour {
         }
         else if (bow != null)
         {
-            bow.transform.position = Vector3.SmoothDamp(bow.transform.position, newVector, ref yVector, .6f);
+            bow.transform.position = Vector3.SmoothDamp(bow.transform.position, arrowTarget, ref arrowVelocity, .6f);
         }
     }
 
     #region 1.0.6方案
-    Vector3 newVector;
+    Vector3 arrowTarget;
     private void Aiming1()
     {
         // The jitter is only a visual wobble of the crosshair, and the integer Random.Range gives
@@ -570,7 +570,7 @@ public class  shejianControl: MonoBehaviour {
 
     #endregion
 
-    Vector3 yVector = Vector3.zero;
+    Vector3 arrowVelocity = Vector3.zero;
     /// <summary>
     /// The final score is whatever SetScore last wrote before isAim was cleared here, because
     /// clearing it stops FixedUpdate from re-rolling.
@@ -598,7 +598,7 @@ public class  shejianControl: MonoBehaviour {
         Vector3 zhunxingpos = target - ba.transform.position;
         // The arrow target is the offset from ba to the crosshair, divided by 9.54, and is used as
         // a world position.
-        newVector = zhunxingpos / 9.54f;
+        arrowTarget = zhunxingpos / 9.54f;
         curPlayer.GetComponent<Animator>().SetBool("send", true);
         curPlayer.GetComponent<PlayerGj>().gj.GetComponent<Animation>().Play("send");
         if (bow == null)
