@@ -93,7 +93,7 @@ public class MultiplayMode : MonoBehaviour {
 	public void GetNum()
 	{
 		GameData gameNum1 = new GameData();
-		gameNum1 = (GameData)XmlManager.XmlToObject("dd",typeof(GameData));
+		gameNum1 = XmlManager.XmlToObject("dd",typeof(GameData));
 		// A null result or a null eventName throws here, before any card is unlocked.
 		s =  gameNum1.eventName.Split(',');
 	}
